@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Linq;
+using Tekla.Structures.Model;
+
+namespace GTLink.Tools
+{
+	/// <summary>
+	/// Class that holds the input for a <see cref="CutPlaneSolver"/>.
+	/// </summary>
+	class CutPlaneSolverInput : BooleanSolverInput<CutPlane>
+	{
+		/// <summary>
+		/// The planes to use for the <see cref="CutPlane"/>.
+		/// </summary>
+		public IList<Plane> Planes { get; set; }
+
+		/// <inheritdoc />
+		public override int Count => FatherObjects == null || !FatherObjects.Any() || Planes == null || !Planes.Any() ? 0 : FatherObjects.Count == 1 ? Planes.Count : FatherObjects.Count;
+
+		/// <inheritdoc />
+		public override bool AlwaysRegenerate => true;
+
+		/// <inheritdoc />
+		public override ModelObject NewModelObject() => new CutPlane();
+
+		/// <inheritdoc />
+		protected override void PreModifyObject(int i, CutPlane cutPlane)
+		{
+			base.PreModifyObject(i, cutPlane);
+			cutPlane.Plane = Planes.ElementAtOrLast(i);
+		}
+	}
+}

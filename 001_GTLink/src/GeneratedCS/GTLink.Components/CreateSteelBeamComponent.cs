@@ -1,0 +1,47 @@
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Types;
+using GTLink.Properties;
+using GTLink.Tools;
+using Rhino.Geometry;
+using Tekla.Structures.Model;
+using Tekla.Structures.Model.UI;
+
+namespace GTLink.Components
+{
+    public class CreateSteelBeamComponent : CreateBeamBaseComponent
+    {
+        public CreateSteelBeamComponent() : base(ParamInfos.CreateSteelBeamComponent, DefaultAttributes.SteelBeam,
+            Beam.BeamTypeEnum.BEAM)
+        {
+        }
+
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            base.RegisterInputParams(pManager);
+        }
+
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            RegisterModelObjectOutputParam(pManager, ParamInfos.TeklaBeam);
+            base.RegisterOutputParams(pManager);
+        }
+
+        public override GH_Exposure Exposure
+        {
+            get
+            {
+                return GH_Exposure.primary;
+            }
+        }
+
+
+        #region Icon
+        protected override System.Drawing.Bitmap Icon
+        {
+            get { return Resources.SteelBeam; }
+        }
+        #endregion
+
+    }
+}

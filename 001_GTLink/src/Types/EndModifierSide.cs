@@ -1,0 +1,9 @@
+namespace GTLink.Types
+{
+	public enum EndModifierSide
+	{
+		Both,
+		Start,
+		End
+	}
+}

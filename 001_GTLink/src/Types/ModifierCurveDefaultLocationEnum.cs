@@ -1,0 +1,11 @@
+namespace GTLink.Types
+{
+	public enum ModifierCurveDefaultLocationEnum
+	{
+		None,
+		Start,
+		Middle,
+		End,
+		StartAndEnd
+	}
+}

@@ -1,0 +1,8 @@
+namespace GTLink.Types
+{
+	public enum MyUniqueGuidelineChamferTypeEnum
+	{
+		NONE = 0,
+		ARC_POINT
+	}
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+namespace GTLink.Types
+{
+	public enum SurfaceTypeEnum
+	{
+		[Description("Formwork")]
+		Formwork,
+		[Description("Concrete finish")]
+		ConcreteFinish,
+		[Description("Concrete cover")]
+		ConcreteCover
+	}
+}
