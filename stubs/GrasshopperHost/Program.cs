@@ -1,0 +1,87 @@
+// gh-host: stands in for what Rhino, Grasshopper and Tekla Structures do around the plug-in.
+//   mono gh-host.exe [--no-tekla] FOLDER [DEFINITION]
+// It sets up what Tekla's installer leaves behind, opens an empty model in the Tekla stand-in (unless --no-tekla),
+// loads every .gha in FOLDER through the component server, lists the libraries and runs the definition.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Microsoft.Win32;
+
+namespace GrasshopperHost
+{
+    public static class Program
+    {
+        public const string TeklaAssemblyName = "Tekla.Structures.Model";
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            bool withTekla = !args.Contains("--no-tekla");
+            string[] paths = args.Where(a => a != "--no-tekla").ToArray();
+            if (paths.Length < 1 || paths.Length > 2)
+            {
+                Console.Error.WriteLine("usage: gh-host.exe [--no-tekla] FOLDER [DEFINITION]");
+                return Exit(2);
+            }
+
+            string teklaDll = InstallTekla(Path.GetDirectoryName(typeof(Program).Assembly.Location));
+            if (withTekla)
+                StartTekla(teklaDll);
+
+            Instances.ComponentServer.LoadLibraries(paths[0]);
+            PrintLibraries(Console.Out);
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+                new AssemblyName(e.Name).Name == TeklaAssemblyName ? Assembly.LoadFrom(teklaDll) : null;
+
+            bool ok;
+            using (TextReader definition = paths.Length > 1 ? File.OpenText(paths[1]) : Console.In)
+                ok = new Definition(Console.Out).Run(definition);
+            return Exit(ok ? 0 : 1);
+        }
+
+        /// <summary>
+        /// What Tekla's installer leaves behind: the setup key with MainDir, whose 2026.0/bin folder holds Tekla's
+        /// assemblies (here, the stand-in built beside gh-host). Returns the path of the Tekla stand-in.
+        /// </summary>
+        public static string InstallTekla(string hostFolder)
+        {
+            string mainDir = Path.Combine(hostFolder, "Tekla");
+            string teklaDll = Directory.GetFiles(mainDir, TeklaAssemblyName + ".dll", SearchOption.AllDirectories).First();
+            Version version = AssemblyName.GetAssemblyName(teklaDll).Version;
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey($@"SOFTWARE\Trimble\Tekla Structures\{version.Major}.{version.Minor}\setup"))
+                key.SetValue("MainDir", mainDir);
+            return teklaDll;
+        }
+
+        /// <summary>Starts the Tekla stand-in and opens an empty model, as a user does before starting Grasshopper.</summary>
+        public static void StartTekla(string teklaDll)
+        {
+            Assembly tekla = Assembly.LoadFrom(teklaDll);
+            tekla.GetType("Tekla.Structures.StandIn.TeklaHost", true)
+                .GetMethod("OpenModel")
+                .Invoke(null, new object[] { "Model", Path.GetTempPath() });
+        }
+
+        public static void PrintLibraries(TextWriter output)
+        {
+            foreach (GH_AssemblyInfo library in Instances.ComponentServer.Libraries)
+            {
+                var proxies = Instances.ComponentServer.ObjectProxies.Where(p => p.LibraryGuid == library.Id).ToList();
+                output.WriteLine($"library {library.Name}, version {library.Version}, id {library.Id}: " +
+                    $"{proxies.Count(p => p.Kind == GH_ObjectType.Component)} components, " +
+                    $"{proxies.Count(p => p.Kind == GH_ObjectType.Parameter)} parameters");
+            }
+        }
+
+        private static int Exit(int code)
+        {
+            Console.Out.Flush();
+            // Ends the process even where a plug-in left a window open on another thread
+            Environment.Exit(code);
+            return code;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for Tekla Structures' Identifier: an object's ID and GUID in the model.
+using System;
+
+namespace Tekla.Structures
+{
+    public class Identifier
+    {
+        public int ID;
+        public Guid GUID;
+
+        public Identifier()
+        {
+        }
+
+        public Identifier(int id)
+        {
+            ID = id;
+        }
+
+        public Identifier(Guid guid)
+        {
+            GUID = guid;
+        }
+
+        public Identifier(string guid)
+        {
+            Guid.TryParse(guid, out GUID);
+        }
+
+        public bool IsValid() => ID > 0 || GUID != Guid.Empty;
+
+        public bool Equals(Identifier other) => other != null && ID == other.ID && GUID == other.GUID;
+
+        public override string ToString() => ID.ToString();
+    }
+}

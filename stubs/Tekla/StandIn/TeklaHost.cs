@@ -1,0 +1,122 @@
+// Part of the Tekla Structures stand-in: what Tekla Structures itself does around the Open API. The host program
+// (gh-host) opens the model, tells what the next pick returns and what is selected, and lists the model.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Tekla.Structures.Model;
+
+namespace Tekla.Structures.StandIn
+{
+    public static class TeklaHost
+    {
+        private static readonly Queue<IList<object>> _picks = new Queue<IList<object>>();
+        private static List<Identifier> _selection = new List<Identifier>();
+
+        /// <summary>Opens a new empty model, as a user does in Tekla before starting Grasshopper.</summary>
+        public static void OpenModel(string name = "Model", string path = "")
+        {
+            ModelStore.Open(name, path);
+            lock (_picks)
+            {
+                _picks.Clear();
+                _selection = new List<Identifier>();
+            }
+        }
+
+        public static bool IsModelOpen => ModelStore.IsOpen;
+
+        /// <summary>Every object in the model, by ID.</summary>
+        public static IList<ModelObject> Objects => ModelStore.All();
+
+        /// <summary>The object with this ID or GUID, read from the model; null when there is none.</summary>
+        public static ModelObject Find(Identifier identifier)
+        {
+            ModelObject stored = ModelStore.Find(identifier);
+            return stored?.Copy();
+        }
+
+        /// <summary>One line about an object: its type, ID, GUID and the values it holds.</summary>
+        public static string Describe(ModelObject modelObject)
+        {
+            var parts = new List<string> { modelObject.GetType().Name, modelObject.Identifier.ID.ToString(), modelObject.Identifier.GUID.ToString() };
+            foreach (var member in Members(modelObject))
+                Describe(member.Key, member.Value, parts, 0);
+            return string.Join(" ", parts);
+        }
+
+        private static void Describe(string name, object value, List<string> parts, int depth)
+        {
+            if (value == null || value is ModelObject || value is Identifier || value is Delegate)
+                return;
+            if (Simple(value) != null)
+            {
+                parts.Add($"{name}={Simple(value)}");
+                return;
+            }
+            if (value is System.Collections.IEnumerable items)
+            {
+                var texts = items.Cast<object>().Select(i => Simple(i) ?? i?.GetType().Name).ToList();
+                if (texts.Count > 0)
+                    parts.Add($"{name}=[{string.Join("; ", texts)}]");
+                return;
+            }
+            if (depth < 2)
+                foreach (var member in Members(value))
+                    Describe(name + "." + member.Key, member.Value, parts, depth + 1);
+        }
+
+        private static string Simple(object value)
+        {
+            switch (value)
+            {
+                case null: return null;
+                case string text: return text.Length == 0 ? "\"\"" : text.Contains(" ") ? $"\"{text}\"" : text;
+                case double number: return number.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+                case Geometry3d.Point point: return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
+                case Enum _: case bool _: case int _: case Guid _: return value.ToString();
+                default: return null;
+            }
+        }
+
+        private static IEnumerable<KeyValuePair<string, object>> Members(object value)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+            for (Type type = value.GetType(); type != null && type != typeof(ModelObject) && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(flags | System.Reflection.BindingFlags.DeclaredOnly))
+                    yield return new KeyValuePair<string, object>(field.Name, field.GetValue(value));
+                foreach (var property in type.GetProperties(flags | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (property.GetIndexParameters().Length == 0 && property.CanRead)
+                        yield return new KeyValuePair<string, object>(property.Name, property.GetValue(value));
+            }
+        }
+
+        /// <summary>What the next pick in Tekla returns: <see cref="Identifier"/>s of objects and <see cref="Geometry3d.Point"/>s.</summary>
+        public static void QueuePick(IEnumerable<object> picked)
+        {
+            lock (_picks)
+                _picks.Enqueue(picked.ToList());
+        }
+
+        internal static IList<object> TakePick()
+        {
+            lock (_picks)
+                return _picks.Count > 0 ? _picks.Dequeue() : null;
+        }
+
+        /// <summary>Sets the objects selected in Tekla.</summary>
+        public static void SetSelection(IEnumerable<Identifier> identifiers)
+        {
+            lock (_picks)
+                _selection = identifiers.ToList();
+        }
+
+        public static IEnumerable<ModelObject> SelectedObjects()
+        {
+            List<Identifier> selection;
+            lock (_picks)
+                selection = _selection.ToList();
+            return selection.Select(Find).Where(o => o != null);
+        }
+    }
+}

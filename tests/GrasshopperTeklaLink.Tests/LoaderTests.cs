@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using Grasshopper;
+using Grasshopper.Kernel;
+using Xunit;
+
+namespace GrasshopperTeklaLink.Tests
+{
+    public class LoaderTests
+    {
+        [Fact]
+        public void StartLoadsTheLinkThroughTheLoader()
+        {
+            var (exitCode, output) = Host.Run(Host.BuildFolder, "tekla\n");
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("Rolling with that version.", output);
+            Assert.Contains("Link loaded", output);
+            Assert.Contains("library Grasshopper-Tekla Link 2026.", output);
+            Assert.Contains("id 1986a658-f3fb-48c1-a4e4-a6c5a61e0361", output);
+            Assert.Contains("tekla: 0 objects", output);
+        }
+
+        [Fact]
+        public void LoaderPicksTheLinkForTheLoadedTeklaVersion()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "gtlink-loader-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(Host.BuildFolder, "GrasshopperTeklaLink.Loader.gha"), Path.Combine(folder, "GrasshopperTeklaLink.Loader.gha"));
+            WriteLinkDll(folder, "GrasshopperTeklaLink2027.dll", new Version(2027, 0, 5));
+            WriteLinkDll(folder, "GrasshopperTeklaLink2026.dll", new Version(2026, 1, 3));
+
+            var (exitCode, output) = Host.Run(folder, "");
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("Found 2 Grasshopper-Tekla Link dll:s", output);
+            Assert.Contains("Loading the Grasshopper-Tekla link version 2026.1.3 from " + Path.Combine(folder, "GrasshopperTeklaLink2026.dll"), output);
+            Assert.Contains("library GrasshopperTeklaLink, version 2026.1.3.0", output);
+            Assert.DoesNotContain("2027.0.5", output.Substring(output.IndexOf("=== START LOADING ===")));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void LinkLoadsThroughTheComponentServer()
+        {
+            string link = typeof(GTLink.GrasshopperTeklaLinkInfo).Assembly.Location;
+            MethodInfo loadGha = typeof(GH_ComponentServer).GetMethod("LoadGHA", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            loadGha.Invoke(Instances.ComponentServer, new object[] { new GH_ExternalFile(link), false });
+
+            GH_AssemblyInfo library = Instances.ComponentServer.Libraries.Single(l => l.Id == new Guid("1986a658-f3fb-48c1-a4e4-a6c5a61e0361"));
+            Version version = typeof(GTLink.GrasshopperTeklaLinkInfo).Assembly.GetName().Version;
+            Assert.Equal($"Grasshopper-Tekla Link {version.Major}.{version.Minor}.{version.Build}", library.Name);
+        }
+
+        /// <summary>An empty assembly named like the link, with the given version.</summary>
+        private static void WriteLinkDll(string folder, string fileName, Version version)
+        {
+            var name = new AssemblyName("GrasshopperTeklaLink") { Version = version };
+            AssemblyBuilder assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(name, AssemblyBuilderAccess.Save, folder);
+            assembly.DefineDynamicModule("GrasshopperTeklaLink", fileName);
+            assembly.Save(fileName);
+        }
+    }
+}
