@@ -11,6 +11,7 @@ using Grasshopper.Kernel;
 using Microsoft.Win32;
 using Tekla.Structures.Model;
 using Session = Tekla.Account.Identity.Session;
+using Assembly = System.Reflection.Assembly;
 
 namespace GTLink
 {

@@ -1,7 +1,18 @@
-// gh-host: runs a definition, a line at a time (see the README for the lines).
+// gh-host: runs a definition, a line at a time, the way a user builds and runs one in Grasshopper (see the README).
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Grasshopper;
+using Grasshopper.GUI;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
 using Tekla.Structures.StandIn;
 
 namespace GrasshopperHost
@@ -9,11 +20,20 @@ namespace GrasshopperHost
     public class Definition
     {
         private readonly TextWriter _output;
+        private readonly GH_Document _document = new GH_Document();
+        private readonly Dictionary<string, IGH_DocumentObject> _objects = new Dictionary<string, IGH_DocumentObject>();
+        private readonly int _busyThreadsAtStart = BusyPoolThreads();
 
         public Definition(TextWriter output)
         {
             _output = output;
+            Instances.ActiveCanvas.Document = _document;
         }
+
+        public GH_Document Document => _document;
+
+        /// <summary>The object placed under this name.</summary>
+        public IGH_DocumentObject this[string name] => _objects[name];
 
         /// <summary>Runs every line; false when a line could not be carried out.</summary>
         public bool Run(TextReader lines)
@@ -32,7 +52,8 @@ namespace GrasshopperHost
                 }
                 catch (Exception ex)
                 {
-                    _output.WriteLine($"line {number}: {line}: {ex.Message}");
+                    _output.WriteLine($"line {number}: {line}: {(ex is TargetInvocationException ? ex.InnerException : ex).Message}");
+                    if (Environment.GetEnvironmentVariable("GH_HOST_TRACE") != null) _output.WriteLine(ex);
                     return false;
                 }
             }
@@ -41,10 +62,188 @@ namespace GrasshopperHost
 
         public void RunLine(string line)
         {
-            if (line == "tekla")
-                PrintTekla();
-            else
+            string[] words = line.Split(new[] { ' ' }, 2);
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            switch (words[0])
+            {
+                case "tekla": PrintTekla(); return;
+                case "solve": Solve(); return;
+                case "menu": ClickMenu(rest); WaitUntilIdle(); return;
+                case "dblclick": DoubleClick(Find(rest)); WaitUntilIdle(); return;
+                case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
+                case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
+            }
+            int wire = line.IndexOf("<-", StringComparison.Ordinal);
+            if (wire > 0)
+            {
+                Input(line.Substring(0, wire).Trim()).AddSource(Output(line.Substring(wire + 2).Trim()));
+                return;
+            }
+            int assign = line.IndexOf('=');
+            if (assign <= 0)
                 throw new InvalidOperationException("not a definition line");
+            string target = line.Substring(0, assign).Trim();
+            string value = line.Substring(assign + 1).Trim();
+            if (target.Contains("."))
+                SetPersistentData(Input(target), value);
+            else
+                Place(target, value);
+        }
+
+        private void Place(string name, string objectName)
+        {
+            List<GH_ObjectProxy> proxies = Instances.ComponentServer.ObjectProxies
+                .Where(p => p.Name == objectName || p.NickName == objectName).ToList();
+            if (proxies.Count == 0)
+                throw new InvalidOperationException($"no component or parameter named {objectName}");
+            // Like the component tabs, the current object comes before the hidden (obsolete) ones of the same name
+            IGH_DocumentObject placed = proxies.Select(p => p.CreateInstance())
+                .OrderBy(o => o is GH_DocumentObject d && d.Exposure.HasFlag(GH_Exposure.hidden) ? 1 : 0).First();
+            _document.AddObject(placed, false);
+            _objects[name] = placed;
+        }
+
+        private IGH_DocumentObject Find(string name) =>
+            _objects.TryGetValue(name, out IGH_DocumentObject found) ? found : throw new InvalidOperationException($"nothing is named {name}");
+
+        /// <summary>An input: "x.Input" of a component, or a parameter placed on its own.</summary>
+        private IGH_Param Input(string reference) => Param(reference, true);
+
+        private IGH_Param Output(string reference) => Param(reference, false);
+
+        private IGH_Param Param(string reference, bool input)
+        {
+            int dot = reference.IndexOf('.');
+            IGH_DocumentObject owner = Find(dot < 0 ? reference : reference.Substring(0, dot));
+            if (owner is IGH_Param param && dot < 0)
+                return param;
+            if (!(owner is IGH_Component component) || dot < 0)
+                throw new InvalidOperationException($"{reference} is not a parameter");
+            string name = reference.Substring(dot + 1).Trim();
+            List<IGH_Param> side = input ? component.Params.Input : component.Params.Output;
+            return side.FirstOrDefault(p => p.Name == name) ?? side.FirstOrDefault(p => p.NickName == name)
+                ?? throw new InvalidOperationException($"{reference}: no {(input ? "input" : "output")} named {name}");
+        }
+
+        /// <summary>Sets the persistent data of an input: ';' separates items, '|' starts the next branch.</summary>
+        private static void SetPersistentData(IGH_Param param, string text)
+        {
+            Type persistent = param.GetType();
+            while (persistent != null && !(persistent.IsGenericType && persistent.GetGenericTypeDefinition() == typeof(GH_PersistentParam<>)))
+                persistent = persistent.BaseType;
+            if (persistent == null)
+                throw new InvalidOperationException($"{param.Name} takes no persistent data");
+            Type gooType = persistent.GetGenericArguments()[0];
+            object data = persistent.GetProperty("PersistentData").GetValue(param);
+            ((IGH_Structure)data).Clear();
+            MethodInfo append = data.GetType().GetMethod("Append", new[] { gooType, typeof(GH_Path) });
+            string[] branches = text.Length == 0 ? new string[0] : text.Split('|');
+            for (int b = 0; b < branches.Length; b++)
+                foreach (string item in Values.Split(branches[b]))
+                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType), new GH_Path(b) });
+            param.ExpireSolution(false);
+        }
+
+        private void Solve()
+        {
+            _document.NewSolution(false);
+            WaitUntilIdle();
+            foreach (KeyValuePair<string, IGH_DocumentObject> named in _objects)
+            {
+                _output.WriteLine($"{named.Key} ({named.Value.Name}):");
+                IEnumerable<IGH_Param> outputs = named.Value is IGH_Component c ? (IEnumerable<IGH_Param>)c.Params.Output
+                    : new[] { (IGH_Param)named.Value };
+                foreach (IGH_Param param in outputs)
+                    foreach (GH_Path path in param.VolatileData.Paths)
+                        _output.WriteLine($"  {param.Name} {path}: " +
+                            string.Join("; ", param.VolatileData.get_Branch(path).Cast<object>().Select(i => i?.ToString() ?? "<null>")));
+                if (named.Value is IGH_ActiveObject active)
+                    foreach (GH_RuntimeMessageLevel level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark, GH_RuntimeMessageLevel.Blank })
+                        foreach (string message in active.RuntimeMessages(level))
+                            _output.WriteLine($"  {level.ToString().ToLowerInvariant()}: {message}");
+            }
+        }
+
+        /// <summary>Clicks a context-menu item of a placed object, or an item of the main menu ('>' between levels).</summary>
+        private void ClickMenu(string text)
+        {
+            string[] words = text.Split(new[] { ' ' }, 2);
+            ToolStripItemCollection items;
+            string[] path;
+            if (words.Length == 2 && _objects.TryGetValue(words[0], out IGH_DocumentObject owner))
+            {
+                var menu = new ContextMenuStrip();
+                owner.AppendMenuItems(menu);
+                items = menu.Items;
+                path = words[1].Split('>');
+            }
+            else
+            {
+                path = text.Split('>');
+                var stopwatch = Stopwatch.StartNew();
+                ToolStripMenuItem top;
+                while ((top = MainMenuItem(path[0].Trim())) == null && stopwatch.Elapsed < TimeSpan.FromSeconds(30))
+                    Pump();
+                items = (top ?? throw new InvalidOperationException($"the main menu has no {path[0].Trim()}")).DropDownItems;
+                // Opening the menu, as a user does before clicking in it
+                typeof(ToolStripDropDownItem).GetMethod("OnDropDownShow", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(top, new object[] { EventArgs.Empty });
+                path = path.Skip(1).ToArray();
+            }
+            ToolStripMenuItem item = null;
+            foreach (string level in path.Select(p => p.Trim()))
+            {
+                item = items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == level)
+                    ?? items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text.StartsWith(level))
+                    ?? throw new InvalidOperationException($"the menu has no item {level}");
+                items = item.DropDownItems;
+            }
+            if (item == null || !item.Enabled)
+                throw new InvalidOperationException($"the menu item {path.Last().Trim()} is disabled");
+            item.PerformClick();
+        }
+
+        private static ToolStripMenuItem MainMenuItem(string text) =>
+            Instances.DocumentEditor.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+                .FirstOrDefault(i => i.Text == text || i.Text.StartsWith(text + " "));
+
+        private static void DoubleClick(IGH_DocumentObject owner)
+        {
+            if (owner.Attributes == null)
+                owner.CreateAttributes();
+            owner.Attributes.RespondToMouseDoubleClick(Instances.ActiveCanvas,
+                new GH_CanvasMouseEvent(owner.Attributes.Pivot));
+        }
+
+        /// <summary>
+        /// Runs the document until no solution is scheduled and no background work of the components is left,
+        /// pumping the editor's messages meanwhile (the components call back through it).
+        /// </summary>
+        private void WaitUntilIdle()
+        {
+            var stopwatch = Stopwatch.StartNew();
+            int quiet = 0;
+            while (quiet < 10 && stopwatch.Elapsed < TimeSpan.FromMinutes(2))
+            {
+                Pump();
+                bool busy = BusyPoolThreads() > _busyThreadsAtStart;
+                if (_document.HasScheduledSolution)
+                {
+                    _document.RunScheduledSolution();
+                    busy = true;
+                }
+                quiet = busy ? 0 : quiet + 1;
+                Thread.Sleep(10);
+            }
+        }
+
+        private static void Pump() => Application.DoEvents();
+
+        private static int BusyPoolThreads()
+        {
+            ThreadPool.GetMaxThreads(out int max, out _);
+            ThreadPool.GetAvailableThreads(out int available, out _);
+            return max - available;
         }
 
         private void PrintTekla()
@@ -54,9 +253,9 @@ namespace GrasshopperHost
                 _output.WriteLine("tekla: no model open");
                 return;
             }
-            var objects = TeklaHost.Objects;
+            IList<Tekla.Structures.Model.ModelObject> objects = TeklaHost.Objects;
             _output.WriteLine($"tekla: {objects.Count} objects");
-            foreach (var modelObject in objects)
+            foreach (Tekla.Structures.Model.ModelObject modelObject in objects)
                 _output.WriteLine("  " + TeklaHost.Describe(modelObject));
         }
     }

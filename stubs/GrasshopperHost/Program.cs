@@ -31,6 +31,8 @@ namespace GrasshopperHost
             if (withTekla)
                 StartTekla(teklaDll);
 
+            // Grasshopper's window opens as it starts; the plug-ins add their menus to it
+            new Grasshopper.GUI.GH_DocumentEditor();
             Instances.ComponentServer.LoadLibraries(paths[0]);
             PrintLibraries(Console.Out);
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>

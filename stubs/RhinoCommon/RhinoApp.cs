@@ -11,6 +11,9 @@ namespace Rhino
         /// <summary>The text last set on Rhino's command line.</summary>
         public static string CommandPrompt { get; private set; } = string.Empty;
 
+        /// <summary>Raised when Rhino's options change; nothing changes them here.</summary>
+        public static event EventHandler AppSettingsChanged;
+
         public static void SetCommandPrompt(string prompt)
         {
             CommandPrompt = prompt ?? string.Empty;

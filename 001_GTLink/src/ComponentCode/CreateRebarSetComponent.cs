@@ -209,7 +209,7 @@ namespace GTLink.Components
                     if (group != null && group.Any())
                     {
                         string multipleOrMax = "multiple";
-                        if (group[0] is GTModel.Geometry3d.FacetedBrep)
+                        if (group[0] is Tekla.Structures.Geometry3d.FacetedBrep)
                         {
                             if (solverInput.Guidelines != null && 
                                 solverInput.Guidelines.Any() && 

@@ -69,7 +69,7 @@ namespace GTLink.Components
                 try
                 {
                     foreach (string attributeString in attributeStrings)
-                        attributes.Add(Attributes.Parse(attributeString, true));
+                        attributes.Add(Tools.Attributes.Parse(attributeString, true));
                 }
                 catch (Exception ex)
                 {

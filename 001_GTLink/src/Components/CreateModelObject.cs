@@ -22,6 +22,9 @@ using System.Threading.Tasks;
 using Tekla.Structures.Catalogs;
 using Tekla.Structures.Geometry3d;
 using System.Threading;
+using Task = System.Threading.Tasks.Task;
+using Instances = Grasshopper.Instances;
+using Object = System.Object;
 
 namespace GTLink.Components
 {

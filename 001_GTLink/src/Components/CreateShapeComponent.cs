@@ -3,8 +3,6 @@ using Grasshopper.Kernel.Types;
 using GTLink.Catalog;
 using GTLink.Properties;
 using GTLink.Tools;
-using GTLink.Tools.Geometry;
-using GTLink.Tools.Geometry.TeklaToRhino;
 using Rhino.Geometry;
 using System;
 using System.Collections.Generic;
@@ -17,6 +15,9 @@ using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using static Grasshopper.Kernel.GH_ActiveObject;
 using static Tekla.Structures.Model.ModelObject;
+using Brep = Tekla.Structures.Model.Brep;
+using Plane = Rhino.Geometry.Plane;
+using Object = System.Object;
 
 namespace GTLink.Components
 {
@@ -114,7 +115,7 @@ namespace GTLink.Components
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            if (!IsConnectedToTekla(result: true))
+            if (!IsConnectedToTekla(showErrorMessage: true))
             {
                 return;
             }

@@ -11,7 +11,8 @@ using GTLink.Types;
 
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
-using Tekla.Structures.Model.SurfaceTreatment;
+using static Tekla.Structures.Model.SurfaceTreatment;
+using SurfaceTypeEnum = Tekla.Structures.Model.SurfaceTreatment.SurfaceTypeEnum;
 
 using Rho = Rhino.Geometry;
 
@@ -148,7 +149,7 @@ namespace GTLink.Components
 
                 try
                 {
-                    UDAs = udas.Select(u => Attributes.Parse(u, true)).ToList();
+                    UDAs = udas.Select(u => Tools.Attributes.Parse(u, true)).ToList();
                 }
                 catch (Exception ex)
                 {

@@ -20,7 +20,6 @@ using ModelObjectEnumerator = Tekla.Structures.Model.ModelObjectEnumerator;
 using GTLink.Properties;
 using GTLink.Tools;
 using GTLink.Types;
-using GTLink.IO;
 using static GTLink.Tools.AttributesIO;
 
 namespace GTLink.Components

@@ -53,7 +53,7 @@ namespace GTLink.Components
                 return;
             }
 
-            var parsedAttrs = attrs.Select(s => string.IsNullOrWhiteSpace(s) ? null : Attributes.Parse(s))
+            var parsedAttrs = attrs.Select(s => string.IsNullOrWhiteSpace(s) ? null : Tools.Attributes.Parse(s))
                 .ToList();
 
             if (parsedAttrs.Count > objects.Count)
@@ -203,7 +203,7 @@ namespace GTLink.Components
             {
                 obj.SetPhase(phase);
 
-                var children = AssemblyHelper.GetAllChildren(obj, recursive: true, assemblyOnly: true);
+                var children = AssemblyHelper.GetAllChildren(obj, explodeComponents: true);
 
                 foreach (var child in children)
                 {

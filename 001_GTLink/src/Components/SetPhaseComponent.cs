@@ -118,7 +118,7 @@ namespace GTLink.Components
 
                 if (obj is BaseComponent)
                 {
-                    var children = AssemblyHelper.GetAllChildren(obj, recursive: true, assemblyOnly: true);
+                    var children = AssemblyHelper.GetAllChildren(obj, explodeComponents: true);
 
                     foreach (var child in children)
                     {

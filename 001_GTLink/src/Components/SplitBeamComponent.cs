@@ -20,7 +20,7 @@ using Tekla.Structures.Model.Operations;
 using Tekla.Structures.Geometry3d;
 using System.Windows.Forms;
 using System.Drawing;
-using Tekla.Structures.Model.Solid;
+using static Tekla.Structures.Model.Solid;
 using System.Diagnostics.Contracts;
 using Grasshopper.Documentation;
 using System.Globalization;

@@ -3,7 +3,6 @@ using Tekla.Structures.Model;
 using Grasshopper.Kernel;
 
 
-using GTLink.MagneticRhinoObjects.Components;
 using GTLink.Tools;
 using GTLink.Properties;
 using System.Drawing;

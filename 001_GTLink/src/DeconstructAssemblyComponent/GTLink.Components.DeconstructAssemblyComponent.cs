@@ -1,4 +1,3 @@
-using GTLink.MagneticRhinoObjects.Components;
 
 using Grasshopper.Kernel;
 using GTLink.Tools;
@@ -47,7 +46,7 @@ namespace GTLink.Components
         {
             var hashtable = new System.Collections.Hashtable();
             obj.GetAllUserProperties(ref hashtable);
-            return Attributes.Parse(hashtable);
+            return Tools.Attributes.Parse(hashtable);
         }
 
         protected override void SolveInstance(IGH_DataAccess DA, IList<ModelObject> objects)

@@ -7,6 +7,7 @@ using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using Tekla.Structures.Solid;
 using Point = Tekla.Structures.Geometry3d.Point;
+using Brep = Rhino.Geometry.Brep;
 
 namespace GTLink.Tools
 {
@@ -181,7 +182,7 @@ namespace GTLink.Tools
         /// Get all vertices of the model object.
         /// This may extract duplicates, if multiple Teklas Solid.Faces share vertices.
         /// </summary>
-        public static IEnumerable<Point> GetVertices(ModelObject obj, Solid.SolidCreationTypeEnum creationType, bool includeCutObjects = true)
+        public static IEnumerable<Point> GetVertices(ModelObject obj, Solid.SolidCreationTypeEnum creationType = Solid.SolidCreationTypeEnum.NORMAL, bool includeCutObjects = true)
         {
             var vertices = new List<Point>();
             if (obj is BooleanPart && (obj as BooleanPart).Type == BooleanPart.BooleanTypeEnum.BOOLEAN_CUT && !includeCutObjects)
@@ -303,7 +304,7 @@ namespace GTLink.Tools
         }
 
         /// <param name="seamPointDirection">rotate list of points so that the reference point (shifted) is adjusted to a point that is the closest in the provided direction.</param>
-        public static PolylineCurve GetPolylineCurve(IEnumerable<Point> teklaPoints, Vector seamPointDirection = null)
+        public static PolylineCurve GetPolylineCurve(this IEnumerable<Point> teklaPoints, Vector seamPointDirection = null)
         {
             if (teklaPoints == null || teklaPoints.Any() == false)
             {

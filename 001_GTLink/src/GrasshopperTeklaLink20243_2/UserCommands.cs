@@ -23,6 +23,7 @@ using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
 using static Tekla.Structures.Model.ModelObject;
 using Part = Tekla.Structures.Model.Part;
+using Task = System.Threading.Tasks.Task;
 
 namespace GTLink
 {

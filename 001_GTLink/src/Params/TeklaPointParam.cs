@@ -13,7 +13,6 @@ using GTLink.Types;
 using Rhino.Collections;
 using Rhino.Display;
 using Rhino.Geometry;
-using Rhino.UI;
 using Tekla.Structures;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;

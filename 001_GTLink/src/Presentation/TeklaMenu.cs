@@ -17,6 +17,7 @@ using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
 using Grasshopper;
 using GTLink.Types;
+using Task = System.Threading.Tasks.Task;
 
 namespace GTLink
 {

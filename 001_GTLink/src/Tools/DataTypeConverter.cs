@@ -1,4 +1,4 @@
-using AttributesIO;
+using static GTLink.Tools.AttributesIO;
 using System;
 
 namespace GTLink.Tools

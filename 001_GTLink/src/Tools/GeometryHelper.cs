@@ -140,12 +140,12 @@ namespace GTLink.Tools
         }
 
         #region Point / Vector
-        public static Tekla.Structures.Geometry3d.Point GetTeklaPoint(Rhino.Geometry.Point3d point)
+        public static Tekla.Structures.Geometry3d.Point GetTeklaPoint(this Rhino.Geometry.Point3d point)
         {
             return new Tekla.Structures.Geometry3d.Point(point.X * Scale, point.Y * Scale, point.Z * Scale);
         }
 
-        public static Rhino.Geometry.Point3d GetRhinoPoint(Tekla.Structures.Geometry3d.Point point)
+        public static Rhino.Geometry.Point3d GetRhinoPoint(this Tekla.Structures.Geometry3d.Point point)
         {
             // Tekla might return Tekla.Structures.Geometry3d.Point or Tekla.Structures.Model.ContourPoint.
             return new Rhino.Geometry.Point3d(point.X * InvertedScale, point.Y * InvertedScale, point.Z * InvertedScale);
@@ -185,7 +185,7 @@ namespace GTLink.Tools
             return new Tekla.Structures.Geometry3d.LineSegment(GeometryHelper.GetTeklaPoint(line.From), GeometryHelper.GetTeklaPoint(line.To));
         }
 
-        public static Rhino.Geometry.Line GetRhinoLine(Tekla.Structures.Geometry3d.LineSegment line)
+        public static Rhino.Geometry.Line GetRhinoLine(this Tekla.Structures.Geometry3d.LineSegment line)
         {
             return new Rhino.Geometry.Line(GeometryHelper.GetRhinoPoint(line.StartPoint), GeometryHelper.GetRhinoPoint(line.EndPoint));
         }
@@ -202,17 +202,17 @@ namespace GTLink.Tools
             return new Tekla.Structures.Geometry3d.PolyLine(rectangle.ToPolyline().Select(p => GetTeklaPoint(p)));
         }
 
-        public static Rhino.Geometry.Polyline GetRhinoPolyline(Tekla.Structures.Geometry3d.PolyLine polyline)
+        public static Rhino.Geometry.Polyline GetRhinoPolyline(this Tekla.Structures.Geometry3d.PolyLine polyline)
         {
             return new Rhino.Geometry.Polyline(polyline.Points.Cast<Tekla.Structures.Geometry3d.Point>().Select(p => GetRhinoPoint(p)));
         }
 
-        public static Rhino.Geometry.Polyline GetRhinoPolyline(Tekla.Structures.Model.Contour contour)
+        public static Rhino.Geometry.Polyline GetRhinoPolyline(this Tekla.Structures.Model.Contour contour)
         {
             return new Rhino.Geometry.Polyline(contour.ContourPoints.Cast<Tekla.Structures.Model.ContourPoint>().Select(p => GetRhinoPoint(p)));
         }
 
-        public static IEnumerable<Rhino.Geometry.Point3d> GetRhinoPolygonPoints(Tekla.Structures.Model.Contour contour)
+        public static IEnumerable<Rhino.Geometry.Point3d> GetRhinoPolygonPoints(this Tekla.Structures.Model.Contour contour)
         {
             return contour.ContourPoints.Cast<Tekla.Structures.Model.ContourPoint>().Select(p => GetRhinoPoint(p));
         }
@@ -241,7 +241,7 @@ namespace GTLink.Tools
             };
         }
 
-        public static Rhino.Geometry.Circle GetRhinoCircle(Tekla.Structures.Model.ControlCircle circle)
+        public static Rhino.Geometry.Circle GetRhinoCircle(this Tekla.Structures.Model.ControlCircle circle)
         {
             Rhino.Geometry.Point3d center = GetRhinoPoint(circle.Point1);
             Rhino.Geometry.Point3d pointOnCircle = GetRhinoPoint(circle.Point2);
@@ -274,7 +274,7 @@ namespace GTLink.Tools
             return new Tekla.Structures.Geometry3d.Arc(GetTeklaPoint(center), GetTeklaPoint(pointOnCircle), GetTeklaVector(normal), 2 * Math.PI);
         }
 
-        public static Rhino.Geometry.Arc GetRhinoArc(Tekla.Structures.Geometry3d.Arc arc)
+        public static Rhino.Geometry.Arc GetRhinoArc(this Tekla.Structures.Geometry3d.Arc arc)
         {
             return new Rhino.Geometry.Arc(
                 GeometryHelper.GetRhinoPoint(arc.StartPoint),
@@ -314,7 +314,7 @@ namespace GTLink.Tools
         }
 
 
-        public static Rhino.Geometry.PolyCurve GetRhinoPolyCurve(Tekla.Structures.Geometry3d.Polycurve polyCurve)
+        public static Rhino.Geometry.PolyCurve GetRhinoPolyCurve(this Tekla.Structures.Geometry3d.Polycurve polyCurve)
         {
             Rhino.Geometry.PolyCurve result = new Rhino.Geometry.PolyCurve();
 
@@ -342,7 +342,7 @@ namespace GTLink.Tools
 
         #endregion
 
-        public static bool IsPolyLine(Tekla.Structures.Geometry3d.Polycurve polyCurve)
+        public static bool IsPolyLine(this Tekla.Structures.Geometry3d.Polycurve polyCurve)
         {
             foreach (var curve in polyCurve)
             {
@@ -354,7 +354,7 @@ namespace GTLink.Tools
             return true;
         }
 
-        public static IEnumerable<Tekla.Structures.Geometry3d.Point> GetPolylinePoints(Tekla.Structures.Geometry3d.Polycurve polyCurve)
+        public static IEnumerable<Tekla.Structures.Geometry3d.Point> GetPolylinePoints(this Tekla.Structures.Geometry3d.Polycurve polyCurve)
         {
             var result = polyCurve.Select(c => c.StartPoint).ToList();
             result.Add(polyCurve.Last().EndPoint);
@@ -399,7 +399,7 @@ namespace GTLink.Tools
             };
         }
 
-        public static Tekla.Structures.Geometry3d.CoordinateSystem GetTeklaCoordinateSystem(Rhino.Geometry.Plane plane, bool rotateY = false)
+        public static Tekla.Structures.Geometry3d.CoordinateSystem GetTeklaCoordinateSystem(this Rhino.Geometry.Plane plane, bool rotateY = false)
         {
             Tekla.Structures.Geometry3d.Point origin = GetTeklaPoint(plane.Origin);
             Tekla.Structures.Geometry3d.Vector axisX = GetTeklaVector(plane.XAxis);
@@ -408,17 +408,17 @@ namespace GTLink.Tools
             return new Tekla.Structures.Geometry3d.CoordinateSystem(origin, axisX, axisY);
         }
 
-        public static Rhino.Geometry.Plane GetRhinoPlane(Tekla.Structures.Geometry3d.GeometricPlane plane)
+        public static Rhino.Geometry.Plane GetRhinoPlane(this Tekla.Structures.Geometry3d.GeometricPlane plane)
         {
             return new Rhino.Geometry.Plane(GetRhinoPoint(plane.Origin), GetRhinoVector(plane.Normal));
         }
 
-        public static Rhino.Geometry.Plane GetRhinoPlane(Tekla.Structures.Model.Plane plane)
+        public static Rhino.Geometry.Plane GetRhinoPlane(this Tekla.Structures.Model.Plane plane)
         {
             return new Rhino.Geometry.Plane(GetRhinoPoint(plane.Origin), GetRhinoVector(plane.AxisX), GetRhinoVector(plane.AxisY));
         }
 
-        public static Rhino.Geometry.Plane GetRhinoPlane(Tekla.Structures.Geometry3d.CoordinateSystem coordSys, bool rotateY = false)
+        public static Rhino.Geometry.Plane GetRhinoPlane(this Tekla.Structures.Geometry3d.CoordinateSystem coordSys, bool rotateY = false)
         {
             Rhino.Geometry.Point3d origin = GetRhinoPoint(coordSys.Origin);
             Rhino.Geometry.Vector3d axisX = GetRhinoVector(coordSys.AxisX);
@@ -1000,7 +1000,7 @@ namespace GTLink.Tools
             return mesh;
         }
 
-        public static Rhino.Geometry.Mesh GetRhinoMesh(Tekla.Structures.Model.Solid solid)
+        public static Rhino.Geometry.Mesh GetRhinoMesh(this Tekla.Structures.Model.Solid solid)
         {
             if (solid == null) return null;
             List<Rhino.Geometry.Mesh> meshes = new List<Rhino.Geometry.Mesh>();
@@ -1053,7 +1053,7 @@ namespace GTLink.Tools
             return returnMesh;
         }
 
-        public static Rhino.Geometry.Mesh GetRhinoMesh(Tekla.Structures.Geometry3d.FacetedBrep teklaBrep)
+        public static Rhino.Geometry.Mesh GetRhinoMesh(this Tekla.Structures.Geometry3d.FacetedBrep teklaBrep)
         {
             List<Rhino.Geometry.Mesh> meshes = new List<Rhino.Geometry.Mesh>();
             foreach (Tekla.Structures.Geometry3d.FacetedBrepFace face in teklaBrep.Faces)

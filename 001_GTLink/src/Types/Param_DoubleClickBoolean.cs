@@ -13,13 +13,15 @@ namespace GTLink.Types
         {
         }
 
-        public Param_DoubleClickBoolean(IGH_InstanceDescription tag, GH_ParamAccess access)
+        public Param_DoubleClickBoolean(IGH_InstanceDescription tag, GH_ParamAccess access = GH_ParamAccess.item)
         {
             Name = tag.Name;
             NickName = tag.NickName;
             Description = tag.Description;
             base.Access = access;
         }
+
+        public Param_DoubleClickBoolean(IGH_InstanceDescription tag, bool defaultValue) : this(tag, GH_ParamAccess.item, defaultValue) { }
 
         public Param_DoubleClickBoolean(IGH_InstanceDescription tag, GH_ParamAccess access, bool @default) :
             this(

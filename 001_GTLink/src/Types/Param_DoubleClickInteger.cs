@@ -24,6 +24,8 @@ namespace GTLink.Types
             DefaultRecipientType = defaultRecipient;
         }
 
+        public Param_DoubleClickInteger(IGH_InstanceDescription tag, Type componentControl) : this(tag, GH_ParamAccess.item, componentControl) { }
+
         public Param_DoubleClickInteger(IGH_InstanceDescription tag, GH_ParamAccess access, string @default,
             Type defaultSource, Type defaultRecipient = null) : this(tag, access, defaultSource, defaultRecipient)
         {

@@ -25,6 +25,8 @@ namespace GTLink.Types
             DefaultRecipientType = defaultRecipient;
         }
 
+        public Param_DoubleClickString(IGH_InstanceDescription tag, Type componentType) : this(tag, GH_ParamAccess.item, componentType) { }
+
         public Param_DoubleClickString(IGH_InstanceDescription tag, GH_ParamAccess access, string @default,
             Type defaultSource, Type defaultRecipient = null) : this(tag, access, defaultSource, defaultRecipient)
         {

@@ -9,6 +9,7 @@ namespace GTLink.Types
 		[Description("Concrete finish")]
 		ConcreteFinish,
 		[Description("Concrete cover")]
-		ConcreteCover
+		ConcreteCover,
+		Slab
 	}
 }

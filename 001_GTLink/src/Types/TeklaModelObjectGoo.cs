@@ -14,10 +14,7 @@ namespace GTLink.Types
     using ControlPoint = Tekla.Structures.Model.ControlPoint;
     using ControlPolycurve = Tekla.Structures.Model.ControlPolycurve;
     using ControlCircle = Tekla.Structures.Model.ControlCircle;
-    using Plane = Tekla.Structures.Geometry3d.Plane;
-    using ArcByPoints = Tekla.Structures.Geometry3d.ArcByPoints;
     using Line = Tekla.Structures.Geometry3d.Line;
-    using Polygon = Tekla.Structures.Geometry3d.Polygon;
 
     using Rhino;
     using Rhino.Geometry;

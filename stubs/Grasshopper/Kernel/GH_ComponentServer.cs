@@ -24,6 +24,7 @@ namespace Grasshopper.Kernel
             Guid = sample.ComponentGuid;
             Name = sample.Name;
             NickName = sample.NickName;
+            Desc = new GH_InstanceDescription(sample.Name, sample.NickName, sample.Description, sample.Category, sample.SubCategory);
             LibraryGuid = libraryId;
             Kind = sample is IGH_Param ? GH_ObjectType.Parameter
                 : sample is IGH_Component ? GH_ObjectType.Component
@@ -34,6 +35,7 @@ namespace Grasshopper.Kernel
         public Guid Guid { get; }
         public string Name { get; }
         public string NickName { get; }
+        public IGH_InstanceDescription Desc { get; }
         public Guid LibraryGuid { get; }
         public GH_ObjectType Kind { get; }
 
@@ -49,6 +51,17 @@ namespace Grasshopper.Kernel
         public List<GH_AssemblyInfo> Libraries => _libraries;
 
         public IEnumerable<GH_ObjectProxy> ObjectProxies => _proxies;
+
+        public GH_ObjectProxy EmitObjectProxy(Guid id) => _proxies.FirstOrDefault(p => p.Guid == id);
+
+        public IGH_DocumentObject EmitObject(Guid id) => EmitObjectProxy(id)?.CreateInstance();
+
+        /// <summary>The toolbar is not drawn here; category looks are not kept.</summary>
+        public void AddCategoryIcon(string category, System.Drawing.Bitmap icon) { }
+
+        public void AddCategoryShortName(string category, string shortName) { }
+
+        public void AddCategorySymbolName(string category, char symbol) { }
 
         /// <summary>Loads every .gha file in a folder, as Grasshopper loads its Libraries folder.</summary>
         public void LoadLibraries(string folder)

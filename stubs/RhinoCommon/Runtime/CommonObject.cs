@@ -3,5 +3,13 @@ namespace Rhino.Runtime
 {
     public abstract class CommonObject
     {
+        public bool IsValid => IsValidWithLog(out _);
+
+        /// <summary>Whether the object is usable; log says why not.</summary>
+        public virtual bool IsValidWithLog(out string log)
+        {
+            log = string.Empty;
+            return true;
+        }
     }
 }

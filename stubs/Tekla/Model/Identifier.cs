@@ -31,6 +31,10 @@ namespace Tekla.Structures
 
         public bool Equals(Identifier other) => other != null && ID == other.ID && GUID == other.GUID;
 
+        public override bool Equals(object obj) => Equals(obj as Identifier);
+
+        public override int GetHashCode() => ID != 0 ? ID : GUID.GetHashCode();
+
         public override string ToString() => ID.ToString();
     }
 }

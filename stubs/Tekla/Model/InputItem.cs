@@ -1,4 +1,4 @@
-// Stand-in for Tekla Structures' InputItem: one item of a pick (a part, or a polygon of points).
+// Stand-in for Tekla Structures' InputItem: one item of a component's input or of a pick.
 namespace Tekla.Structures.Model
 {
     public class InputItem
@@ -9,8 +9,9 @@ namespace Tekla.Structures.Model
             INPUT_N_OBJECTS,
             INPUT_1_POINT,
             INPUT_2_POINTS,
-            INPUT_N_POINTS,
             INPUT_POLYGON,
+            INPUT_1_PART,
+            INPUT_2_PARTS,
             INPUT_3DPOLYGON,
             INPUT_PART
         }

@@ -1,6 +1,7 @@
-// Stand-in for Tekla Structures' ModelObjectEnumerator: walks a list of model objects.
+// Stand-in for Tekla Structures' ModelObjectEnumerator: walks copies of model objects read from the model.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Tekla.Structures.Model
 {
@@ -9,10 +10,14 @@ namespace Tekla.Structures.Model
         private readonly IList<ModelObject> _objects;
         private int _index = -1;
 
-        internal ModelObjectEnumerator(IList<ModelObject> objects)
+        /// <summary>Walks copies of the objects, so that changing them changes nothing in the model.</summary>
+        internal ModelObjectEnumerator(IEnumerable<ModelObject> objects)
         {
-            _objects = objects;
+            _objects = objects.Where(o => o != null).Select(o => o.Copy()).ToList();
         }
+
+        /// <summary>Tekla's read-ahead of objects; nothing to read ahead here.</summary>
+        public static bool AutoFetch { get; set; }
 
         public bool SelectInstances { get; set; } = true;
 
@@ -26,6 +31,8 @@ namespace Tekla.Structures.Model
 
         public int GetSize() => _objects.Count;
 
-        public IEnumerator GetEnumerator() => this;
+        public ModelObjectEnumerator GetEnumerator() => this;
+
+        IEnumerator IEnumerable.GetEnumerator() => this;
     }
 }

@@ -1,16 +1,14 @@
-// Stand-in for Tekla Structures' work plane: the stand-in's work plane is always the global one.
-using Tekla.Structures.Geometry3d;
-
+// Stand-in for Tekla Structures' work plane: the model's current transformation plane, global until set.
 namespace Tekla.Structures.Model
 {
     public class WorkPlaneHandler
     {
-        public TransformationPlane GetCurrentTransformationPlane() => new TransformationPlane();
-    }
+        public TransformationPlane GetCurrentTransformationPlane() => ModelStore.WorkPlane;
 
-    public class TransformationPlane
-    {
-        public Matrix TransformationMatrixToLocal { get; } = new Matrix();
-        public Matrix TransformationMatrixToGlobal { get; } = new Matrix();
+        public bool SetCurrentTransformationPlane(TransformationPlane plane)
+        {
+            ModelStore.WorkPlane = plane ?? new TransformationPlane();
+            return true;
+        }
     }
 }

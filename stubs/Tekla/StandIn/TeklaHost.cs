@@ -12,15 +12,19 @@ namespace Tekla.Structures.StandIn
         private static readonly Queue<IList<object>> _picks = new Queue<IList<object>>();
         private static List<Identifier> _selection = new List<Identifier>();
 
-        /// <summary>Opens a new empty model, as a user does in Tekla before starting Grasshopper.</summary>
+        /// <summary>Opens a new empty model, as a user does in Tekla before starting Grasshopper; when a model was
+        /// open already, the handlers of Tekla's ModelLoad event are told.</summary>
         public static void OpenModel(string name = "Model", string path = "")
         {
+            bool again = ModelStore.IsOpen;
             ModelStore.Open(name, path);
             lock (_picks)
             {
                 _picks.Clear();
                 _selection = new List<Identifier>();
             }
+            if (again)
+                Events.RaiseModelLoad();
         }
 
         public static bool IsModelOpen => ModelStore.IsOpen;
@@ -35,44 +39,69 @@ namespace Tekla.Structures.StandIn
             return stored?.Copy();
         }
 
-        /// <summary>One line about an object: its type, ID, GUID and the values it holds.</summary>
+        /// <summary>One line about an object: its type, ID, GUID, the values it holds (but empty ones), the objects it
+        /// refers to or hangs on (#ID), an assembly's members, and the phase and user properties the model keeps for it.</summary>
         public static string Describe(ModelObject modelObject)
         {
             var parts = new List<string> { modelObject.GetType().Name, modelObject.Identifier.ID.ToString(), modelObject.Identifier.GUID.ToString() };
             foreach (var member in Members(modelObject))
                 Describe(member.Key, member.Value, parts, 0);
+            if (modelObject is Assembly assembly)
+            {
+                parts.Add("MainPart=" + Simple(assembly.GetMainPart(), false));
+                Describe("Secondaries", assembly.GetSecondaries(), parts, 0);
+                Describe("SubAssemblies", assembly.GetSubAssemblies(), parts, 0);
+            }
+            List<string> on = modelObject.HangsOn().Where(o => o != null).Select(o => Simple(o, false)).Where(t => !parts.Any(p => p.EndsWith("=" + t))).ToList();
+            if (on.Count > 0)
+                parts.Add($"On=[{string.Join("; ", on)}]");
+            ModelStore.ObjectData data = ModelStore.DataOf(modelObject.Identifier);
+            if (data != null && data.Phase != 1)
+                parts.Add("Phase=" + data.Phase);
+            foreach (var property in data?.User ?? new Dictionary<string, object>())
+                parts.Add($"UDA.{property.Key}={Simple(property.Value, false)}");
             return string.Join(" ", parts);
         }
 
         private static void Describe(string name, object value, List<string> parts, int depth)
         {
-            if (value == null || value is ModelObject || value is Identifier || value is Delegate)
+            string simple = Simple(value, true);
+            if (value == null || value is Identifier || value is Delegate || simple == string.Empty)
                 return;
-            if (Simple(value) != null)
+            if (simple != null)
             {
-                parts.Add($"{name}={Simple(value)}");
+                parts.Add($"{name}={simple}");
                 return;
             }
             if (value is System.Collections.IEnumerable items)
             {
-                var texts = items.Cast<object>().Select(i => Simple(i) ?? i?.GetType().Name).ToList();
+                var texts = items.Cast<object>().Select(i => Simple(i, false) ?? i?.GetType().Name).ToList();
                 if (texts.Count > 0)
                     parts.Add($"{name}=[{string.Join("; ", texts)}]");
                 return;
             }
-            if (depth < 2)
-                foreach (var member in Members(value))
+            var members = Members(value).ToList();
+            if (members.Count == 1)
+                Describe(name, members[0].Value, parts, depth);
+            else if (depth < 2)
+                foreach (var member in members)
                     Describe(name + "." + member.Key, member.Value, parts, depth + 1);
         }
 
-        private static string Simple(object value)
+        /// <summary>A plain value as text (an object in the model as #ID); empty for an empty value when asked to skip
+        /// those; null for other values.</summary>
+        private static string Simple(object value, bool skipEmpty)
         {
             switch (value)
             {
                 case null: return null;
-                case string text: return text.Length == 0 ? "\"\"" : text.Contains(" ") ? $"\"{text}\"" : text;
-                case double number: return number.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+                case ModelObject modelObject: return "#" + modelObject.Identifier.ID;
+                case string text: return text.Length == 0 ? (skipEmpty ? string.Empty : "\"\"") : text.Contains(" ") ? $"\"{text}\"" : text;
+                case double number: return skipEmpty && number == 0 ? string.Empty : number.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
                 case Geometry3d.Point point: return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
+                case Enum _ when skipEmpty && char.IsDigit(value.ToString()[0]): return string.Empty;
+                case int number when skipEmpty && number == 0: return string.Empty;
+                case bool flag when skipEmpty && !flag: return string.Empty;
                 case Enum _: case bool _: case int _: case Guid _: return value.ToString();
                 default: return null;
             }

@@ -3,7 +3,6 @@ using Grasshopper.Kernel;
 using GTLink.Tools;
 using GTLink.Types;
 using Tekla.Structures.Model;
-using Color = Tekla.Structures.Model.Color;
 
 
 namespace GTLink.Components

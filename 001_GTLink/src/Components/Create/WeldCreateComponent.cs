@@ -6,7 +6,6 @@ using Grasshopper.Kernel.Types;
 using GTLink.Tools;
 using GTLink.Types;
 using Tekla.Structures.Model;
-using Color = Tekla.Structures.Model.Color;
 
 
 namespace GTLink.Components
@@ -138,7 +137,7 @@ namespace GTLink.Components
 
         protected override SolverInputs GetSolverInput(IGH_DataAccess DA)
         {
-            var solverInputs = new SolverInputs(emptyInputs:false, justPropertyChange:false);
+            var solverInputs = new SolverInputs(emptyInputs:false, badInputs:false);
             
             var weldCurve = GetWeldCurve(DA);
 

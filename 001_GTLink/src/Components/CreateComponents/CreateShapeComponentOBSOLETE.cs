@@ -15,6 +15,7 @@ using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using TG = Tekla.Structures.Geometry3d;
 using Brep = Tekla.Structures.Model.Brep;
+using Object = System.Object;
 
 namespace GTLink.Components
 {

@@ -1,5 +1,3 @@
-using GTLink.DataClasses;
-using GTLink.Extensions.Grasshopper;
 using GTLink.Tools;
 using GTLink.Types;
 using Grasshopper.Kernel;
@@ -151,7 +149,7 @@ namespace GTLink.Components
             {
                 try
                 {
-                    output.UDAs = Attributes.Parse(udaInput, true);
+                    output.UDAs = Tools.Attributes.Parse(udaInput, true);
                 }
                 catch(Exception ex)
                 {

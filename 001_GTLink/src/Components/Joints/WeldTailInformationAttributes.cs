@@ -1,6 +1,4 @@
 using Grasshopper.Kernel;
-using GTLink.DataClasses;
-using GTLink.Extensions.Grasshopper;
 using GTLink.Tools;
 using GTLink.Types;
 using System.Collections.Generic;

@@ -37,7 +37,7 @@ namespace GTLink.Catalog
             return GetComponentString(item.Name, item.Number, item.Type.ToString());
         }
 
-        public static string GetComponentString(BaseComponent component)
+        public static string GetComponentString(this BaseComponent component)
         {
             if (component == null) return null;
 
@@ -52,7 +52,7 @@ namespace GTLink.Catalog
             return $"{name}; {number}{(!string.IsNullOrWhiteSpace(typeName) ? $"; {typeName}" : "")}";
         }
 
-        public static string GetComponentDescription(BaseComponent component)
+        public static string GetComponentDescription(this BaseComponent component)
         {
             if (component == null) return null;
             ComponentItem item = (GetComponentItem(GetComponentString(component)) ?? new ComponentItem());

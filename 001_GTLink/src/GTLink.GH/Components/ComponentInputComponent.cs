@@ -114,13 +114,13 @@ namespace GTLink.Components
             ExpireSolution(true);
         }
 
-        protected override void RegisterInputParams(IGH_InputParamManager pManager)
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             // Add default parameters to prompt the user to use the VariableParamMaintenance if no input items have been pressent in the Tekla plugin
             pManager.AddGenericParameter(ParamInfos.ComponentInputInput.Name, ParamInfos.ComponentInputInput.NickName, ParamInfos.ComponentInputInput.Description, GH_ParamAccess.list);
         }
 
-        protected override void RegisterOutputParams(IGH_OutputParamManager pManager)
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
             pManager.AddGenericParameter(ParamInfos.PluginInput.Name, ParamInfos.PluginInput.NickName, ParamInfos.PluginInput.Description, GH_ParamAccess.item);
         }

@@ -166,7 +166,7 @@ namespace GTLink.Components
         protected override SolverInputs GetSolverInput(IGH_DataAccess DA)
         {
             // Define the result
-            SolverInputs result = new SolverInputs(bugFix: false, ignoreSitchCheck: false);
+            SolverInputs result = new SolverInputs(emptyInputs: false, badInputs: false);
             SurfaceObjectSolverInput data = new SurfaceObjectSolverInput();
 
             // Preserve tree structure
@@ -198,7 +198,7 @@ namespace GTLink.Components
             {
                 try
                 {
-                    UDAs = udaStrings.Select(u => Attributes.Parse(u, supressWarning: true)).ToList();
+                    UDAs = udaStrings.Select(u => Tools.Attributes.Parse(u, supressWarning: true)).ToList();
                 }
                 catch (Exception ex)
                 {

@@ -10,7 +10,6 @@ using System.Linq;
 using Tekla.Structures.Model;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
-using Tekla.Structures.Model.Catalogs;
 
 namespace GTLink.Components
 {

@@ -5,7 +5,7 @@ using Tekla.Structures.Model.UI;
 
 namespace GTLink.Tools;
 
-interface IRebarSetBaseModifierSolverInput : ISolverInput
+public interface IRebarSetBaseModifierSolverInput : ISolverInput
 {
     IList<Tekla.Structures.Model.ModelObject> FatherRebarSet { get; set; }
     IList<Tuple<Contour, int>> Curves { get; set; }

@@ -108,13 +108,13 @@ namespace GTLink.Tools
             return ModelObject.ModelObjectEnum.WORKAREA;
         }
 
-        public static bool ObjectIsEnumType(ModelObject obj, ModelObject.ModelObjectEnum type)
+        public static bool ObjectIsEnumType(this ModelObject obj, ModelObject.ModelObjectEnum type)
         {
             return EnumToType.ContainsKey(type) && obj.GetType() == EnumToType[type];
         }
     }
 
-    public class AssemblyHelper
+    public static class AssemblyHelper
     {
         public class AssemblyData
         {
@@ -274,7 +274,7 @@ namespace GTLink.Tools
             return assemblyParts.Values.ToList();
         }
 
-        public static IEnumerable<ModelObject> GetAllChildren(ModelObject obj, bool explodeComponents, bool includeExplodedObjectInstances = false)
+        public static List<ModelObject> GetAllChildren(ModelObject obj, bool explodeComponents = false, bool includeExplodedObjectInstances = false)
         {
             if (obj is Part)
             {
@@ -380,7 +380,7 @@ namespace GTLink.Tools
         /// <summary>
         /// Gets the main part of a component
         /// </summary>
-        public static ModelObject GetComponentMainpart(Component component)
+        public static ModelObject GetComponentMainpart(this Component component)
         {
             var inputs = component.GetComponentInput();
             foreach (InputItem input in inputs)

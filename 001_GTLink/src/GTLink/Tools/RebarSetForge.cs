@@ -5,7 +5,6 @@ using GTLink.Types;
 using Rhino.Geometry;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
-using Polycurve = Rhino.Geometry.Polycurve;
 using Vector = Tekla.Structures.Geometry3d.Vector;
 
 namespace GTLink.Tools
@@ -210,7 +209,7 @@ namespace GTLink.Tools
                     rebarGuidelineObject.Spacing = GetRebarSpacingFromGuideLineAttributes(a);
 
                     rebarGuidelineObject.FollowEdges = a.FollowEdges;
-                    rebarGuidelineObject.ChamferType = a.ChamferType;
+                    rebarGuidelineObject.ChamferType = (int)a.ChamferType;
 
                     rebarGuidelineObject.Spacing.InheritOffsetsFromPrimary = a.InheritOffsetsFromPrimary;
                     rebarGuidelineObject.Spacing.InheritFromPrimary = a.InheritSpacingsFromPrimary;
@@ -225,7 +224,7 @@ namespace GTLink.Tools
         {
             RebarSpacing rebarSpacing;
             double spacing = guideLineAttributes.TargetSpace != 0 ? guideLineAttributes.TargetSpace : 200;
-            RebarSpacing.ExcludeTypeEnum excludeType = guideLineAttributes.ExcludeType;
+            RebarSpacing.ExcludeTypeEnum excludeType = (RebarSpacing.ExcludeTypeEnum)guideLineAttributes.ExcludeType;
             if (guideLineAttributes.SpacingType == BaseRebarGroup.RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_NUMBER)
             {
                 rebarSpacing = new RebarSpacing()

@@ -6,6 +6,7 @@ using System.Linq;
 using Tekla.Structures;
 using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
+using Task = System.Threading.Tasks.Task;
 
 namespace GTLink.Tools
 {

@@ -25,6 +25,7 @@ namespace GTLink.Tools
         {
             Inputs.Add(input);
         }
+        public ISolverInput this[int index] => Inputs[index];
         public void Add(ISolverInput input)
         {
             Inputs.Add(input);

@@ -4,7 +4,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using GTLink.Types;
-using Polyline = Tekla.Structures.Geometry3d.Polyline;
 using GTLink.Tools;
 using Point = System.Drawing.Point;
 using Rhino.Geometry;

@@ -1,9 +1,7 @@
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using Tekla.Structures.Datatype;
-using GTLink.Helpers;
 using Tekla.Structures.Model;
-using GTLink.External;
 using Grasshopper.Kernel.Types;
 using GTLink.Tools;
 using GTLink.Properties;

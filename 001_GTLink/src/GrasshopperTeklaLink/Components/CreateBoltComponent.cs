@@ -10,6 +10,8 @@ using System.Linq;
 using Tekla.Structures.Filtering;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
+using BoltHoleAttributes = GTLink.Types.BoltHoleAttributes;
+using Point = Tekla.Structures.Geometry3d.Point;
 
 namespace GTLink.Components
 {

@@ -92,7 +92,7 @@ namespace GTLink.Components
             {
                 try
                 {
-                    uDAsQuery = [.. udaQuery.Select(u => Attributes.Parse(u, true))];
+                    uDAsQuery = [.. udaQuery.Select(u => Tools.Attributes.Parse(u, true))];
                 }
                 catch (Exception ex)
                 {
@@ -116,10 +116,10 @@ namespace GTLink.Components
 
             //Check DistanceX and DistanceY lists and extend function
             if (distanceYQuery.Count > distanceXQuery.Count)
-                distanceXQuery.AddRange(Enumerable.Repeat(distanceYQuery[^1], distanceYQuery.Count - distanceXQuery.Count));
+                distanceXQuery.AddRange(Enumerable.Repeat(distanceYQuery[distanceYQuery.Count - 1], distanceYQuery.Count - distanceXQuery.Count));
 
             if (distanceXQuery.Count > distanceYQuery.Count)
-                distanceYQuery.AddRange(Enumerable.Repeat(distanceXQuery[^1], distanceXQuery.Count - distanceYQuery.Count));
+                distanceYQuery.AddRange(Enumerable.Repeat(distanceXQuery[distanceXQuery.Count - 1], distanceXQuery.Count - distanceYQuery.Count));
 
             var chamfers = distanceXQuery
                 .Zip(distanceYQuery, (x, y) => new Chamfer(x, y, Chamfer.ChamferTypeEnum.CHAMFER_LINE))

@@ -12,6 +12,7 @@ using System.Threading;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
 using PI = Tekla.Structures.Model.Position;
+using Point = Tekla.Structures.Geometry3d.Point;
 
 namespace GTLink.Components
 {

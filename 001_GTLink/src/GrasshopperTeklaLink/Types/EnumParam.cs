@@ -36,11 +36,12 @@ namespace GTLink.Types
                     AddNamedValue(kvp.Value, kvp.Key);
             }
         }
+        public EnumParam(IGH_InstanceDescription tag, TEnum defaultValue) : this(tag, GH_ParamAccess.item, defaultValue) { }
         public EnumParam(IGH_InstanceDescription tag, GH_ParamAccess access, Type componentType = null,
             bool sortByName = false)
             : this(tag, componentType, sortByName) => Access = access;
         public EnumParam(IGH_InstanceDescription tag, GH_ParamAccess access, object @default, Type componentType = null,
-            bool sortByName = false)
+            bool sortByName = false, bool multiselection = false)
             : this(tag, access, componentType, sortByName) => SetPersistentData(@default);
 
         public override void AppendAdditionalMenuItems(ToolStripDropDown menu)

@@ -14,6 +14,7 @@ using Grasshopper.Kernel.Attributes;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.GUI;
 using GTLink.Properties;
+using Point = Tekla.Structures.Geometry3d.Point;
 
 namespace GTLink.Types
 {

@@ -23,6 +23,7 @@ using BooleanPart = Tekla.Structures.Model.BooleanPart;
 using Line = Rhino.Geometry.Line;
 using Plane = Rhino.Geometry.Plane;
 using Brep = Tekla.Structures.Model.Brep;
+using Mesh = Rhino.Geometry.Mesh;
 
 namespace GTLink.Types
 {

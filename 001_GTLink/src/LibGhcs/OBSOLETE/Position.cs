@@ -5,13 +5,12 @@ using System.Linq;
 using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using GTLink.Enums;
 using GTLink.Properties;
 using GTLink.Types;
 using Rhino.Geometry;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
-using Tekla.Structures.Model.Solid;
+using static Tekla.Structures.Model.Solid;
 using Tekla.Structures.Model.UI;
 using Plane = Rhino.Geometry.Plane;
 

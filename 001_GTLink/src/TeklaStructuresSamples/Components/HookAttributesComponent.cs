@@ -67,7 +67,7 @@ namespace GTLink.Components
             hookAttributes.EndHookLength = hookAttributes.StartHookLength;
             hookAttributes.EndHookRotation = hookAttributes.StartHookRotation;
 
-            Message = ObjectToEnumValue<RebarHookData.RebarHookShapeEnum>(hookAttributes.StartHookShape).ToString().Replace("HOOK_","").ToTitleCase();
+            Message = EnumHelpers.ObjectToEnumValue<RebarHookData.RebarHookShapeEnum>(hookAttributes.StartHookShape).ToString().Replace("HOOK_","").ToTitleCase();
 
             DA.SetData(ParamInfos.HookAttributes.Name, new HookAttributesGoo(hookAttributes.GetAttributes()));
         }

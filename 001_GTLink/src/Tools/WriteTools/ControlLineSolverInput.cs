@@ -17,7 +17,7 @@ namespace GTLink.Tools
         protected override void PreModifyObject(int i, ControlLine line)
         {
             line.Line = Lines[i];
-            line.Color = Colors.ElementAtOrLast(i);
+            line.Color = (ControlLine.ControlLineColorEnum)Colors.ElementAtOrLast(i);
             line.LineType = LineTypes.ElementAtOrLast(i);
             base.PreModifyObject(i, line);
         }

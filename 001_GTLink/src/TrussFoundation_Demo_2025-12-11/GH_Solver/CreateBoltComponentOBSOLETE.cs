@@ -5,15 +5,14 @@ using Grasshopper.Kernel.Types;
 using GTLink.Components;
 using GTLink.Tools;
 using GTLink.Types;
-using Rhino.DocObjects;
 using Rhino.Geometry;
-using Rhino.Input;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.Model;
+using BoltHoleAttributes = GTLink.Types.BoltHoleAttributes;
 using GH_IO.Serialization;
 using Point = Tekla.Structures.Geometry3d.Point;
 using Arc = Rhino.Geometry.Arc;
@@ -66,7 +65,7 @@ namespace GTLink.Components
         //!!!IMPORTANT!!! DO NOT USE the SolveInstance method, use GetSolverInput method instead
         protected override SolverInputs GetSolverInput(IGH_DataAccess DA)
         {
-            var solverInputs = new SolverInputs(emptyInputs: false, deferred: false);
+            var solverInputs = new SolverInputs(emptyInputs: false, badInputs: false);
 
             List<GH_Goo<BoltAttributes>> boltAttributesInput = new List<GH_Goo<BoltAttributes>>();
             var boltGroupAttributesInput = new BoltGroupAttributesGoo(new BoltGroupAttributes());

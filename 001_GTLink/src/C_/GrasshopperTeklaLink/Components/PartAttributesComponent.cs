@@ -2,7 +2,6 @@ using GH_IO.Serialization;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
-using Rhino.RDK;
 using GTLink.Types;
 using GTLink.Tools;
 using System;
@@ -57,7 +56,7 @@ namespace GTLink.Components
             {
                 try
                 {
-                    attr.UDAs = Attributes.Parse(udaInput, true);
+                    attr.UDAs = Tools.Attributes.Parse(udaInput, true);
                 }
                 catch (Exception ex)
                 {

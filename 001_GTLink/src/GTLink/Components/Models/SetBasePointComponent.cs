@@ -10,6 +10,7 @@ using Tekla.Structures.Dialog;
 using Tekla.Structures.Model;
 using Tekla.Structures.Model.UI;
 using Tekla.Structures.Filtering.Categories;
+using Task = System.Threading.Tasks.Task;
 
 namespace GTLink.Components
 {

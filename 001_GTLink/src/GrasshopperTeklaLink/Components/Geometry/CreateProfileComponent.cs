@@ -125,7 +125,7 @@ namespace GTLink.Components
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, $"Section (i.e. profile subtype) names can be max 20 char, so the section name was truncated to \"{trueName}\". Watch out for duplicates.");
             }
 
-            double toleranceMm = ToleranceMm;
+            decimal toleranceMm = ToleranceMm;
             int maxPointCount = MaxControlPointCount;
             bool includesPlane = true;
             var teklaOutline = GeometryRhino2Tekla.GetBoundaryPoints(new[] { outlineGhCurve }, includesPlane, maxPointCount, toleranceMm).First();
@@ -201,13 +201,13 @@ namespace GTLink.Components
 
         private void CreateTeklaProfile(string profileName, string sectionName, IList<Point> outline, IList<IList<Point>> holes = null)
         {
-            outline = GeometryHelper.OrientCurve(outline, orientAsPositive: true);
+            outline = GeometryHelper.OrientCurve(outline, positive: true);
             string allPointsText = GetLisPointText(outline, 1);
             if (holes != null)
             {
                 for (int i = 0; i < holes.Count; i++)
                 {
-                    var hole = GeometryHelper.OrientCurve(holes[i], orientAsPositive: false);
+                    var hole = GeometryHelper.OrientCurve(holes[i], positive: false);
                     allPointsText += GetLisPointText(hole, (i + 1) * 1000 + 1);
                 }
             }

@@ -11,7 +11,7 @@ using GTLink.Tools;
 using GTLink.Types;
 using Rhino.Geometry;
 using Tekla.Structures.Model;
-using Tekla.Structures.Model.Solid;
+using static Tekla.Structures.Model.Solid;
 using ModelObject = Tekla.Structures.Model.ModelObject;
 
 namespace GTLink.Components;

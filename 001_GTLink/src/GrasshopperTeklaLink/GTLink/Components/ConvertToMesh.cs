@@ -4,7 +4,7 @@ using System.Linq;
 using Grasshopper.Kernel;
 using GTLink.Tools;
 using Tekla.Structures.Model;
-using Tekla.Structures.Model.Solid;
+using static Tekla.Structures.Model.Solid;
 using GTLink.Properties;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;

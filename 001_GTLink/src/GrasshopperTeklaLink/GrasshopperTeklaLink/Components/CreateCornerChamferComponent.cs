@@ -147,7 +147,7 @@ namespace GTLink.Components
             }
             finally
             {
-                TeklaSolverService.SolvingFinished(hasError: TSPluginGuid == null);
+                TeklaSolverService.SolvingFinished(commitChanges: TSPluginGuid == null);
             }
 
         }

@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 
-using GTLink.Attributes;
 using GTLink.Tools;
 
 using System;
@@ -130,7 +129,7 @@ namespace GTLink.Types
             else if (source is Tuple<ModelObject, PolyLine> teklaPolylineModelObject)
             {
                 var fatherBeam = teklaPolylineModelObject.Item1;
-                var teklaPolyline = teklaPolylineModelObject.Item2;
+                teklaPolyline = teklaPolylineModelObject.Item2;
                 var polyline = new Polycurve(teklaPolyline);
                 var controlPolyline = new ControlPolycurve(polyline);
                 Value = controlPolyline;

@@ -386,7 +386,7 @@ namespace GTLink.Tools
                 obj.SetPhase(phase);
                 if (obj is BaseComponent)
                 {
-                    AssemblyHelper.GetAllChildren(obj, includeComponentObjects: true, includeNestedAssemblyChildren: true).ForEach(o => o.SetPhase(phase));
+                    AssemblyHelper.GetAllChildren(obj, explodeComponents: true, includeExplodedObjectInstances: true).ForEach(o => o.SetPhase(phase));
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace GTLink.Components
             Attributes attributes = null;
             if (!string.IsNullOrWhiteSpace(attributesString))
             {
-                attributes = Attributes.Parse(attributesString, false);
+                attributes = Tools.Attributes.Parse(attributesString, false);
             }
 
             if (attributes != null)

@@ -35,7 +35,7 @@ namespace GTLink.Components
             {
                 System.Collections.Hashtable propHashTable = new System.Collections.Hashtable();
                 modelObject.GetAllUserProperties(ref propHashTable);
-                Attributes attributes = Attributes.Parse(propHashTable);
+                Attributes attributes = Tools.Attributes.Parse(propHashTable);
 
                 if (modelObject is Tekla.Structures.Model.BaseComponent)
                 {

@@ -43,7 +43,7 @@ namespace GTLink.Components
                 Attributes current = null;
                 if (!string.IsNullOrWhiteSpace(text))
                 {
-                    current = Attributes.Parse(text, false);
+                    current = Tools.Attributes.Parse(text, false);
                 }
 
                 attributes.Add(current);

@@ -1,0 +1,26 @@
+// Stand-in for Grasshopper's GH_DocumentEditor: the main window, with its menu strip and the canvas.
+using System.Windows.Forms;
+using Grasshopper.GUI.Canvas;
+using Grasshopper.Kernel;
+
+namespace Grasshopper.GUI
+{
+    public class GH_DocumentEditor : Form
+    {
+        /// <summary>Made by the host on its UI thread; becomes Instances.DocumentEditor and has its handle at once.</summary>
+        public GH_DocumentEditor()
+        {
+            Text = "Grasshopper";
+            MainMenuStrip = new MenuStrip();
+            GH_Canvas canvas = Instances.ActiveCanvas;
+            canvas.Dock = DockStyle.Fill;
+            Controls.Add(canvas);
+            Controls.Add(MainMenuStrip);
+            Instances.DocumentEditor = this;
+            CreateHandle();
+        }
+
+        /// <summary>There is no status bar here.</summary>
+        public void SetStatusBarEvent(GH_RuntimeMessage message) { }
+    }
+}

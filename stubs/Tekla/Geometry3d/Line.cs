@@ -1,0 +1,15 @@
+// Stand-in for Tekla Structures' Line: an infinite line through a point in a direction.
+namespace Tekla.Structures.Geometry3d
+{
+    public class Line
+    {
+        internal Point Origin { get; }
+        public Vector Direction { get; }
+
+        public Line(Point p1, Point p2)
+        {
+            Origin = new Point(p1);
+            Direction = new Vector(p2 - p1);
+        }
+    }
+}

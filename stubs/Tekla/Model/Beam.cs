@@ -1,0 +1,56 @@
+// Stand-in for Tekla Structures' Beam: a part along a line from its start point to its end point.
+using System.Collections.Generic;
+using Tekla.Structures.Geometry3d;
+using Tekla.Structures.StandIn;
+
+namespace Tekla.Structures.Model
+{
+    public class Beam : Part
+    {
+        public enum BeamTypeEnum
+        {
+            BEAM,
+            PANEL,
+            STRIP_FOOTING,
+            PAD_FOOTING,
+            COLUMN
+        }
+
+        public Beam()
+        {
+        }
+
+        public Beam(BeamTypeEnum type)
+        {
+            Type = type;
+        }
+
+        public Beam(Point startPoint, Point endPoint)
+        {
+            StartPoint = startPoint;
+            EndPoint = endPoint;
+        }
+
+        public BeamTypeEnum Type { get; set; }
+        public Point StartPoint { get; set; } = new Point();
+        public Point EndPoint { get; set; } = new Point();
+        public Offset StartPointOffset { get; set; } = new Offset();
+        public Offset EndPointOffset { get; set; } = new Offset();
+
+        internal override List<List<Point>> Faces() => PartGeometry.Swept(Line(), Profile.ProfileString, Position);
+
+        public override CoordinateSystem GetCoordinateSystem()
+        {
+            Point[] line = Line();
+            PartGeometry.Axes(line[0], line[1], out Vector x, out Vector y, out Vector z);
+            return new CoordinateSystem(line[0], x, y);
+        }
+
+        /// <summary>The start and end points moved by their offsets.</summary>
+        internal Point[] Line()
+        {
+            PartGeometry.Axes(StartPoint, EndPoint, out Vector x, out Vector y, out Vector z);
+            return new[] { PartGeometry.Offset(StartPoint, StartPointOffset, x, y, z), PartGeometry.Offset(EndPoint, EndPointOffset, x, y, z) };
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for Tekla Structures' Brep (an item): a shape from the catalog, placed from its start point along the
+// line to its end point.
+using System.Collections.Generic;
+using System.Linq;
+using Tekla.Structures.Catalogs;
+using Tekla.Structures.Geometry3d;
+using Tekla.Structures.StandIn;
+
+namespace Tekla.Structures.Model
+{
+    public class Brep : Part
+    {
+        public Point StartPoint { get; set; } = new Point();
+        public Point EndPoint { get; set; } = new Point();
+        public Offset StartPointOffset { get; set; } = new Offset();
+        public Offset EndPointOffset { get; set; } = new Offset();
+
+        internal override List<List<Point>> Faces()
+        {
+            ShapeItem shape;
+            lock (CatalogData.Lock)
+                shape = CatalogData.Shapes.FirstOrDefault(s => s.Name == Profile.ProfileString);
+            if (shape?.ShapeFacetedBrep == null)
+                return new List<List<Point>>();
+            CoordinateSystem cs = GetCoordinateSystem();
+            Vector z = cs.AxisX.Cross(cs.AxisY);
+            return shape.ShapeFacetedBrep.Faces.Select(f => f.Vertices.Select(p => cs.Origin + cs.AxisX * p.X + cs.AxisY * p.Y + z * p.Z).ToList()).ToList();
+        }
+
+        public override CoordinateSystem GetCoordinateSystem()
+        {
+            PartGeometry.Axes(StartPoint, EndPoint, out Vector x, out Vector y, out Vector z);
+            return new CoordinateSystem(PartGeometry.Offset(StartPoint, StartPointOffset, x, y, z), x, y);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Tekla Structures' RebarHookData: the hook at one end of a bar.
+namespace Tekla.Structures.Model
+{
+    public class RebarHookData
+    {
+        public enum RebarHookShapeEnum
+        {
+            CUSTOM_HOOK,
+            HOOK_135_DEGREES
+        }
+
+        public RebarHookShapeEnum Shape { get; set; }
+        public double Angle { get; set; }
+        public double Radius { get; set; }
+        public double Length { get; set; }
+    }
+}

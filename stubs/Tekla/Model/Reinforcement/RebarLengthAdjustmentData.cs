@@ -1,0 +1,18 @@
+// Stand-in for Tekla Structures' RebarLengthAdjustmentData: only named by the project.
+namespace Tekla.Structures.Model
+{
+    public class RebarLengthAdjustmentData
+    {
+    }
+
+    // Stand-in for Tekla Structures' RebarLengthAdjustmentDataNullable: how an end detail lengthens or shortens the bars.
+    public class RebarLengthAdjustmentDataNullable
+    {
+        public enum LengthAdjustmentTypeEnum
+        {
+        }
+
+        public LengthAdjustmentTypeEnum? AdjustmentType { get; set; }
+        public double? AdjustmentLength { get; set; }
+    }
+}

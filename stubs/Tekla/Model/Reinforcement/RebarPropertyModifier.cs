@@ -1,0 +1,13 @@
+// Stand-in for Tekla Structures' RebarPropertyModifier: gives the bars of a rebar set that its curve crosses other properties.
+namespace Tekla.Structures.Model
+{
+    public class RebarPropertyModifier : BaseRebarModifier
+    {
+        public enum GroupingTypeEnum
+        {
+        }
+
+        public GroupingTypeEnum GroupingType { get; set; }
+        public RebarProperties RebarProperties { get; } = new RebarProperties();
+    }
+}
