@@ -22,12 +22,27 @@ namespace GrasshopperHost
         private readonly TextWriter _output;
         private readonly GH_Document _document = new GH_Document();
         private readonly Dictionary<string, IGH_DocumentObject> _objects = new Dictionary<string, IGH_DocumentObject>();
-        private readonly int _busyThreadsAtStart = BusyPoolThreads();
 
         public Definition(TextWriter output)
         {
             _output = output;
             Instances.ActiveCanvas.Document = _document;
+            var messageBoxes = new System.Windows.Forms.Timer { Interval = 50 };
+            messageBoxes.Tick += (s, e) => AnswerMessageBoxes();
+            messageBoxes.Start();
+        }
+
+        /// <summary>The user reads each message box the plug-in shows and presses OK.</summary>
+        private void AnswerMessageBoxes()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text == null)
+                    continue;
+                _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
+                form.DialogResult = DialogResult.OK;
+            }
         }
 
         public GH_Document Document => _document;
@@ -68,8 +83,8 @@ namespace GrasshopperHost
             {
                 case "tekla": PrintTekla(); return;
                 case "solve": Solve(); return;
-                case "menu": ClickMenu(rest); WaitUntilIdle(); return;
-                case "dblclick": DoubleClick(Find(rest)); WaitUntilIdle(); return;
+                case "menu": Act(() => ClickMenu(rest)); return;
+                case "dblclick": Act(() => DoubleClick(Find(rest))); return;
                 case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
             }
@@ -146,17 +161,16 @@ namespace GrasshopperHost
 
         private void Solve()
         {
-            _document.NewSolution(false);
-            WaitUntilIdle();
+            Act(() => _document.NewSolution(false));
             foreach (KeyValuePair<string, IGH_DocumentObject> named in _objects)
             {
-                _output.WriteLine($"{named.Key} ({named.Value.Name}):");
+                _output.WriteLine($"{named.Key} ({named.Value.Name}){(named.Value.Attributes.Selected ? " selected" : "")}:");
                 IEnumerable<IGH_Param> outputs = named.Value is IGH_Component c ? (IEnumerable<IGH_Param>)c.Params.Output
                     : new[] { (IGH_Param)named.Value };
                 foreach (IGH_Param param in outputs)
                     foreach (GH_Path path in param.VolatileData.Paths)
                         _output.WriteLine($"  {param.Name} {path}: " +
-                            string.Join("; ", param.VolatileData.get_Branch(path).Cast<object>().Select(i => i?.ToString() ?? "<null>")));
+                            string.Join("; ", param.VolatileData.get_Branch(path).Cast<object>().Select(Format)));
                 if (named.Value is IGH_ActiveObject active)
                     foreach (GH_RuntimeMessageLevel level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark, GH_RuntimeMessageLevel.Blank })
                         foreach (string message in active.RuntimeMessages(level))
@@ -164,8 +178,38 @@ namespace GrasshopperHost
             }
         }
 
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends.</summary>
+        private static string Format(object item)
+        {
+            object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
+            switch (value)
+            {
+                case Tekla.Structures.Model.ModelObject modelObject:
+                    return $"{modelObject.GetType().Name} {modelObject.Identifier.ID}";
+                case Rhino.Geometry.Curve curve:
+                    return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
+                case Rhino.Geometry.Point3d point:
+                    return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
+                default:
+                    return item?.ToString() ?? "<null>";
+            }
+        }
+
         /// <summary>Clicks a context-menu item of a placed object, or an item of the main menu ('>' between levels).</summary>
         private void ClickMenu(string text)
+        {
+            ToolStripMenuItem item = MenuItem(text);
+            if (!item.Enabled)
+                throw new InvalidOperationException($"the menu item {item.Text} is disabled");
+            bool wasChecked = item.Checked;
+            item.PerformClick();
+            // The check mark the user sees the next time the menu opens
+            bool isChecked = MenuItem(text).Checked;
+            if (isChecked != wasChecked)
+                _output.WriteLine($"{item.Text}: {(isChecked ? "checked" : "unchecked")}");
+        }
+
+        private ToolStripMenuItem MenuItem(string text)
         {
             string[] words = text.Split(new[] { ' ' }, 2);
             ToolStripItemCollection items;
@@ -195,12 +239,11 @@ namespace GrasshopperHost
             {
                 item = items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == level)
                     ?? items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text.StartsWith(level))
-                    ?? throw new InvalidOperationException($"the menu has no item {level}");
+                    ?? throw new InvalidOperationException($"the menu has no item {level}; its items: " +
+                        string.Join(", ", items.OfType<ToolStripMenuItem>().Select(i => i.Text)));
                 items = item.DropDownItems;
             }
-            if (item == null || !item.Enabled)
-                throw new InvalidOperationException($"the menu item {path.Last().Trim()} is disabled");
-            item.PerformClick();
+            return item ?? throw new InvalidOperationException("no menu item given");
         }
 
         private static ToolStripMenuItem MainMenuItem(string text) =>
@@ -216,17 +259,21 @@ namespace GrasshopperHost
         }
 
         /// <summary>
-        /// Runs the document until no solution is scheduled and no background work of the components is left,
+        /// Does what a line asks, then runs the document until no solution is scheduled and no background work of the
+        /// components is left (no more threads busy than before, no spinner '⭮' on the main menu),
         /// pumping the editor's messages meanwhile (the components call back through it).
         /// </summary>
-        private void WaitUntilIdle()
+        private void Act(Action action)
         {
+            int busyBefore = BusyPoolThreads();
+            action();
             var stopwatch = Stopwatch.StartNew();
             int quiet = 0;
             while (quiet < 10 && stopwatch.Elapsed < TimeSpan.FromMinutes(2))
             {
                 Pump();
-                bool busy = BusyPoolThreads() > _busyThreadsAtStart;
+                bool busy = BusyPoolThreads() > busyBefore
+                    || Instances.DocumentEditor.MainMenuStrip.Items.Cast<ToolStripItem>().Any(i => i.Text.EndsWith("⭮"));
                 if (_document.HasScheduledSolution)
                 {
                     _document.RunScheduledSolution();

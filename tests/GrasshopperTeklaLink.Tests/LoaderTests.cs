@@ -1,10 +1,7 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
-using Grasshopper;
-using Grasshopper.Kernel;
 using Xunit;
 
 namespace GrasshopperTeklaLink.Tests
@@ -14,13 +11,11 @@ namespace GrasshopperTeklaLink.Tests
         [Fact]
         public void StartLoadsTheLinkThroughTheLoader()
         {
-            var (exitCode, output) = Host.Run(Host.BuildFolder, "tekla\n");
+            string output = Host.Define("tekla");
 
-            Assert.Equal(0, exitCode);
             Assert.Contains("Rolling with that version.", output);
             Assert.Contains("Link loaded", output);
-            Assert.Contains("library Grasshopper-Tekla Link 2026.", output);
-            Assert.Contains("id 1986a658-f3fb-48c1-a4e4-a6c5a61e0361", output);
+            Assert.Matches(@"library Grasshopper-Tekla Link 2026\.\d+\.\d+, version 2026\.\d+\.\d+, id 1986a658-f3fb-48c1-a4e4-a6c5a61e0361: \d{3} components, \d+ parameters", output);
             Assert.Contains("tekla: 0 objects", output);
         }
 
@@ -33,7 +28,7 @@ namespace GrasshopperTeklaLink.Tests
             WriteLinkDll(folder, "GrasshopperTeklaLink2027.dll", new Version(2027, 0, 5));
             WriteLinkDll(folder, "GrasshopperTeklaLink2026.dll", new Version(2026, 1, 3));
 
-            var (exitCode, output) = Host.Run(folder, "");
+            var (exitCode, output) = Host.Run("", folder);
 
             Assert.Equal(0, exitCode);
             Assert.Contains("Found 2 Grasshopper-Tekla Link dll:s", output);
@@ -41,19 +36,6 @@ namespace GrasshopperTeklaLink.Tests
             Assert.Contains("library GrasshopperTeklaLink, version 2026.1.3.0", output);
             Assert.DoesNotContain("2027.0.5", output.Substring(output.IndexOf("=== START LOADING ===")));
             Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public void LinkLoadsThroughTheComponentServer()
-        {
-            string link = typeof(GTLink.GrasshopperTeklaLinkInfo).Assembly.Location;
-            MethodInfo loadGha = typeof(GH_ComponentServer).GetMethod("LoadGHA", BindingFlags.NonPublic | BindingFlags.Instance);
-
-            loadGha.Invoke(Instances.ComponentServer, new object[] { new GH_ExternalFile(link), false });
-
-            GH_AssemblyInfo library = Instances.ComponentServer.Libraries.Single(l => l.Id == new Guid("1986a658-f3fb-48c1-a4e4-a6c5a61e0361"));
-            Version version = typeof(GTLink.GrasshopperTeklaLinkInfo).Assembly.GetName().Version;
-            Assert.Equal($"Grasshopper-Tekla Link {version.Major}.{version.Minor}.{version.Build}", library.Name);
         }
 
         /// <summary>An empty assembly named like the link, with the given version.</summary>

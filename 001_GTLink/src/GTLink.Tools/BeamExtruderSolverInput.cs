@@ -56,9 +56,11 @@ namespace GTLink.Tools
                 normal = new Vector(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
             if (normal.GetLength() < 1e-6)
                 normal = a;
+            normal.Normalize(1);
 
             var helper = Math.Abs(normal.Z) < 0.9 * normal.GetLength() ? new Vector(0, 0, 1) : new Vector(1, 0, 0);
             var axisX = normal.Cross(helper);
+            axisX.Normalize(1);
             return new Plane { Origin = new Point(joint), AxisX = axisX, AxisY = normal.Cross(axisX) };
         }
 

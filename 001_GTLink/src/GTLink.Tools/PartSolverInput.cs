@@ -56,8 +56,9 @@ namespace GTLink.Tools
             var attributes = PartAttributes?.ElementAtOrLastOrDefault(i);
             var defaults = part.Identifier.IsValid() ? null : DefaultPartAttributes ?? new PartAttributes();
 
-            var profile = Profiles?.ElementAtOrLastOrDefault(i);
-            if (string.IsNullOrWhiteSpace(profile))
+            // A Profile input given empty stays empty; only without one do the attributes and defaults apply
+            var profile = Profiles != null ? Profiles.ElementAtOrLastOrDefault(i) ?? "" : null;
+            if (Profiles == null)
                 profile = attributes?.Profile ?? defaults?.Profile;
 
             if (profile != null) part.Profile.ProfileString = profile;

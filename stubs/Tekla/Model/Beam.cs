@@ -39,6 +39,9 @@ namespace Tekla.Structures.Model
 
         internal override List<List<Point>> Faces() => PartGeometry.Swept(Line(), Profile.ProfileString, Position);
 
+        /// <summary>A beam also needs a length: its start and end points apart.</summary>
+        internal override bool Acceptable() => base.Acceptable() && StartPoint != null && EndPoint != null && !StartPoint.Equals(EndPoint);
+
         public override CoordinateSystem GetCoordinateSystem()
         {
             Point[] line = Line();

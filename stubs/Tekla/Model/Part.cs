@@ -36,11 +36,16 @@ namespace Tekla.Structures.Model
 
         internal override IEnumerable<Point> ExtentPoints() => Faces().SelectMany(f => f);
 
+        /// <summary>What Tekla needs of a part to take it into the model: a profile.</summary>
+        internal virtual bool Acceptable() => !string.IsNullOrWhiteSpace(Profile?.ProfileString);
+
+        public override bool Modify() => Acceptable() && base.Modify();
+
         public override bool Insert()
         {
             lock (ModelStore.Lock)
             {
-                if (!base.Insert())
+                if (!Acceptable() || !base.Insert())
                     return false;
                 Assembly.OwnAssembly(this);
                 return true;

@@ -21,7 +21,7 @@ namespace GTLink.Catalog
         protected override string Describe(object item)
         {
             var componentItem = (ComponentItem)item;
-            return $"{(string.IsNullOrWhiteSpace(componentItem.UIName) ? componentItem.Name : componentItem.UIName)} ({componentItem.Number})";
+            return string.IsNullOrWhiteSpace(componentItem.UIName) ? $"{componentItem.Name} ({componentItem.Number})" : componentItem.UIName;
         }
 
         protected override bool IsSelected(object item) =>

@@ -13,6 +13,7 @@ namespace GTLink.Tools
         private readonly object _lock = new object();
         private Task _last = Task.FromResult(true);
         private CancellationTokenSource _cancellation = new CancellationTokenSource();
+        private bool _failed;
 
         /// <summary>Queues an action to run after those already queued.</summary>
         public void RunNext(Action action, Action onCancel = null, Action<Exception> onException = null)
@@ -24,6 +25,7 @@ namespace GTLink.Tools
                 {
                     if (token.IsCancellationRequested)
                     {
+                        _failed = true;
                         onCancel?.Invoke();
                         return;
                     }
@@ -33,21 +35,28 @@ namespace GTLink.Tools
                     }
                     catch (OperationCanceledException)
                     {
+                        _failed = true;
                         onCancel?.Invoke();
                     }
                     catch (Exception ex)
                     {
+                        _failed = true;
                         onException?.Invoke(ex);
                     }
                 }, TaskScheduler.Default);
             }
         }
 
-        /// <summary>Calls onCompleted once the actions queued so far have run, unless they are cancelled first.</summary>
+        /// <summary>Calls onCompleted once the actions queued so far have run, unless one of them failed or was cancelled.</summary>
         public void Run(Action onCompleted)
         {
-            if (onCompleted != null)
-                RunNext(onCompleted);
+            RunNext(() =>
+            {
+                bool failed = _failed;
+                _failed = false;
+                if (!failed)
+                    onCompleted?.Invoke();
+            });
         }
 
         public void Cancel()
