@@ -68,7 +68,6 @@ namespace GrasshopperHost
                 catch (Exception ex)
                 {
                     _output.WriteLine($"line {number}: {line}: {(ex is TargetInvocationException ? ex.InnerException : ex).Message}");
-                    if (Environment.GetEnvironmentVariable("GH_HOST_TRACE") != null) _output.WriteLine(ex);
                     return false;
                 }
             }
@@ -260,7 +259,7 @@ namespace GrasshopperHost
 
         /// <summary>
         /// Does what a line asks, then runs the document until no solution is scheduled and no background work of the
-        /// components is left (no more threads busy than before, no spinner '⭮' on the main menu),
+        /// components is left (no more threads busy than before),
         /// pumping the editor's messages meanwhile (the components call back through it).
         /// </summary>
         private void Act(Action action)
@@ -272,8 +271,7 @@ namespace GrasshopperHost
             while (quiet < 10 && stopwatch.Elapsed < TimeSpan.FromMinutes(2))
             {
                 Pump();
-                bool busy = BusyPoolThreads() > busyBefore
-                    || Instances.DocumentEditor.MainMenuStrip.Items.Cast<ToolStripItem>().Any(i => i.Text.EndsWith("⭮"));
+                bool busy = BusyPoolThreads() > busyBefore;
                 if (_document.HasScheduledSolution)
                 {
                     _document.RunScheduledSolution();
@@ -282,6 +280,8 @@ namespace GrasshopperHost
                 quiet = busy ? 0 : quiet + 1;
                 Thread.Sleep(10);
             }
+            if (quiet < 10)
+                _output.WriteLine($"gh-host: still busy after 2 minutes ({BusyPoolThreads() - busyBefore} more threads busy)");
         }
 
         private static void Pump() => Application.DoEvents();
