@@ -76,6 +76,9 @@ namespace GrasshopperHost
                     $"{proxies.Count(p => p.Kind == GH_ObjectType.Component)} components, " +
                     $"{proxies.Count(p => p.Kind == GH_ObjectType.Parameter)} parameters");
             }
+            foreach (var category in Instances.ComponentServer.Categories)
+                output.WriteLine($"category {category.Key}: short name {category.Value.ShortName}, symbol {category.Value.Symbol}" +
+                    (category.Value.Icon != null ? $", icon {category.Value.Icon.Width}x{category.Value.Icon.Height}" : ""));
         }
 
         private static int Exit(int code)

@@ -16,6 +16,7 @@ namespace GrasshopperTeklaLink.Tests
             Assert.Contains("Rolling with that version.", output);
             Assert.Contains("Link loaded", output);
             Assert.Matches(@"library Grasshopper-Tekla Link 2026\.\d+\.\d+, version 2026\.\d+\.\d+, id 1986a658-f3fb-48c1-a4e4-a6c5a61e0361: \d{3} components, \d+ parameters", output);
+            Assert.Contains("category Tekla 2026: short name Tekla, symbol T, icon 16x16", output);
             Assert.Contains("tekla: 0 objects", output);
         }
 

@@ -56,12 +56,18 @@ namespace Grasshopper.Kernel
 
         public IGH_DocumentObject EmitObject(Guid id) => EmitObjectProxy(id)?.CreateInstance();
 
-        /// <summary>The toolbar is not drawn here; category looks are not kept.</summary>
-        public void AddCategoryIcon(string category, System.Drawing.Bitmap icon) { }
+        /// <summary>How each toolbar category looks: its icon, short name and symbol, as plug-ins set them.</summary>
+        public Dictionary<string, (System.Drawing.Bitmap Icon, string ShortName, char Symbol)> Categories { get; } =
+            new Dictionary<string, (System.Drawing.Bitmap, string, char)>();
 
-        public void AddCategoryShortName(string category, string shortName) { }
+        public void AddCategoryIcon(string category, System.Drawing.Bitmap icon) => Categories[category] = (icon, Category(category).ShortName, Category(category).Symbol);
 
-        public void AddCategorySymbolName(string category, char symbol) { }
+        public void AddCategoryShortName(string category, string shortName) => Categories[category] = (Category(category).Icon, shortName, Category(category).Symbol);
+
+        public void AddCategorySymbolName(string category, char symbol) => Categories[category] = (Category(category).Icon, Category(category).ShortName, symbol);
+
+        private (System.Drawing.Bitmap Icon, string ShortName, char Symbol) Category(string name) =>
+            Categories.TryGetValue(name, out var category) ? category : (null, null, '\0');
 
         /// <summary>Loads every .gha file in a folder, as Grasshopper loads its Libraries folder.</summary>
         public void LoadLibraries(string folder)
