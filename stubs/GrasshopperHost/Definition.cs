@@ -82,7 +82,12 @@ namespace GrasshopperHost
             {
                 case "tekla": PrintTekla(); return;
                 case "solve": Solve(); return;
-                case "menu": Act(() => ClickMenu(rest)); return;
+                case "menu":
+                    string status = Instances.DocumentEditor.StatusBarText;
+                    Act(() => ClickMenu(rest));
+                    if (Instances.DocumentEditor.StatusBarText != status)
+                        _output.WriteLine("status: " + Instances.DocumentEditor.StatusBarText);
+                    return;
                 case "dblclick": Act(() => DoubleClick(Find(rest))); return;
                 case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;

@@ -110,7 +110,7 @@ namespace GrasshopperTeklaLink.Tests
         public static string Define(string definition)
         {
             var (exitCode, output) = Run(definition);
-            Assert.True(exitCode == 0, output);
+            Assert.True(exitCode == 0 && !output.Contains("gh-host: still busy"), output);
             return output;
         }
 

@@ -79,6 +79,20 @@ tekla");
         }
 
         [Fact]
+        public void DeleteUnusedShapesDeletesTheShapesNoItemUses()
+        {
+            string output = Host.Define(@"
+s = Create Shape
+s.Shape Geometry = box (0,0,0) (100,200,300)
+solve
+menu Tekla > Delete Unused Shapes
+menu Tekla > Delete Unused Shapes");
+
+            Assert.Matches(@"Shape \{0\}: _\w+_0", output);
+            Assert.Contains("status: Deleted 1 unused shapes from the Shape Catalog\nstatus: Deleted 0 unused shapes", output.Replace("\r", ""));
+        }
+
+        [Fact]
         public void MinimizeWhenPickingToggles()
         {
             string output = Host.Define("menu Tekla > Minimize Rhino/Grasshopper When Picking\nmenu Tekla > Minimize Rhino/Grasshopper When Picking");

@@ -20,7 +20,9 @@ namespace Grasshopper.GUI
             CreateHandle();
         }
 
-        /// <summary>There is no status bar here.</summary>
-        public void SetStatusBarEvent(GH_RuntimeMessage message) { }
+        /// <summary>The text on the status bar (host: gh-host prints it when a menu command changes it).</summary>
+        public string StatusBarText { get; private set; } = string.Empty;
+
+        public void SetStatusBarEvent(GH_RuntimeMessage message) => StatusBarText = message?.Message ?? string.Empty;
     }
 }
