@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -13,7 +14,8 @@ namespace GTLink.Tools
         private readonly object _lock = new object();
         private Task _last = Task.FromResult(true);
         private CancellationTokenSource _cancellation = new CancellationTokenSource();
-        private bool _failed;
+        // Whether an action queued since the last Run failed or was cancelled
+        private StrongBox<bool> _failed = new StrongBox<bool>();
 
         /// <summary>Queues an action to run after those already queued.</summary>
         public void RunNext(Action action, Action onCancel = null, Action<Exception> onException = null)
@@ -21,11 +23,12 @@ namespace GTLink.Tools
             lock (_lock)
             {
                 CancellationToken token = _cancellation.Token;
+                StrongBox<bool> failed = _failed;
                 _last = _last.ContinueWith(_ =>
                 {
                     if (token.IsCancellationRequested)
                     {
-                        _failed = true;
+                        failed.Value = true;
                         onCancel?.Invoke();
                         return;
                     }
@@ -35,26 +38,30 @@ namespace GTLink.Tools
                     }
                     catch (OperationCanceledException)
                     {
-                        _failed = true;
+                        failed.Value = true;
                         onCancel?.Invoke();
                     }
                     catch (Exception ex)
                     {
-                        _failed = true;
+                        failed.Value = true;
                         onException?.Invoke(ex);
                     }
                 }, TaskScheduler.Default);
             }
         }
 
-        /// <summary>Calls onCompleted once the actions queued so far have run, unless one of them failed or was cancelled.</summary>
+        /// <summary>Calls onCompleted once the actions queued since the last Run have run, unless one of them failed or was cancelled.</summary>
         public void Run(Action onCompleted)
         {
+            StrongBox<bool> failed;
+            lock (_lock)
+            {
+                failed = _failed;
+                _failed = new StrongBox<bool>();
+            }
             RunNext(() =>
             {
-                bool failed = _failed;
-                _failed = false;
-                if (!failed)
+                if (!failed.Value)
                     onCompleted?.Invoke();
             });
         }
