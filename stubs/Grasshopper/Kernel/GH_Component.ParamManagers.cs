@@ -10,7 +10,8 @@ namespace Grasshopper.Kernel
 {
     public abstract partial class GH_Component
     {
-        /// <summary>What both managers share: adding a parameter, named and with its access, to one side.</summary>
+        /// <summary>What both managers share: adding a parameter, named and with its access, to one side.
+        /// Inputs also take default values (GH_InputParamManager).</summary>
         public abstract class GH_ParamManager : IEnumerable<IGH_Param>
         {
             private readonly GH_Component m_owner;
@@ -54,6 +55,39 @@ namespace Grasshopper.Kernel
                 return AddParameter(p, name, nickname, description, access);
             }
 
+            public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Number(), name, nickname, description, access);
+            public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Integer(), name, nickname, description, access);
+            public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_String(), name, nickname, description, access);
+            public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Boolean(), name, nickname, description, access);
+            public int AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_GenericObject(), name, nickname, description, access);
+            public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Point(), name, nickname, description, access);
+            public int AddVectorParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Vector(), name, nickname, description, access);
+            public int AddPlaneParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Plane(), name, nickname, description, access);
+            public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Colour(), name, nickname, description, access);
+            public int AddIntervalParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Interval(), name, nickname, description, access);
+            public int AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Curve(), name, nickname, description, access);
+            public int AddLineParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Line(), name, nickname, description, access);
+            public int AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Geometry(), name, nickname, description, access);
+            public int AddMeshParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Mesh(), name, nickname, description, access);
+            public int AddBrepParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Brep(), name, nickname, description, access);
+            public int AddBoxParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
+                Add(new Param_Box(), name, nickname, description, access);
+
             public IEnumerator<IGH_Param> GetEnumerator() => Params.GetEnumerator();
             IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
@@ -62,94 +96,29 @@ namespace Grasshopper.Kernel
         {
             internal GH_InputParamManager(GH_Component owner) : base(owner, GH_ParameterSide.Input) { }
 
-            public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Number(), name, nickname, description, access);
             public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, double @default) =>
                 Add(new Param_Number(), name, nickname, description, access, @default);
-            public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Integer(), name, nickname, description, access);
             public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access, int @default) =>
                 Add(new Param_Integer(), name, nickname, description, access, @default);
-            public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_String(), name, nickname, description, access);
             public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access, string @default) =>
                 Add(new Param_String(), name, nickname, description, access, @default);
-            public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Boolean(), name, nickname, description, access);
             public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access, bool @default) =>
                 Add(new Param_Boolean(), name, nickname, description, access, @default);
-            public int AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_GenericObject(), name, nickname, description, access);
-            public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Point(), name, nickname, description, access);
             public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access, IEnumerable<Point3d> @default) =>
                 Add(new Param_Point(), name, nickname, description, access, @default);
-            public int AddVectorParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Vector(), name, nickname, description, access);
             public int AddVectorParameter(string name, string nickname, string description, GH_ParamAccess access, Vector3d @default) =>
                 Add(new Param_Vector(), name, nickname, description, access, @default);
-            public int AddPlaneParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Plane(), name, nickname, description, access);
             public int AddPlaneParameter(string name, string nickname, string description, GH_ParamAccess access, Plane @default) =>
                 Add(new Param_Plane(), name, nickname, description, access, @default);
-            public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Colour(), name, nickname, description, access);
             public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access, Color @default) =>
                 Add(new Param_Colour(), name, nickname, description, access, @default);
-            public int AddIntervalParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Interval(), name, nickname, description, access);
             public int AddIntervalParameter(string name, string nickname, string description, GH_ParamAccess access, Interval @default) =>
                 Add(new Param_Interval(), name, nickname, description, access, @default);
-            public int AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Curve(), name, nickname, description, access);
-            public int AddLineParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Line(), name, nickname, description, access);
-            public int AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Geometry(), name, nickname, description, access);
-            public int AddMeshParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Mesh(), name, nickname, description, access);
-            public int AddBrepParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Brep(), name, nickname, description, access);
-            public int AddBoxParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Box(), name, nickname, description, access);
         }
 
         public class GH_OutputParamManager : GH_ParamManager
         {
             internal GH_OutputParamManager(GH_Component owner) : base(owner, GH_ParameterSide.Output) { }
-
-            public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Number(), name, nickname, description, access);
-            public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Integer(), name, nickname, description, access);
-            public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_String(), name, nickname, description, access);
-            public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Boolean(), name, nickname, description, access);
-            public int AddGenericParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_GenericObject(), name, nickname, description, access);
-            public int AddPointParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Point(), name, nickname, description, access);
-            public int AddVectorParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Vector(), name, nickname, description, access);
-            public int AddPlaneParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Plane(), name, nickname, description, access);
-            public int AddColourParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Colour(), name, nickname, description, access);
-            public int AddIntervalParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Interval(), name, nickname, description, access);
-            public int AddCurveParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Curve(), name, nickname, description, access);
-            public int AddLineParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Line(), name, nickname, description, access);
-            public int AddGeometryParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Geometry(), name, nickname, description, access);
-            public int AddMeshParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Mesh(), name, nickname, description, access);
-            public int AddBrepParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Brep(), name, nickname, description, access);
-            public int AddBoxParameter(string name, string nickname, string description, GH_ParamAccess access = GH_ParamAccess.item) =>
-                Add(new Param_Box(), name, nickname, description, access);
         }
     }
 }
