@@ -45,11 +45,6 @@ namespace GrasshopperHost
             }
         }
 
-        public GH_Document Document => _document;
-
-        /// <summary>The object placed under this name.</summary>
-        public IGH_DocumentObject this[string name] => _objects[name];
-
         /// <summary>Runs every line; false when a line could not be carried out.</summary>
         public bool Run(TextReader lines)
         {

@@ -21,12 +21,12 @@ namespace GrasshopperTeklaLink.Tests
         private readonly Process _process;
         private readonly StringBuilder _output = new StringBuilder();
 
-        public Host(string folder = null, bool withTekla = true)
+        public Host(string folder = null)
         {
             Home = Path.Combine(Path.GetTempPath(), "gtlink-home-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
             var start = new ProcessStartInfo("mono",
-                $"\"{Path.Combine(BuildFolder, "gh-host.exe")}\" {(withTekla ? "" : "--no-tekla ")}\"{folder ?? BuildFolder}\"")
+                $"\"{Path.Combine(BuildFolder, "gh-host.exe")}\" \"{folder ?? BuildFolder}\"")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
@@ -96,9 +96,9 @@ namespace GrasshopperTeklaLink.Tests
         }
 
         /// <summary>Runs a definition; returns the exit code and what gh-host printed.</summary>
-        public static (int ExitCode, string Output) Run(string definition, string folder = null, bool withTekla = true)
+        public static (int ExitCode, string Output) Run(string definition, string folder = null)
         {
-            using (var host = new Host(folder, withTekla))
+            using (var host = new Host(folder))
             {
                 host.Send(definition);
                 int exitCode = host.Finish();
