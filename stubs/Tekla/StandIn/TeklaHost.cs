@@ -75,6 +75,14 @@ namespace Tekla.Structures.StandIn
             }
             if (value is System.Collections.IEnumerable items)
             {
+                // Items with values of their own (a rebar group's polygons, a rebar set's legs) are listed one by one
+                var objects = items.Cast<object>().ToList();
+                if (objects.Any(i => Simple(i, false) == null && !(i is System.Collections.IEnumerable) && Members(i).Any()))
+                {
+                    for (int i = 0; i < objects.Count; i++)
+                        Describe($"{name}[{i}]", objects[i], parts, depth);
+                    return;
+                }
                 var texts = items.Cast<object>().Select(i => Simple(i, false) ?? i?.GetType().Name).ToList();
                 if (texts.Count > 0)
                     parts.Add($"{name}=[{string.Join("; ", texts)}]");

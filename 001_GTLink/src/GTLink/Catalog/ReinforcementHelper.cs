@@ -13,8 +13,8 @@ namespace GTLink.Catalog
         }
 
         /// <summary>
-        /// Finds the rebar catalog item of a "grade; size" string, or of a single size or grade (the first match);
-        /// null when the catalog has none.
+        /// Finds the rebar catalog item of a "grade; size" string, or of a single size (the first match); null when the
+        /// catalog has none. A grade alone names no one item (its sizes differ in bend radius), so it finds none.
         /// </summary>
         public static RebarItem GetRebarItem(string rebarString)
         {
@@ -25,24 +25,15 @@ namespace GTLink.Catalog
 
             var catalogHandler = new CatalogHandler();
             if (!catalogHandler.GetConnectionStatus()) return null;
-            RebarItem bySize = null, byGrade = null;
             var items = catalogHandler.GetRebarItems();
             while (items.MoveNext())
             {
                 var item = items.Current;
-                bool gradeMatches = string.Equals(item.Grade, first, StringComparison.OrdinalIgnoreCase);
-                if (size != null)
-                {
-                    if (gradeMatches && string.Equals(item.Size, size, StringComparison.OrdinalIgnoreCase))
-                        return item;
-                    continue;
-                }
-                if (bySize == null && string.Equals(item.Size, first, StringComparison.OrdinalIgnoreCase))
-                    bySize = item;
-                if (byGrade == null && gradeMatches)
-                    byGrade = item;
+                if (size == null ? string.Equals(item.Size, first, StringComparison.OrdinalIgnoreCase)
+                    : string.Equals(item.Grade, first, StringComparison.OrdinalIgnoreCase) && string.Equals(item.Size, size, StringComparison.OrdinalIgnoreCase))
+                    return item;
             }
-            return bySize ?? byGrade;
+            return null;
         }
     }
 }

@@ -6,7 +6,8 @@ namespace Tekla.Structures.Model
         public enum RebarHookShapeEnum
         {
             CUSTOM_HOOK,
-            HOOK_135_DEGREES
+            HOOK_135_DEGREES,
+            HOOK_90_DEGREES
         }
 
         public RebarHookShapeEnum Shape { get; set; }

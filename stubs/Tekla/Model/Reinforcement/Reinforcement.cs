@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' Reinforcement: the base of single bars, bar groups, meshes and strands.
-// Its solid is a square prism as wide as the bar size (10 mm when the size is not a number) along each bar.
+// Tekla takes it in only with a grade and size of its catalog. Its solid is a square prism as wide as the bar size
+// (10 mm when the size is not a number) along each bar.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +33,14 @@ namespace Tekla.Structures.Model
 
         public Solid GetSolid() => new Solid(Prisms.Along(Bars(),
             double.TryParse(Size, NumberStyles.Float, CultureInfo.InvariantCulture, out double size) && size > 0 ? size : 10));
+
+        /// <summary>What Tekla needs of a reinforcement to take it into the model: a grade and size of the catalog, and a bar.</summary>
+        internal bool Acceptable() => Catalogs.CatalogData.Rebars.Any(r => string.Equals(r.Grade, Grade, System.StringComparison.OrdinalIgnoreCase)
+            && r.Size == Size) && Bars().Any(b => b.Count > 1);
+
+        public override bool Insert() => Acceptable() && base.Insert();
+
+        public override bool Modify() => Acceptable() && base.Modify();
 
         /// <summary>The polyline of each bar.</summary>
         internal virtual IEnumerable<IList<Point>> Bars() => Enumerable.Empty<IList<Point>>();
