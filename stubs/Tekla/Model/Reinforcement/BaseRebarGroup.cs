@@ -30,8 +30,8 @@ namespace Tekla.Structures.Model
         public ArrayList Spacings { get; set; } = new ArrayList();
         public ExcludeTypeEnum ExcludeType { get; set; }
 
-        /// <summary>Spacings are the spaces one by one (exact spacings), the number of bars (exact number),
-        /// or else the target space.</summary>
+        /// <summary>Spacings are the spaces one by one (exact spacings), the number of bars (exact number), the exact
+        /// space (flexible at both ends), or else the target space.</summary>
         internal IEnumerable<IList<Point>> Spread(List<List<Point>> polygons)
         {
             if (polygons.Count == 0 || polygons[0].Count == 0)
@@ -44,11 +44,27 @@ namespace Tekla.Structures.Model
             var spacing = SpacingType == RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_SPACINGS
                 ? new RebarSpacing { Type = RebarSpacing.SpacingType.Multiple, ExactElements = Spacings.Cast<object>()
                     .Select(s => new RebarSpacing.ExactSpacing.Element(1, Convert.ToDouble(s))).ToList() }
+                : SpacingType == RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_SPACE_FLEX_AT_BOTH && value > 0
+                ? new RebarSpacing { Type = RebarSpacing.SpacingType.Multiple, ExactElements = FlexAtBoth(length, value) }
                 : SpacingType == RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_NUMBER
                 ? new RebarSpacing { Type = RebarSpacing.SpacingType.ExactNumberOfBars, NumberOfBars = (int)value }
                 : new RebarSpacing { Type = RebarSpacing.SpacingType.Between, TargetSpace = value };
             return spacing.Stations(length).Select(s => length > 0 ? s / length : 0).Select(t => (IList<Point>)first
                 .Select((p, i) => p + (blend ? new Vector(last[i] - p) * t : along * t)).ToList()).ToList();
+        }
+
+        /// <summary>Spaces of exactly the given size, with the two flexible spaces left over at both ends.</summary>
+        private static List<RebarSpacing.ExactSpacing.Element> FlexAtBoth(double length, double space)
+        {
+            int count = (int)Math.Floor(length / space + 1e-6);
+            double flex = (length - count * space) / 2;
+            var spaces = new List<RebarSpacing.ExactSpacing.Element> { new RebarSpacing.ExactSpacing.Element(count, space) };
+            if (flex > 1e-6)
+            {
+                spaces.Insert(0, new RebarSpacing.ExactSpacing.Element(1, flex));
+                spaces.Add(new RebarSpacing.ExactSpacing.Element(1, flex));
+            }
+            return spaces;
         }
     }
 }

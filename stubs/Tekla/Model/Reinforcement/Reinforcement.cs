@@ -1,6 +1,7 @@
 // Stand-in for Tekla Structures' Reinforcement: the base of single bars, bar groups, meshes and strands.
 // Tekla takes it in only with a grade and size of its catalog. Its solid is a square prism as wide as the bar size
 // (10 mm when the size is not a number) along each bar.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,7 +32,7 @@ namespace Tekla.Structures.Model
         public RebarOffsetTypeEnum EndPointOffsetType { get; set; }
         public double EndPointOffsetValue { get; set; }
 
-        public Solid GetSolid() => new Solid(Prisms.Along(Bars(),
+        public Solid GetSolid() => new Solid(Prisms.Along(Laid(),
             double.TryParse(Size, NumberStyles.Float, CultureInfo.InvariantCulture, out double size) && size > 0 ? size : 10));
 
         /// <summary>What Tekla needs of a reinforcement to take it into the model: a grade and size of the catalog, and a bar.</summary>
@@ -47,6 +48,53 @@ namespace Tekla.Structures.Model
 
         internal override IEnumerable<ModelObject> HangsOn() => new[] { Father };
 
-        internal override IEnumerable<Point> ExtentPoints() => Bars().SelectMany(b => b);
+        internal override IEnumerable<Point> ExtentPoints() => Laid().SelectMany(b => b);
+
+        /// <summary>The bars as laid with the covers: each leg moved square to itself in the bar's plane, towards the bar's
+        /// inside, by its on-plane offset (the last one for the rest); the bar moved along its plane's normal by the
+        /// from-plane offset; its ends moved inwards by the start and end offsets. A straight bar has no plane.</summary>
+        private IEnumerable<IList<Point>> Laid() => Bars().Select(bar =>
+        {
+            List<Point> points = bar.Select(p => new Point(p)).ToList();
+            int n = points.Count;
+            if (n < 2)
+                return points;
+            var legs = Enumerable.Range(0, n - 1).Select(i => new Vector(points[i + 1] - points[i])).ToList();
+            Vector normal = legs.Select(l => legs[0].Cross(l)).OrderBy(c => -c.GetLength()).First();
+            if (normal.GetLength() > 1e-6)
+            {
+                normal.Normalize();
+                var center = new Vector(points.Aggregate(new Point(), (a, p) => a + p)) * (1.0 / n);
+                var starts = legs.Select((leg, i) =>
+                {
+                    Vector side = normal.Cross(leg);
+                    side.Normalize(side.Dot(new Vector(center - points[i])) < 0 ? -1 : 1);
+                    double offset = OnPlaneOffsets.Count == 0 ? 0 : Convert.ToDouble(OnPlaneOffsets[System.Math.Min(i, OnPlaneOffsets.Count - 1)]);
+                    return points[i] + side * offset + normal * FromPlaneOffset;
+                }).ToList();
+                bool closed = points[0].Equals(points[n - 1]);
+                for (int i = 0; i < n; i++)
+                    points[i] = i > 0 && i < n - 1 || closed && n > 3 ? Meet(starts[(i + n - 2) % (n - 1)], legs[(i + n - 2) % (n - 1)], starts[i % (n - 1)], legs[i % (n - 1)])
+                        : i == 0 ? starts[0] : starts[n - 2] + legs[n - 2];
+            }
+            points[0] = points[0] + Along(legs[0], StartPointOffsetValue);
+            points[n - 1] = points[n - 1] + Along(legs[n - 2], -EndPointOffsetValue);
+            return (IList<Point>)points;
+        }).ToList();
+
+        private static Vector Along(Vector direction, double length)
+        {
+            var along = new Vector(direction);
+            along.Normalize(length);
+            return along;
+        }
+
+        /// <summary>Where two lines of one plane meet (the second line's point when they are parallel).</summary>
+        private static Point Meet(Point a, Vector da, Point b, Vector db)
+        {
+            Vector cross = da.Cross(db);
+            double square = cross.Dot(cross);
+            return square < 1e-9 ? b : a + da * (new Vector(b - a).Cross(db).Dot(cross) / square);
+        }
     }
 }
