@@ -170,14 +170,16 @@ namespace GrasshopperHost
                     foreach (GH_Path path in param.VolatileData.Paths)
                         _output.WriteLine($"  {param.Name} {path}: " +
                             string.Join("; ", param.VolatileData.get_Branch(path).Cast<object>().Select(Format)));
+                // A component shows the messages of its inputs (a failed conversion) with its own
+                IEnumerable<IGH_ActiveObject> shown = named.Value is IGH_Component withInputs ? withInputs.Params.Input.Cast<IGH_ActiveObject>() : Enumerable.Empty<IGH_ActiveObject>();
                 if (named.Value is IGH_ActiveObject active)
                     foreach (GH_RuntimeMessageLevel level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark, GH_RuntimeMessageLevel.Blank })
-                        foreach (string message in active.RuntimeMessages(level))
+                        foreach (string message in shown.Append(active).SelectMany(o => o.RuntimeMessages(level)))
                             _output.WriteLine($"  {level.ToString().ToLowerInvariant()}: {message}");
             }
         }
 
-        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends.</summary>
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (polylines by their points).</summary>
         private static string Format(object item)
         {
             object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
@@ -185,6 +187,8 @@ namespace GrasshopperHost
             {
                 case Tekla.Structures.Model.ModelObject modelObject:
                     return $"{modelObject.GetType().Name} {modelObject.Identifier.ID}";
+                case Rhino.Geometry.PolylineCurve polyline:
+                    return $"{polyline.GetType().Name} {string.Join("-", polyline.ToPolyline().Select(p => Format(p)))}";
                 case Rhino.Geometry.Curve curve:
                     return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
                 case Rhino.Geometry.Point3d point:
@@ -197,6 +201,12 @@ namespace GrasshopperHost
         /// <summary>Clicks a context-menu item of a placed object, or an item of the main menu ('>' between levels).</summary>
         private void ClickMenu(string text)
         {
+            int equals = text.IndexOf('=');
+            if (equals > 0)
+            {
+                SetScroller(text.Substring(0, equals).Trim(), text.Substring(equals + 1).Trim());
+                return;
+            }
             ToolStripMenuItem item = MenuItem(text);
             if (!item.Enabled)
                 throw new InvalidOperationException($"the menu item {item.Text} is disabled");
@@ -206,6 +216,17 @@ namespace GrasshopperHost
             bool isChecked = MenuItem(text).Checked;
             if (isChecked != wasChecked)
                 _output.WriteLine($"{item.Text}: {(isChecked ? "checked" : "unchecked")}");
+        }
+
+        /// <summary>Sets the number scroller with that prefix in a placed object's context menu ("b Tolerance = 5").</summary>
+        private void SetScroller(string text, string value)
+        {
+            string[] words = text.Split(new[] { ' ' }, 2);
+            var menu = new ContextMenuStrip();
+            Find(words[0]).AppendMenuItems(menu);
+            var scroller = menu.Items.OfType<ToolStripControlHost>().Select(h => h.Control).OfType<Grasshopper.GUI.Base.GH_DigitScroller>()
+                .FirstOrDefault(s => words.Length == 2 && s.Prefix == words[1].Trim()) ?? throw new InvalidOperationException($"the menu has no scroller {text}");
+            scroller.Value = decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private ToolStripMenuItem MenuItem(string text)

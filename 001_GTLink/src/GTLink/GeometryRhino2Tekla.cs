@@ -25,11 +25,12 @@ namespace GTLink.Tools
         #region Contours, polygons and boundary points
         /// <summary>
         /// One contour per curve and per brep face of the input; the points of the input together make one contour.
-        /// Arcs keep their middle point as an arc point chamfer. Orient turns each contour counterclockwise.
+        /// Arcs keep their middle point as an arc point chamfer. Orient turns each contour counterclockwise, so an open
+        /// curve, which has no orientation, gives no contour then.
         /// </summary>
         public static IList<Contour> GetContours(IEnumerable<IGH_GeometricGoo> geometries, bool openLoops, int maxPointCount, decimal toleranceMm, bool orient = false)
         {
-            return GetPointLists(geometries, openLoops, maxPointCount, toleranceMm)
+            return GetPointLists(geometries.Where(g => !orient || !(GetCurve(g) is Curve curve) || curve.IsClosed), openLoops, maxPointCount, toleranceMm)
                 .Select(points => orient ? GeometryHelper.OrientCurve(points) : points)
                 .Select(points => new Contour { ContourPoints = new ArrayList(points.Select(p => p as ContourPoint ?? new ContourPoint(p, null)).ToArray()) })
                 .ToList();

@@ -10,6 +10,9 @@ namespace Tekla.Structures.Model
     {
         public ConnectiveGeometry Geometry { get; set; }
 
+        /// <summary>A bent plate needs its geometry besides a profile.</summary>
+        internal override bool Acceptable() => Geometry != null && base.Acceptable();
+
         internal override List<List<Point>> Faces() =>
             (Geometry?.Legs ?? new List<Contour>()).SelectMany(l => PartGeometry.Extruded(
                 l.ContourPoints.Cast<Point>().ToList(), PartGeometry.Thickness(Profile.ProfileString), Position)).ToList();

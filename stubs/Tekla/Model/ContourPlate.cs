@@ -1,6 +1,7 @@
-// Stand-in for Tekla Structures' ContourPlate: a plate of its contour and its profile's thickness.
+// Stand-in for Tekla Structures' ContourPlate: a plate of its contour and its profile's thickness; a slab when of concrete.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.StandIn;
 
@@ -10,9 +11,12 @@ namespace Tekla.Structures.Model
     {
         public enum ContourPlateTypeEnum
         {
+            PLATE,
+            SLAB
         }
 
-        public ContourPlateTypeEnum Type { get; set; }
+        /// <summary>A slab when the plate is of concrete, else a plate.</summary>
+        public ContourPlateTypeEnum Type => Regex.IsMatch(Material.MaterialString ?? string.Empty, @"^C\d") ? ContourPlateTypeEnum.SLAB : ContourPlateTypeEnum.PLATE;
         public Contour Contour { get; set; } = new Contour();
 
         internal override List<List<Point>> Faces() =>

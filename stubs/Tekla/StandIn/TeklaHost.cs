@@ -99,6 +99,10 @@ namespace Tekla.Structures.StandIn
                 case string text: return text.Length == 0 ? (skipEmpty ? string.Empty : "\"\"") : text.Contains(" ") ? $"\"{text}\"" : text;
                 case double number: return skipEmpty && number == 0 ? string.Empty : number.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
                 case Geometry3d.Point point: return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
+                case Geometry3d.LineSegment line: return Simple(line.Point1, false) + "-" + Simple(line.Point2, false);
+                case Geometry3d.Arc arc: return $"arc {Simple(arc.StartPoint, false)}-{Simple(arc.ArcMiddlePoint, false)}-{Simple(arc.EndPoint, false)}";
+                case Geometry3d.Polycurve polycurve: return string.Join(" ", polycurve.Select(c => Simple(c, false)));
+                case ConnectiveGeometry geometry: return $"[{string.Join("; ", geometry.Legs.Select(l => $"[{string.Join("; ", l.ContourPoints.Cast<object>().Select(p => Simple(p, false)))}]"))}]";
                 case Enum _ when skipEmpty && char.IsDigit(value.ToString()[0]): return string.Empty;
                 case int number when skipEmpty && number == 0: return string.Empty;
                 case bool flag when skipEmpty && !flag: return string.Empty;

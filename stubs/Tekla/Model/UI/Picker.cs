@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' Picker: nobody picks in Tekla here, so each pick returns what the host was told
 // the next pick returns (gh-host's `pick` line). With nothing queued the pick is cancelled, as when the user interrupts.
+// A face is picked as a part and a point on it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +55,11 @@ namespace Tekla.Structures.Model.UI
             ModelObject part = picked.OfType<Identifier>().Select(StandIn.TeklaHost.Find).FirstOrDefault(o => o != null);
             if (part != null)
                 input.Add(new InputItem(InputItem.InputTypeEnum.INPUT_PART, part));
-            input.Add(new InputItem(InputItem.InputTypeEnum.INPUT_3DPOLYGON, new ArrayList(picked.OfType<Point>().ToList())));
+            // A picked part's face at the picked point gives its outline
+            List<Point> points = picked.OfType<Point>().ToList();
+            if (part is Part picked3d && points.Count > 0)
+                points = picked3d.Faces().FirstOrDefault(f => StandIn.PartGeometry.Holds(f, points[0])) ?? new List<Point>();
+            input.Add(new InputItem(InputItem.InputTypeEnum.INPUT_3DPOLYGON, new ArrayList(points)));
             return input;
         }
 
