@@ -73,7 +73,7 @@ namespace Grasshopper.Kernel
                 }
                 catch (Exception e)
                 {
-                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Solution exception:" + e.Message + (Environment.GetEnvironmentVariable("GHDBG") != null ? e.ToString() : ""));
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Solution exception:" + e.Message);
                 }
             }
             AfterSolveInstance();
