@@ -52,6 +52,11 @@ namespace Tekla.Structures.StandIn
                 Describe("Secondaries", assembly.GetSecondaries(), parts, 0);
                 Describe("SubAssemblies", assembly.GetSubAssemblies(), parts, 0);
             }
+            if (modelObject is BoltGroup bolts)
+            {
+                Describe("BoltDistX", bolts._BoltDistX, parts, 0);
+                Describe("BoltDistY", bolts._BoltDistY, parts, 0);
+            }
             List<string> on = modelObject.HangsOn().Where(o => o != null).Select(o => Simple(o, false)).Where(t => !parts.Any(p => p.EndsWith("=" + t))).ToList();
             if (on.Count > 0)
                 parts.Add($"On=[{string.Join("; ", on)}]");

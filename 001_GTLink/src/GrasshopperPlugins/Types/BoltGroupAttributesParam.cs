@@ -12,7 +12,8 @@ namespace GTLink.Types
         public Type DefaultSourceType { get; set; } = typeof(BoltGroupAttributesComponent);
         public Type DefaultRecipientType { get; set; }
 
-        public BoltGroupAttributesParam(IGH_InstanceDescription tag) : base(tag) { }
+        /// <summary>A list input: the create component matches the attributes to the groups by index.</summary>
+        public BoltGroupAttributesParam(IGH_InstanceDescription tag) : base(tag, GH_ParamAccess.list) { }
 
         public BoltGroupAttributesParam(IGH_InstanceDescription tag, GH_ParamAccess access) : base(tag, access) { }
 

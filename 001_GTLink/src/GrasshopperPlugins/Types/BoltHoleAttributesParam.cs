@@ -12,7 +12,8 @@ namespace GTLink.Types
         public Type DefaultSourceType { get; set; } = typeof(BoltHoleAttributesComponent);
         public Type DefaultRecipientType { get; set; }
 
-        public BoltHoleAttributesParam(IGH_InstanceDescription tag) : base(tag) { }
+        /// <summary>A list input: the create component matches the attributes to the groups by index.</summary>
+        public BoltHoleAttributesParam(IGH_InstanceDescription tag) : base(tag, GH_ParamAccess.list) { }
 
         public BoltHoleAttributesParam(IGH_InstanceDescription tag, GH_ParamAccess access) : base(tag, access) { }
 

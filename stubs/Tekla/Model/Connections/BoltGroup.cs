@@ -71,6 +71,13 @@ namespace Tekla.Structures.Model
 
         public void AddOtherPartToBolt(Part part) => OtherPartsToBolt.Add(part);
 
+        /// <summary>Tekla takes a bolt group only with a bolt of its catalog (standard and size).</summary>
+        private bool InCatalog() => Catalogs.CatalogData.Bolts.Any(b => b.Standard == BoltStandard && b.Size == BoltSize);
+
+        public override bool Insert() => InCatalog() && base.Insert();
+
+        public override bool Modify() => InCatalog() && base.Modify();
+
         /// <summary>Each bolt a square prism as wide as the bolt, as long as the bolt's length (or three times its size).</summary>
         public Solid GetSolid() => GetSolid(false);
 
