@@ -151,10 +151,13 @@ namespace GrasshopperHost
             object data = persistent.GetProperty("PersistentData").GetValue(param);
             ((IGH_Structure)data).Clear();
             MethodInfo append = data.GetType().GetMethod("Append", new[] { gooType, typeof(GH_Path) });
+            // The parameter's own cast comes first, as for data flowing in (an enum input reads the value's name)
+            MethodInfo preferred = persistent.GetMethod("PreferredCast", BindingFlags.NonPublic | BindingFlags.Instance);
             string[] branches = text.Length == 0 ? new string[0] : text.Split('|');
             for (int b = 0; b < branches.Length; b++)
                 foreach (string item in Values.Split(branches[b]))
-                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType), new GH_Path(b) });
+                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType,
+                        v => (IGH_Goo)preferred.Invoke(param, new object[] { v })), new GH_Path(b) });
             param.ExpireSolution(false);
         }
 

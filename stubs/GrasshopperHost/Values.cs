@@ -72,12 +72,15 @@ namespace GrasshopperHost
             return text;
         }
 
-        /// <summary>A value as the goo an input holds, cast as Grasshopper casts it.</summary>
-        public static IGH_Goo ToGoo(object value, Type gooType)
+        /// <summary>A value as the goo an input holds, cast as Grasshopper casts it (the input's preferred cast first).</summary>
+        public static IGH_Goo ToGoo(object value, Type gooType, Func<IGH_Goo, IGH_Goo> preferredCast = null)
         {
             IGH_Goo natural = Natural(value);
             if (gooType.IsInstanceOfType(natural))
                 return natural;
+            IGH_Goo preferred = preferredCast?.Invoke(natural);
+            if (preferred != null)
+                return preferred;
             if (gooType.IsAbstract || gooType.IsInterface)
                 throw new InvalidOperationException($"can't give {value} to an input of {gooType.Name}");
             var goo = (IGH_Goo)Activator.CreateInstance(gooType);
