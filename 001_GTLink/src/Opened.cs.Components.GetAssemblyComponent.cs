@@ -18,7 +18,7 @@ namespace GTLink.Components
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            base.RegisterModelObjectInputParam(pManager, ParamInfos.TeklaModelObject);
+            base.RegisterModelObjectInputParam(pManager, ParamInfos.TeklaModelObject, GH_ParamAccess.list);
             pManager.AddIntegerParameter(
                 ParamInfos.AssemblyLevel.Name,
                 ParamInfos.AssemblyLevel.NickName,

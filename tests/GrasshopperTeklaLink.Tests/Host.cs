@@ -130,7 +130,7 @@ namespace GrasshopperTeklaLink.Tests
             string[] words = line.Split(' ');
             Type = words[0];
             Id = int.Parse(words[1]);
-            foreach (Match m in Regex.Matches(line, @"(\S+?)=(""[^""]*""|\S+)"))
+            foreach (Match m in Regex.Matches(line, @"(\S+?)=(""[^""]*""|\[[^\]]*\]|\S+)"))
                 Values[m.Groups[1].Value] = m.Groups[2].Value.Trim('"');
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' Assembly: a main part, secondary parts and sub-assemblies. Members changed with
-// Add, Remove and SetMainPart take effect on Insert or Modify; a part let go by its assembly gets one of its own.
+// Add, Remove and SetMainPart take effect on Insert or Modify; a part let go by its assembly gets one of its own, and
+// an assembly left empty is deleted.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -100,6 +101,8 @@ namespace Tekla.Structures.Model
                 if (!base.Modify())
                     return false;
                 Settle(before.Members());
+                if (_mainPart <= 0 && _subAssemblies.Count == 0)
+                    ModelStore.Remove(Identifier);
                 return true;
             }
         }
