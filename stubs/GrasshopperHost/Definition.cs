@@ -190,7 +190,7 @@ namespace GrasshopperHost
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:
-                    return item?.ToString() ?? "<null>";
+                    return item?.ToString().Replace("\n", " ") ?? "<null>";
             }
         }
 
@@ -304,6 +304,10 @@ namespace GrasshopperHost
             _output.WriteLine($"tekla: {objects.Count} objects");
             foreach (Tekla.Structures.Model.ModelObject modelObject in objects)
                 _output.WriteLine("  " + TeklaHost.Describe(modelObject));
+            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()) }.Where(s => s.Item2.Count > 0))
+                _output.WriteLine($"{section.Item1}: {section.Item2.Count}\n  " + string.Join("\n  ", section.Item2));
+            if (TeklaHost.WorkPlane() != null)
+                _output.WriteLine("work plane: " + TeklaHost.WorkPlane());
         }
     }
 }

@@ -63,6 +63,24 @@ namespace Tekla.Structures.StandIn
             return string.Join(" ", parts);
         }
 
+        /// <summary>The project's base points, one a line: its values as for an object.</summary>
+        public static IList<string> BasePoints() => ProjectInfo.GetBasePoints().Select(basePoint =>
+        {
+            var parts = new List<string> { nameof(BasePoint) };
+            foreach (var member in Members(basePoint))
+                Describe(member.Key, member.Value, parts, 0);
+            return string.Join(" ", parts);
+        }).ToList();
+
+        /// <summary>The current work plane, its origin and X and Y axes; null while it is the model's global one.</summary>
+        public static string WorkPlane()
+        {
+            Geometry3d.Matrix toGlobal = new WorkPlaneHandler().GetCurrentTransformationPlane().TransformationMatrixToGlobal;
+            Geometry3d.Point origin = toGlobal.Transform(new Geometry3d.Point());
+            string plane = $"{Simple(origin, false)} X={Simple(toGlobal.Transform(new Geometry3d.Point(1, 0, 0)) - origin, false)} Y={Simple(toGlobal.Transform(new Geometry3d.Point(0, 1, 0)) - origin, false)}";
+            return plane == "(0,0,0) X=(1,0,0) Y=(0,1,0)" ? null : plane;
+        }
+
         private static void Describe(string name, object value, List<string> parts, int depth)
         {
             string simple = Simple(value, true);
@@ -90,7 +108,7 @@ namespace Tekla.Structures.StandIn
 
         /// <summary>A plain value as text (an object in the model as #ID); empty for an empty value when asked to skip
         /// those; null for other values.</summary>
-        private static string Simple(object value, bool skipEmpty)
+        internal static string Simple(object value, bool skipEmpty)
         {
             switch (value)
             {

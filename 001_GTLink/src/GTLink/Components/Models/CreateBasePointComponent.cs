@@ -230,7 +230,7 @@ namespace GTLink.Components
         private List<string> GetBasePointGuids(string guidsFilePath, List<string> errorMessages)
         {
             List<string> objectGuids = new List<string>();
-            if (System.IO.File.Exists(guidsFilePath))
+            if (FileHandler.FileExists(guidsFilePath))
             {
                 List<string> currentGuids = FileHandler.LoadGuids(guidsFilePath) ?? new List<string>();
 
