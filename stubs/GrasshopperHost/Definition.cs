@@ -151,10 +151,13 @@ namespace GrasshopperHost
             object data = persistent.GetProperty("PersistentData").GetValue(param);
             ((IGH_Structure)data).Clear();
             MethodInfo append = data.GetType().GetMethod("Append", new[] { gooType, typeof(GH_Path) });
+            // The parameter's own cast comes first, as for data flowing in (an enum input reads the value's name)
+            MethodInfo preferred = persistent.GetMethod("PreferredCast", BindingFlags.NonPublic | BindingFlags.Instance);
             string[] branches = text.Length == 0 ? new string[0] : text.Split('|');
             for (int b = 0; b < branches.Length; b++)
                 foreach (string item in Values.Split(branches[b]))
-                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType), new GH_Path(b) });
+                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType,
+                        v => (IGH_Goo)preferred.Invoke(param, new object[] { v })), new GH_Path(b) });
             param.ExpireSolution(false);
         }
 
@@ -170,14 +173,16 @@ namespace GrasshopperHost
                     foreach (GH_Path path in param.VolatileData.Paths)
                         _output.WriteLine($"  {param.Name} {path}: " +
                             string.Join("; ", param.VolatileData.get_Branch(path).Cast<object>().Select(Format)));
+                // A component shows the messages of its inputs (a failed conversion) with its own
+                IEnumerable<IGH_ActiveObject> shown = named.Value is IGH_Component withInputs ? withInputs.Params.Input.Cast<IGH_ActiveObject>() : Enumerable.Empty<IGH_ActiveObject>();
                 if (named.Value is IGH_ActiveObject active)
                     foreach (GH_RuntimeMessageLevel level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark, GH_RuntimeMessageLevel.Blank })
-                        foreach (string message in active.RuntimeMessages(level))
+                        foreach (string message in shown.Append(active).SelectMany(o => o.RuntimeMessages(level)))
                             _output.WriteLine($"  {level.ToString().ToLowerInvariant()}: {message}");
             }
         }
 
-        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends.</summary>
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (polylines by their points).</summary>
         private static string Format(object item)
         {
             object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
@@ -185,18 +190,26 @@ namespace GrasshopperHost
             {
                 case Tekla.Structures.Model.ModelObject modelObject:
                     return $"{modelObject.GetType().Name} {modelObject.Identifier.ID}";
+                case Rhino.Geometry.PolylineCurve polyline:
+                    return $"{polyline.GetType().Name} {string.Join("-", polyline.ToPolyline().Select(p => Format(p)))}";
                 case Rhino.Geometry.Curve curve:
                     return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:
-                    return item?.ToString() ?? "<null>";
+                    return item?.ToString().Replace("\n", " ") ?? "<null>";
             }
         }
 
         /// <summary>Clicks a context-menu item of a placed object, or an item of the main menu ('>' between levels).</summary>
         private void ClickMenu(string text)
         {
+            int equals = text.IndexOf('=');
+            if (equals > 0)
+            {
+                SetScroller(text.Substring(0, equals).Trim(), text.Substring(equals + 1).Trim());
+                return;
+            }
             ToolStripMenuItem item = MenuItem(text);
             if (!item.Enabled)
                 throw new InvalidOperationException($"the menu item {item.Text} is disabled");
@@ -206,6 +219,17 @@ namespace GrasshopperHost
             bool isChecked = MenuItem(text).Checked;
             if (isChecked != wasChecked)
                 _output.WriteLine($"{item.Text}: {(isChecked ? "checked" : "unchecked")}");
+        }
+
+        /// <summary>Sets the number scroller with that prefix in a placed object's context menu ("b Tolerance = 5").</summary>
+        private void SetScroller(string text, string value)
+        {
+            string[] words = text.Split(new[] { ' ' }, 2);
+            var menu = new ContextMenuStrip();
+            Find(words[0]).AppendMenuItems(menu);
+            var scroller = menu.Items.OfType<ToolStripControlHost>().Select(h => h.Control).OfType<Grasshopper.GUI.Base.GH_DigitScroller>()
+                .FirstOrDefault(s => words.Length == 2 && s.Prefix == words[1].Trim()) ?? throw new InvalidOperationException($"the menu has no scroller {text}");
+            scroller.Value = decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private ToolStripMenuItem MenuItem(string text)
@@ -304,6 +328,10 @@ namespace GrasshopperHost
             _output.WriteLine($"tekla: {objects.Count} objects");
             foreach (Tekla.Structures.Model.ModelObject modelObject in objects)
                 _output.WriteLine("  " + TeklaHost.Describe(modelObject));
+            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()) }.Where(s => s.Item2.Count > 0))
+                _output.WriteLine($"{section.Item1}: {section.Item2.Count}\n  " + string.Join("\n  ", section.Item2));
+            if (TeklaHost.WorkPlane() != null)
+                _output.WriteLine("work plane: " + TeklaHost.WorkPlane());
         }
     }
 }
