@@ -48,7 +48,7 @@ tekla
             Assert.Contains("  Tekla Single Rebar {0}: SingleRebar 103", output);
             var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
             Assert.Equal("#101", bar["Father"]);
-            Assert.Equal("[(50,-100,-200);", bar["Polygon"]);
+            Assert.Equal("[(50,-100,-200); (5950,-100,-200)]", bar["Polygon"]);
             Assert.Equal(new[] { "16", "B500B", "[64]" }, new[] { bar["Size"], bar["Grade"], bar["RadiusValues"] });
             Assert.Equal("HOOK_90_DEGREES", bar["StartHook.Shape"]);
             Assert.Equal("HOOK_135_DEGREES", bar["EndHook.Shape"]);
@@ -73,7 +73,7 @@ tekla
             Assert.Contains("  Tekla Rebar Group {0}: RebarGroup 103", output);
             var group = Host.Tekla(output).Single(o => o.Type == "RebarGroup");
             Assert.Equal("#101", group["Father"]);
-            Assert.Equal("[(5950,-100,-200);", group["Polygons[1]"]);
+            Assert.Equal("[(5950,-100,-200); (5950,-100,200); (5950,100,200); (5950,100,-200); (5950,-100,-200)]", group["Polygons[1]"]);
             Assert.Equal("(5950,-100,-200)", group["EndPoint"]);
             Assert.Equal("[200]", group["Spacings"]);
             Assert.Equal("SPACING_TYPE_EXACT_SPACE_FLEX_AT_BOTH", group["SpacingType"]);
@@ -107,7 +107,7 @@ solve
 tekla");
 
             var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
-            Assert.Equal(new object[] { 103, "[(50,100,-200);", "16" }, new object[] { bar.Id, bar["Polygon"], bar["Size"] });
+            Assert.Equal(new object[] { 103, "[(50,100,-200); (5950,100,-200)]", "16" }, new object[] { bar.Id, bar["Polygon"], bar["Size"] });
         }
 
         [Fact]
