@@ -71,7 +71,7 @@ namespace GTLink.Components
 
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            base.RegisterModelObjectInputParam(pManager, ParamInfos.BeamToSplit, GH_ParamAccess.item, typeof(Beam));
+            base.RegisterModelObjectInputParam(pManager, ParamInfos.BeamToSplit, GH_ParamAccess.list, typeof(Beam));
             pManager[pManager.ParamCount - 1].DataMapping = GH_DataMapping.Flatten;
 
             pManager.AddPointParameter(ParamInfos.SplitPoint.Name, ParamInfos.SplitPoint.NickName, ParamInfos.SplitPoint.Description, GH_ParamAccess.tree);

@@ -19,7 +19,7 @@ namespace Grasshopper.Kernel
         private int m_branch, m_item;
 
         /// <summary>Item and list inputs are matched branch by branch; the one with most branches gives the paths.
-        /// List outputs get a branch per iteration when some branch runs more than one iteration.</summary>
+        /// List outputs get a branch per iteration when some branch runs more than one iteration; tree outputs only get what is set.</summary>
         internal GH_IterationAccess(GH_Component owner)
         {
             m_owner = owner;
@@ -45,7 +45,8 @@ namespace Grasshopper.Kernel
                 return false;
             Iteration++;
             for (int i = 0; i < m_outputs.Count; i++)
-                (m_outputs[i] as IGH_ParamKernel)?.EnsureVolatilePath(ParameterTargetPath(i));
+                if (m_outputs[i].Access != GH_ParamAccess.tree)
+                    (m_outputs[i] as IGH_ParamKernel)?.EnsureVolatilePath(ParameterTargetPath(i));
             return true;
         }
 

@@ -42,6 +42,10 @@ namespace Tekla.Structures.Geometry3d
         public override bool Equals(object obj) =>
             obj is Point p && (X - p.X) * (X - p.X) + (Y - p.Y) * (Y - p.Y) + (Z - p.Z) * (Z - p.Z) < EpsilonSquared;
 
+        public static bool operator ==(Point p1, Point p2) => p1 is null ? p2 is null : p1.Equals(p2);
+
+        public static bool operator !=(Point p1, Point p2) => !(p1 == p2);
+
         public override int GetHashCode() => (Math.Round(X, 2), Math.Round(Y, 2), Math.Round(Z, 2)).GetHashCode();
 
         public override string ToString() => $"({X:0.###}, {Y:0.###}, {Z:0.###})";

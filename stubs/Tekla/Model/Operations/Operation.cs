@@ -10,9 +10,14 @@ namespace Tekla.Structures.Model.Operations
 {
     public static class Operation
     {
-        /// <summary>Splits the beam at the point: the beam ends there, a copy of it runs on to the old end. Returns the copy.</summary>
+        /// <summary>Splits the beam at the point: the beam ends there, a copy of it runs on to the old end. Returns the copy;
+        /// null when the point is not on the beam between its ends.</summary>
         public static Beam Split(Beam beam, Point point)
         {
+            double length = Distance(beam.StartPoint, beam.EndPoint);
+            double toStart = Distance(beam.StartPoint, point), toEnd = Distance(point, beam.EndPoint);
+            if (toStart < 0.001 || toEnd < 0.001 || toStart + toEnd - length > 0.001)
+                return null;
             var part = (Beam)beam.Copy();
             part.Identifier = new Identifier();
             part.StartPoint = new Point(point);
