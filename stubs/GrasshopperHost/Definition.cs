@@ -151,10 +151,13 @@ namespace GrasshopperHost
             object data = persistent.GetProperty("PersistentData").GetValue(param);
             ((IGH_Structure)data).Clear();
             MethodInfo append = data.GetType().GetMethod("Append", new[] { gooType, typeof(GH_Path) });
+            // The parameter's own cast comes first, as for data flowing in (an enum input reads the value's name)
+            MethodInfo preferred = persistent.GetMethod("PreferredCast", BindingFlags.NonPublic | BindingFlags.Instance);
             string[] branches = text.Length == 0 ? new string[0] : text.Split('|');
             for (int b = 0; b < branches.Length; b++)
                 foreach (string item in Values.Split(branches[b]))
-                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType), new GH_Path(b) });
+                    append.Invoke(data, new object[] { Values.ToGoo(Values.Parse(item), gooType,
+                        v => (IGH_Goo)preferred.Invoke(param, new object[] { v })), new GH_Path(b) });
             param.ExpireSolution(false);
         }
 
@@ -190,7 +193,7 @@ namespace GrasshopperHost
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:
-                    return item?.ToString() ?? "<null>";
+                    return item?.ToString().Replace("\n", " ") ?? "<null>";
             }
         }
 
@@ -304,6 +307,10 @@ namespace GrasshopperHost
             _output.WriteLine($"tekla: {objects.Count} objects");
             foreach (Tekla.Structures.Model.ModelObject modelObject in objects)
                 _output.WriteLine("  " + TeklaHost.Describe(modelObject));
+            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()) }.Where(s => s.Item2.Count > 0))
+                _output.WriteLine($"{section.Item1}: {section.Item2.Count}\n  " + string.Join("\n  ", section.Item2));
+            if (TeklaHost.WorkPlane() != null)
+                _output.WriteLine("work plane: " + TeklaHost.WorkPlane());
         }
     }
 }

@@ -52,6 +52,11 @@ namespace Tekla.Structures.StandIn
                 Describe("Secondaries", assembly.GetSecondaries(), parts, 0);
                 Describe("SubAssemblies", assembly.GetSubAssemblies(), parts, 0);
             }
+            if (modelObject is BoltGroup bolts)
+            {
+                Describe("BoltDistX", bolts._BoltDistX, parts, 0);
+                Describe("BoltDistY", bolts._BoltDistY, parts, 0);
+            }
             List<string> on = modelObject.HangsOn().Where(o => o != null).Select(o => Simple(o, false)).Where(t => !parts.Any(p => p.EndsWith("=" + t))).ToList();
             if (on.Count > 0)
                 parts.Add($"On=[{string.Join("; ", on)}]");
@@ -61,6 +66,24 @@ namespace Tekla.Structures.StandIn
             foreach (var property in data?.User ?? new Dictionary<string, object>())
                 parts.Add($"UDA.{property.Key}={Simple(property.Value, false)}");
             return string.Join(" ", parts);
+        }
+
+        /// <summary>The project's base points, one a line: its values as for an object.</summary>
+        public static IList<string> BasePoints() => ProjectInfo.GetBasePoints().Select(basePoint =>
+        {
+            var parts = new List<string> { nameof(BasePoint) };
+            foreach (var member in Members(basePoint))
+                Describe(member.Key, member.Value, parts, 0);
+            return string.Join(" ", parts);
+        }).ToList();
+
+        /// <summary>The current work plane, its origin and X and Y axes; null while it is the model's global one.</summary>
+        public static string WorkPlane()
+        {
+            Geometry3d.Matrix toGlobal = new WorkPlaneHandler().GetCurrentTransformationPlane().TransformationMatrixToGlobal;
+            Geometry3d.Point origin = toGlobal.Transform(new Geometry3d.Point());
+            string plane = $"{Simple(origin, false)} X={Simple(toGlobal.Transform(new Geometry3d.Point(1, 0, 0)) - origin, false)} Y={Simple(toGlobal.Transform(new Geometry3d.Point(0, 1, 0)) - origin, false)}";
+            return plane == "(0,0,0) X=(1,0,0) Y=(0,1,0)" ? null : plane;
         }
 
         private static void Describe(string name, object value, List<string> parts, int depth)
@@ -90,7 +113,7 @@ namespace Tekla.Structures.StandIn
 
         /// <summary>A plain value as text (an object in the model as #ID); empty for an empty value when asked to skip
         /// those; null for other values.</summary>
-        private static string Simple(object value, bool skipEmpty)
+        internal static string Simple(object value, bool skipEmpty)
         {
             switch (value)
             {
