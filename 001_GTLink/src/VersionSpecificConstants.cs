@@ -93,6 +93,10 @@ namespace GTLink.Tools
 				{typeof( ObjectPipeline ), "{0a804aee-82e7-4c9e-90d6-edf6aa58abe4}"},
 				{typeof( GetObjectByGuid ), "{80546827-7a7d-4466-a55f-5452b1453d07}"},
 				{typeof( PositionParam ), "{4be8ead2-02a7-45e6-900f-859ea43f6b49}"},
+				// Grasshopper's own objects, the default sources and recipients of some params
+				{typeof( Grasshopper.Kernel.Special.GH_Panel ), "{ea727445-d73c-4ebe-8b63-190e93f432bb}"},
+				{typeof( Grasshopper.Kernel.Parameters.Param_GenericObject ), "{d044601c-5b75-4bab-aede-65445e8e6856}"},
+				{typeof( Grasshopper.Kernel.Types.GH_Point ), "{958c103d-aaab-4050-bc0b-e94804a47161}"},
 
 				// component guids
 				{typeof( CreateSteelBeamComponent ), "{315cc04f-f19b-419f-81a2-a0c7e1268e00}"},

@@ -18,6 +18,7 @@ namespace Grasshopper.GUI
             Controls.Add(MainMenuStrip);
             Instances.DocumentEditor = this;
             CreateHandle();
+            _ = canvas.Handle; // the canvas has its window too, as in the shown editor
         }
 
         /// <summary>The text on the status bar (host: gh-host prints it when a menu command changes it).</summary>

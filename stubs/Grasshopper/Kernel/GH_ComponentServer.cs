@@ -48,6 +48,13 @@ namespace Grasshopper.Kernel
         private readonly List<GH_ObjectProxy> _proxies = new List<GH_ObjectProxy>();
         private readonly HashSet<string> _loadedFiles = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>Grasshopper's own objects (the panel, the value list, the params) are there from the start.</summary>
+        public GH_ComponentServer()
+        {
+            foreach (Type type in typeof(GH_ComponentServer).Assembly.GetExportedTypes().Where(IsObjectType))
+                _proxies.Add(new GH_ObjectProxy(type, (IGH_DocumentObject)Activator.CreateInstance(type), Guid.Empty));
+        }
+
         public List<GH_AssemblyInfo> Libraries => _libraries;
 
         public IEnumerable<GH_ObjectProxy> ObjectProxies => _proxies;

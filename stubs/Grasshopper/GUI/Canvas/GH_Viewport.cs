@@ -26,5 +26,8 @@ namespace Grasshopper.GUI.Canvas
 
         /// <summary>Control coordinates to canvas coordinates.</summary>
         public PointF UnprojectPoint(PointF point) => new PointF(m_origin.X + point.X / Zoom, m_origin.Y + point.Y / Zoom);
+
+        /// <summary>Canvas coordinates to control coordinates.</summary>
+        public PointF ProjectPoint(PointF point) => new PointF((point.X - m_origin.X) * Zoom, (point.Y - m_origin.Y) * Zoom);
     }
 }
