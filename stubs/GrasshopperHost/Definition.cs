@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,8 +11,10 @@ using System.Threading;
 using System.Windows.Forms;
 using Grasshopper;
 using Grasshopper.GUI;
+using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Special;
 using Grasshopper.Kernel.Types;
 using Tekla.Structures.StandIn;
 
@@ -79,11 +82,17 @@ namespace GrasshopperHost
                 case "solve": Solve(); return;
                 case "menu":
                     string status = Instances.DocumentEditor.StatusBarText;
+                    List<IGH_DocumentObject> before = _document.Objects.ToList();
                     Act(() => ClickMenu(rest));
                     if (Instances.DocumentEditor.StatusBarText != status)
                         _output.WriteLine("status: " + Instances.DocumentEditor.StatusBarText);
+                    PrintPlaced(before);
                     return;
-                case "dblclick": Act(() => DoubleClick(Find(rest))); return;
+                case "dblclick":
+                    before = _document.Objects.ToList();
+                    Act(() => { if (_objects.ContainsKey(rest)) DoubleClick(Find(rest)); else DoubleClickGrip(AnyParam(rest)); });
+                    PrintPlaced(before);
+                    return;
                 case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
             }
@@ -113,6 +122,9 @@ namespace GrasshopperHost
             // Like the component tabs, the current object comes before the hidden (obsolete) ones of the same name
             IGH_DocumentObject placed = proxies.Select(p => p.CreateInstance())
                 .OrderBy(o => o is GH_DocumentObject d && d.Exposure.HasFlag(GH_Exposure.hidden) ? 1 : 0).First();
+            // Each new object goes below the others on the canvas
+            placed.Attributes.Pivot = new PointF(0, _document.Objects.Select(o => o.Attributes.Bounds.Bottom + 20).DefaultIfEmpty(0).Max());
+            placed.Attributes.PerformLayout();
             _document.AddObject(placed, false);
             _objects[name] = placed;
         }
@@ -124,6 +136,38 @@ namespace GrasshopperHost
         private IGH_Param Input(string reference) => Param(reference, true);
 
         private IGH_Param Output(string reference) => Param(reference, false);
+
+        /// <summary>An input, else an output, of a placed object (a menu or a double-click on it).</summary>
+        private IGH_Param AnyParam(string reference)
+        {
+            try
+            {
+                return Input(reference);
+            }
+            catch (InvalidOperationException)
+            {
+                return Output(reference);
+            }
+        }
+
+        /// <summary>A parameter as definition lines name it: "x.Input", or "x" when it stands on its own.</summary>
+        private string Reference(IGH_Param param)
+        {
+            IGH_DocumentObject top = param.Attributes.GetTopLevel.DocObject;
+            string owner = _objects.FirstOrDefault(o => o.Value == top).Key ?? top.Name;
+            return top == param ? owner : owner + "." + param.Name;
+        }
+
+        /// <summary>Prints the objects the link placed itself (a default source ...) and their wires.</summary>
+        private void PrintPlaced(List<IGH_DocumentObject> before)
+        {
+            foreach (IGH_DocumentObject placed in _document.Objects.Except(before))
+            {
+                IEnumerable<IGH_Param> parameters = placed is IGH_Component c ? c.Params : (IEnumerable<IGH_Param>)new[] { (IGH_Param)placed };
+                _output.WriteLine($"placed {placed.Name}: " + string.Join(", ", parameters.SelectMany(p =>
+                    p.Recipients.Select(r => $"{Reference(r)} <- {Reference(p)}").Concat(p.Sources.Select(s => $"{Reference(p)} <- {Reference(s)}")))));
+            }
+        }
 
         private IGH_Param Param(string reference, bool input)
         {
@@ -173,6 +217,8 @@ namespace GrasshopperHost
                     foreach (GH_Path path in param.VolatileData.Paths)
                         _output.WriteLine($"  {param.Name} {path}: " +
                             string.Join("; ", param.VolatileData.get_Branch(path).Cast<object>().Select(Format)));
+                if (named.Value is GH_ValueList list)
+                    _output.WriteLine("  items: " + string.Join("; ", list.ListItems.Select(i => i.Name)));
                 if (named.Value is IGH_ActiveObject active)
                     foreach (GH_RuntimeMessageLevel level in new[] { GH_RuntimeMessageLevel.Error, GH_RuntimeMessageLevel.Warning, GH_RuntimeMessageLevel.Remark, GH_RuntimeMessageLevel.Blank })
                         foreach (string message in active.RuntimeMessages(level))
@@ -213,15 +259,20 @@ namespace GrasshopperHost
 
         private ToolStripMenuItem MenuItem(string text)
         {
-            string[] words = text.Split(new[] { ' ' }, 2);
+            string[] words = text.Split(' ');
             ToolStripItemCollection items;
             string[] path;
-            if (words.Length == 2 && _objects.TryGetValue(words[0], out IGH_DocumentObject owner))
+            // The longest start of the text that names a placed object or one of its parameters
+            int n = words.Length - 1;
+            IGH_DocumentObject owner = null;
+            while (n > 0 && (owner = MenuOwner(string.Join(" ", words.Take(n)))) == null)
+                n--;
+            if (owner != null)
             {
                 var menu = new ContextMenuStrip();
                 owner.AppendMenuItems(menu);
                 items = menu.Items;
-                path = words[1].Split('>');
+                path = string.Join(" ", words.Skip(n)).Split('>');
             }
             else
             {
@@ -248,6 +299,20 @@ namespace GrasshopperHost
             return item ?? throw new InvalidOperationException("no menu item given");
         }
 
+        private IGH_DocumentObject MenuOwner(string reference)
+        {
+            if (_objects.TryGetValue(reference, out IGH_DocumentObject owner))
+                return owner;
+            try
+            {
+                return reference.Contains(".") ? AnyParam(reference) : null;
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
         private static ToolStripMenuItem MainMenuItem(string text) =>
             Instances.DocumentEditor.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
                 .FirstOrDefault(i => i.Text == text || i.Text.StartsWith(text + " "));
@@ -258,6 +323,22 @@ namespace GrasshopperHost
                 owner.CreateAttributes();
             owner.Attributes.RespondToMouseDoubleClick(Instances.ActiveCanvas,
                 new GH_CanvasMouseEvent(owner.Attributes.Pivot));
+        }
+
+        /// <summary>
+        /// Double-clicks a parameter's grip: the canvas window gets the mouse message at the grip, as from the user
+        /// (through Mono's window system, which hands it to every window hooked on the canvas).
+        /// </summary>
+        private static void DoubleClickGrip(IGH_Param param)
+        {
+            Pump(); // the window has done what was pending before the user clicks
+            param.Attributes.GetTopLevel.PerformLayout();
+            GH_Canvas canvas = Instances.ActiveCanvas;
+            PointF grip = canvas.Viewport.ProjectPoint(param.Kind == GH_ParamKind.output ? param.Attributes.OutputGrip : param.Attributes.InputGrip);
+            Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            xplatUI.GetMethod("SendMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                .Invoke(null, new object[] { canvas.Handle, Enum.ToObject(msg, 0x0203), IntPtr.Zero, (IntPtr)(((int)grip.Y << 16) | ((int)grip.X & 0xFFFF)) });
         }
 
         /// <summary>
