@@ -161,6 +161,16 @@ tekla");
         }
 
         [Fact]
+        public void EmptySplitPointsUnsplitOnlyWhenTheMenuSaysSo()
+        {
+            string output = Host.Define(SplitC + "s.Split Point =\nsolve\ntekla\nmenu s Unsplit beams if input is empty\ntekla");
+
+            Assert.Contains("  warning: Main input(s) are empty or not connected to anything.", output);
+            Assert.Equal(3, Host.Tekla(output, 1).Count(o => o.Type == "Beam"));
+            Assert.Equal("(6000,6000,0)", Host.Tekla(output).Single(o => o.Type == "Beam")["EndPoint"]);
+        }
+
+        [Fact]
         public void DeleteAllTeklaObjectsUnsplitsFirst()
         {
             string output = Host.Define(SplitC + "menu Tekla > Delete All Tekla Objects\ntekla");
