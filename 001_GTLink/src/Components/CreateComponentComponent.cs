@@ -134,6 +134,8 @@ namespace GTLink.Components
             solverInput.PointGroups = pointGroups;
             solverInput.ComponentInputs = componentInputGoos.Select(c => c.Value).ToList();
 
+            // Nothing to make, e.g. a connection without its main part: the main input is empty
+            inputs.EmptyInputs = solverInput.Count == 0;
             inputs.Add(solverInput);
             return inputs;
         }
