@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Tekla.Structures.Geometry3d;
+using Tekla.Structures.Model;
 
 namespace Tekla.Structures.Catalogs
 {
@@ -58,7 +59,8 @@ namespace Tekla.Structures.Catalogs
                     {
                         Name = f[1], Number = int.Parse(f[2], CultureInfo.InvariantCulture),
                         Type = (ComponentItem.ComponentTypeEnum)Enum.Parse(typeof(ComponentItem.ComponentTypeEnum), f[3]),
-                        UIName = f[4], AttributeFileExtension = f[5]
+                        UIName = f[4], AttributeFileExtension = f[5],
+                        InputTypes = f.Length > 6 ? f[6].Split(' ').Select(t => (InputItem.InputTypeEnum)Enum.Parse(typeof(InputItem.InputTypeEnum), t)).ToList() : null
                     });
                     break;
             }

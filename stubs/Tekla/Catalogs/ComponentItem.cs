@@ -1,5 +1,7 @@
 // Stand-in for Tekla Structures' ComponentItem: a connection, detail, seam, component or custom part of the catalog.
+using System.Collections.Generic;
 using System.Linq;
+using Tekla.Structures.Model;
 
 namespace Tekla.Structures.Catalogs
 {
@@ -19,6 +21,9 @@ namespace Tekla.Structures.Catalogs
         public ComponentTypeEnum Type { get; set; }
         public string UIName { get; set; } = string.Empty;
         public string AttributeFileExtension { get; set; } = string.Empty;
+
+        /// <summary>The types of the input items a component or plug-in takes, in order; null when the catalog lists none.</summary>
+        internal List<InputItem.InputTypeEnum> InputTypes;
 
         /// <summary>Reads the catalog's item with this name, number and type.</summary>
         public bool Select(string name, int number, ComponentTypeEnum type)
