@@ -53,6 +53,14 @@ namespace GrasshopperHost
             if (VectorText.IsMatch(text))
                 return Vector(text);
             string[] words = text.Split(new[] { ' ' }, 2);
+            if ((words[0] == "arc" || words[0] == "circle") && words.Length == 2)
+            {
+                string[] parts = Tokens(words[1]);
+                var arc = new Arc(Point(parts[0]), Point(parts[1]), Point(parts[2]));
+                return words[0] == "arc" ? (object)arc : new Circle(arc);
+            }
+            if (words[0] == "mesh" && words.Length == 2 && Parse(words[1]) is Polyline outline)
+                return Mesh.CreateFromClosedPolyline(outline) ?? throw new FormatException($"{text} is not a closed outline");
             if (words[0] == "plane" && words.Length == 2)
             {
                 string[] parts = Tokens(words[1]);
@@ -109,6 +117,9 @@ namespace GrasshopperHost
                 case Vector3d v: return new GH_Vector(v);
                 case Line l: return new GH_Line(l);
                 case Polyline p: return new GH_Curve(new PolylineCurve(p));
+                case Arc a: return new GH_Arc(a);
+                case Circle c: return new GH_Circle(c);
+                case Mesh m: return new GH_Mesh(m);
                 case Plane p: return new GH_Plane(p);
                 case Box b: return new GH_Box(b);
                 default: return new GH_String(value.ToString());

@@ -1,4 +1,4 @@
-// Stand-in for Tekla Structures' Grid: the grid lines' coordinates and labels from an origin.
+// Stand-in for Tekla Structures' Grid: the grid lines' coordinates and labels from an origin, along the grid's own axes.
 using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Model
@@ -21,6 +21,10 @@ namespace Tekla.Structures.Model
         public double ExtensionRightZ { get; set; }
         public bool IsMagnetic { get; set; }
 
-        public override CoordinateSystem GetCoordinateSystem() => new CoordinateSystem(new Point(Origin), new Vector(1, 0, 0), new Vector(0, 1, 0));
+        /// <summary>The grid's own X and Y axes; a grid moved by Operation.MoveObject turns with them.</summary>
+        internal Vector AxisX { get; set; } = new Vector(1, 0, 0);
+        internal Vector AxisY { get; set; } = new Vector(0, 1, 0);
+
+        public override CoordinateSystem GetCoordinateSystem() => new CoordinateSystem(new Point(Origin), new Vector(AxisX), new Vector(AxisY));
     }
 }

@@ -46,6 +46,8 @@ namespace Tekla.Structures.StandIn
             var parts = new List<string> { modelObject.GetType().Name, modelObject.Identifier.ID.ToString(), modelObject.Identifier.GUID.ToString() };
             foreach (var member in Members(modelObject))
                 Describe(member.Key, member.Value, parts, 0);
+            if (modelObject is Grid grid)
+                parts.Add($"AxisX={Simple(grid.AxisX, false)} AxisY={Simple(grid.AxisY, false)}");
             if (modelObject is Assembly assembly)
             {
                 parts.Add("MainPart=" + Simple(assembly.GetMainPart(), false));

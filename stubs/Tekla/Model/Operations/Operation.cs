@@ -47,6 +47,11 @@ namespace Tekla.Structures.Model.Operations
                 else if (property.GetValue(modelObject) is Point p && property.PropertyType == typeof(Point))
                     property.SetValue(modelObject, Move(p));
             }
+            if (modelObject is Grid grid)
+            {
+                grid.AxisX = new Vector(Move(grid.AxisX) - Move(new Point()));
+                grid.AxisY = new Vector(Move(grid.AxisY) - Move(new Point()));
+            }
             return modelObject.Modify();
         }
 
