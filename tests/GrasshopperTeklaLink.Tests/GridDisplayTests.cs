@@ -64,10 +64,10 @@ tekla");
 
             var objects = Host.Tekla(output).ToDictionary(o => o.Type);
             Assert.Equal(new[] { "ControlArc", "ControlCircle", "ControlLine", "ControlPlane", "ControlPoint", "ControlPolycurve" }, objects.Keys.OrderBy(k => k));
-            Assert.Equal("(500,500,0)", objects["ControlArc"]["Geometry.ArcMiddlePoint"]);
+            Assert.Contains(" Geometry=arc (0,0,0)-(500,500,0)-(1000,0,0) ", output);
             Assert.Equal("(1000,0,0)", objects["ControlCircle"]["Point1"]);
-            Assert.Equal("(1000,0,0)", objects["ControlLine"]["Line.EndPoint"]);
-            Assert.Contains(" Geometry=[LineSegment; LineSegment] ", output);
+            Assert.Equal("(0,0,0)-(1000,0,0)", objects["ControlLine"]["Line"]);
+            Assert.Contains(" Geometry=(0,0,0)-(1000,0,0) (1000,0,0)-(1000,1000,0) ", output);
             Assert.Equal("YELLOW", objects["ControlPolycurve"]["Color"]);
             Assert.Equal("SOLID", objects["ControlArc"]["LineType"]);
         }
@@ -327,7 +327,7 @@ tekla");
             Assert.Contains("  Tekla Line {0}: ControlLine 106; ControlLine 107", output);
             var objects = Host.Tekla(output);
             Assert.Equal(new[] { 101, 102, 105, 106, 107 }, objects.Select(o => o.Id));
-            Assert.Equal("(1000,1000,0)", objects[4]["Line.EndPoint"]);
+            Assert.Equal("(0,1000,0)-(1000,1000,0)", objects[4]["Line"]);
         }
 
         [Fact]
