@@ -1,4 +1,5 @@
-// Stand-in for Tekla Structures' Line: an infinite line through a point in a direction.
+// Stand-in for Tekla Structures' Line: an infinite line through a point in a direction of unit length (the rebar set
+// modifiers step a fifth of it into a bar from the bar's end).
 namespace Tekla.Structures.Geometry3d
 {
     public class Line
@@ -10,6 +11,7 @@ namespace Tekla.Structures.Geometry3d
         {
             Origin = new Point(p1);
             Direction = new Vector(p2 - p1);
+            Direction.Normalize();
         }
     }
 }

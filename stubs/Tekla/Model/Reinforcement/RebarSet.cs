@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' RebarSet: bars laid in its leg faces (and leg surfaces), spaced along its first
-// guideline. Each bar crosses the legs in the plane square to the guideline at its station, leg after leg.
+// guideline. Each bar crosses the legs in the plane square to the guideline at its station, leg after leg. Tekla
+// takes a set only when each of its leg faces is flat.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +33,21 @@ namespace Tekla.Structures.Model
             .Where(l => Identifier.ID > 0 && l.RebarSet?.Identifier.ID == Identifier.ID).Select(l => (RebarLegSurfaceObject)l.Copy()).ToList();
 
         internal override IEnumerable<ModelObject> HangsOn() => new[] { FatherPart };
+
+        /// <summary>What Tekla needs of a rebar set to take it into the model: leg faces that are each flat.</summary>
+        private bool Acceptable() => LegFaces.All(f =>
+        {
+            List<Point> points = f.Contour.ContourPoints.OfType<Point>().ToList();
+            Vector normal = points.Skip(1).SelectMany(a => points.Skip(1).Select(b => new Vector(a - points[0]).Cross(new Vector(b - points[0]))))
+                .OrderBy(c => -c.GetLength()).FirstOrDefault();
+            if (normal == null || normal.Normalize() == 0)
+                return false;
+            return points.All(p => System.Math.Abs(normal.Dot(new Vector(p - points[0]))) < 0.1);
+        });
+
+        public override bool Insert() => Acceptable() && base.Insert();
+
+        public override bool Modify() => Acceptable() && base.Modify();
 
         internal override IEnumerable<Point> ExtentPoints() => LegFaces.SelectMany(f => f.Contour.ContourPoints.OfType<Point>());
 
