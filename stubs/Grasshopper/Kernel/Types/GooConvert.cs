@@ -26,7 +26,7 @@ namespace Grasshopper.Kernel.Types
             {
                 case bool b: d = b ? 1 : 0; return true;
                 case string s: return double.TryParse(s.Trim(), NumberStyles.Float, Inv, out d);
-                case IConvertible c when o is double || o is float || o is decimal || o is int || o is long || o is short || o is byte:
+                case IConvertible c when o is double || o is float || o is decimal || o is int || o is long || o is short || o is byte || o is Enum:
                     d = c.ToDouble(Inv);
                     return true;
                 default: return false;
