@@ -25,6 +25,7 @@ namespace GrasshopperHost
         private readonly TextWriter _output;
         private readonly GH_Document _document = new GH_Document();
         private readonly Dictionary<string, IGH_DocumentObject> _objects = new Dictionary<string, IGH_DocumentObject>();
+        private string _dialogAnswer;
 
         public Definition(TextWriter output)
         {
@@ -42,11 +43,40 @@ namespace GrasshopperHost
             {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text == null)
-                    continue;
-                _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
-                form.DialogResult = DialogResult.OK;
+                    AnswerDialog(form);
+                else
+                {
+                    _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
+                    form.DialogResult = DialogResult.OK;
+                }
             }
         }
+
+        /// <summary>
+        /// The user reads a dialog of the link (its title and its list), picks the list item the definition named
+        /// (`dialog`), or types the text when the list has none, and presses OK.
+        /// </summary>
+        private void AnswerDialog(Form form)
+        {
+            if (!form.Modal || !form.Visible || form.AcceptButton == null)
+                return;
+            List<Control> controls = Descendants(form).ToList();
+            ListBox list = controls.OfType<ListBox>().FirstOrDefault();
+            _output.WriteLine($"dialog: {form.Text}" + (list == null ? "" : ": " + string.Join("; ", list.Items.Cast<object>())));
+            int index = _dialogAnswer == null ? -1 : list?.FindStringExact(_dialogAnswer) ?? -1;
+            if (index >= 0)
+            {
+                list.ClearSelected();
+                list.SetSelected(index, true);
+            }
+            else if (_dialogAnswer != null && controls.OfType<TextBox>().FirstOrDefault() is TextBox box)
+                box.Text = _dialogAnswer;
+            _dialogAnswer = null;
+            form.DialogResult = DialogResult.OK;
+        }
+
+        private static IEnumerable<Control> Descendants(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         /// <summary>Runs every line; false when a line could not be carried out.</summary>
         public bool Run(TextReader lines)
@@ -93,6 +123,7 @@ namespace GrasshopperHost
                     Act(() => { if (_objects.ContainsKey(rest)) DoubleClick(Find(rest)); else DoubleClickGrip(AnyParam(rest)); });
                     PrintPlaced(before);
                     return;
+                case "dialog": _dialogAnswer = rest; return;
                 case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
             }
@@ -342,8 +373,10 @@ namespace GrasshopperHost
         {
             if (owner.Attributes == null)
                 owner.CreateAttributes();
+            // On the middle of the object, where a user double-clicks it
+            RectangleF bounds = owner.Attributes.Bounds;
             owner.Attributes.RespondToMouseDoubleClick(Instances.ActiveCanvas,
-                new GH_CanvasMouseEvent(owner.Attributes.Pivot));
+                new GH_CanvasMouseEvent(new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2)));
         }
 
         /// <summary>

@@ -130,6 +130,31 @@ solve");
         }
 
         [Fact]
+        public void ProfileAndMaterialCatalogsListTheCatalogAndGiveThePickedItem()
+        {
+            string output = Host.Define(@"
+pc = Profile Catalog
+mc = Material Catalog
+dialog IPE300
+dblclick pc
+dialog S275JR
+dblclick mc
+pa = Part Attributes
+pa.Material <- mc.Material
+b = Create Steel Beam
+b.Curve = (0,0,0)-(6000,0,0)
+b.Profile <- pc.Profile
+b.Part Attributes <- pa.Part Attributes
+solve
+tekla");
+
+            Assert.Contains("dialog: Profile Catalog: HEA200; HEA300; HEB300; IPE200; IPE300; RHS200*100*8", output);
+            Assert.Contains("dialog: Material Catalog: S235JR; S275JR; S355J2", output);
+            var beam = Host.Tekla(output).Single(o => o.Type == "Beam");
+            Assert.Equal(new[] { "IPE300", "S275JR" }, new[] { beam["Profile"], beam["Material"] });
+        }
+
+        [Fact]
         public void AutoValueListFillsWithTheValuesOfTheEnumOrFixedStringInputItFeeds()
         {
             string output = Host.Define(@"
