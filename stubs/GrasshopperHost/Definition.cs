@@ -88,7 +88,7 @@ namespace GrasshopperHost
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
             }
             int wire = line.IndexOf("<-", StringComparison.Ordinal);
-            if (wire > 0)
+            if (wire > 0 && !line.Substring(0, wire).Contains("=")) // not a vector such as <-1,0,0> in a value
             {
                 Input(line.Substring(0, wire).Trim()).AddSource(Output(line.Substring(wire + 2).Trim()));
                 return;
