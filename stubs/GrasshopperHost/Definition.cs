@@ -177,7 +177,8 @@ namespace GrasshopperHost
             }
         }
 
-        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends.</summary>
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends, breps by
+        /// whether they are closed and their bounding box, boxes by centre and size.</summary>
         private static string Format(object item)
         {
             object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
@@ -187,6 +188,11 @@ namespace GrasshopperHost
                     return $"{modelObject.GetType().Name} {modelObject.Identifier.ID}";
                 case Rhino.Geometry.Curve curve:
                     return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
+                case Rhino.Geometry.Brep brep:
+                    Rhino.Geometry.BoundingBox bounds = brep.GetBoundingBox(true);
+                    return $"{(brep.IsSolid ? "Closed" : "Open")} Brep {Format(bounds.Min)}-{Format(bounds.Max)}";
+                case Rhino.Geometry.Box box:
+                    return FormattableString.Invariant($"Box {Format(box.Center)} {box.X.Length:0.###} x {box.Y.Length:0.###} x {box.Z.Length:0.###}");
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:

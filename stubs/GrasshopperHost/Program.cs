@@ -58,13 +58,19 @@ namespace GrasshopperHost
             return teklaDll;
         }
 
-        /// <summary>Starts the Tekla stand-in and opens an empty model, as a user does before starting Grasshopper.</summary>
+        private static string _modelFolder;
+
+        /// <summary>Starts the Tekla stand-in and opens an empty model, as a user does before starting Grasshopper;
+        /// the model gets a new folder of its own (with its attributes folder) under the temp folder, so runs at once
+        /// don't share model files.</summary>
         public static void StartTekla(string teklaDll)
         {
             Assembly tekla = Assembly.LoadFrom(teklaDll);
+            _modelFolder = Path.Combine(Path.GetTempPath(), "gh-host-model-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(_modelFolder, "attributes"));
             tekla.GetType("Tekla.Structures.StandIn.TeklaHost", true)
                 .GetMethod("OpenModel")
-                .Invoke(null, new object[] { "Model", Path.GetTempPath() });
+                .Invoke(null, new object[] { "Model", _modelFolder });
         }
 
         public static void PrintLibraries(TextWriter output)
@@ -84,6 +90,8 @@ namespace GrasshopperHost
         private static int Exit(int code)
         {
             Console.Out.Flush();
+            if (_modelFolder != null)
+                Directory.Delete(_modelFolder, true);
             // Ends the process even where a plug-in left a window open on another thread
             Environment.Exit(code);
             return code;

@@ -1,0 +1,246 @@
+using System.Linq;
+using Xunit;
+
+namespace GrasshopperTeklaLink.Tests
+{
+    /// <summary>Reading and querying the model: report properties, phases, UDAs, solids, pipelines, GUIDs and filters.</summary>
+    public class QueryTests
+    {
+        private const string TwoBeams = @"
+b = Create Steel Beam
+b.Curve = (0,0,0)-(6000,0,0); (0,3000,0)-(6000,3000,0)
+b.Profile = HEA300
+solve
+";
+
+        [Fact]
+        public void GetReportPropertyReadsLengthAndProfile()
+        {
+            string output = Host.Define(TwoBeams + @"
+r = Get Report Property
+r.Tekla Model Object <- b.Tekla Beam
+r.Property Name = LENGTH
+p = Get Report Property
+p.Tekla Model Object <- b.Tekla Beam
+p.Property Name = ""PROFILE; string; ReportProperty""
+e = Expand Object Properties
+e.Object to expand = ""PROFILE; string; ReportProperty""; LENGTH
+solve");
+
+            Assert.Contains("  Property Value {0;1}: 6000", output);
+            Assert.Contains("  Property Value {0;1}: HEA300", output);
+            Assert.Contains("  Property Name {0}: PROFILE; LENGTH", output);
+            Assert.Contains("  Property Value Type {0}: string; undefined", output);
+            Assert.Contains("  Property Type {0}: ReportProperty; Undefined", output);
+        }
+
+        [Fact]
+        public void SetPhaseCreatesThePhaseAndGetPhaseReadsItBack()
+        {
+            string output = Host.Define(TwoBeams + @"
+ph = Set Phase
+ph.Tekla Model Object <- b.Tekla Beam
+ph.Phase Number = 2
+ph.Phase Name = Second
+solve
+gp = Get Phase
+gp.Tekla Model Object <- ph.Tekla Model Object
+solve
+tekla");
+
+            Assert.Contains("  Phase Number {0;1}: 2", output);
+            Assert.Contains("  Phase Name {0;1}: Second", output);
+            Assert.All(Host.Tekla(output).Where(o => o.Type == "Beam"), b => Assert.Equal("2", b["Phase"]));
+        }
+
+        [Fact]
+        public void SetUdaWritesUdasThatGetUdaValueAndGetAllUdasReadBack()
+        {
+            string output = Host.Define(TwoBeams + @"
+u = Construct UDA
+u.UDA Name = comment
+u.UDA Value = abc
+su = Set UDA
+su.Tekla Model Object <- b.Tekla Beam
+su.UDA <- u.UDA
+solve
+gu = Get UDA Value
+gu.Tekla Model Object <- su.Tekla Model Object
+gu.UDA Name = comment
+ga = Get All UDAs
+ga.Tekla Model Object <- su.Tekla Model Object
+solve
+tekla");
+
+            Assert.Contains("  UDA Value {0;1}: abc", output);
+            Assert.Contains("  UDAs {0;1}: comment \"abc\"", output);
+            Assert.All(Host.Tekla(output).Where(o => o.Type == "Beam"), b => Assert.Equal("abc", b["UDA.comment"]));
+        }
+
+        [Fact]
+        public void ConvertToBrepAndMeshGiveTheClosedSolidAndBoundingBoxItsBox()
+        {
+            string output = Host.Define(TwoBeams + @"
+br = Convert To Brep
+br.Tekla Model Object <- b.Tekla Beam
+me = Convert To Mesh
+me.Tekla Model Object <- b.Tekla Beam
+bb = Bounding Box
+bb.Tekla Model Object <- b.Tekla Beam
+solve");
+
+            Assert.Contains("  Solid Brep {0;0;0}: Closed Brep (0,-145,-150)-(6000,145,150)", output);
+            Assert.Contains("  Solid Mesh {0;1;0}: Mesh", output);
+            Assert.Contains("  Box {0;0}: Box (3000,0,0) 6000 x 300 x 290", output);
+            Assert.Contains("  Box {0;1}: Box (3000,3000,0) 6000 x 300 x 290", output);
+        }
+
+        [Fact]
+        public void ObjectPipelineFindsTheBeamsByTypeAndGetObjectByGuidFindsThemAgain()
+        {
+            string output = Host.Define(TwoBeams + @"
+op = Object Pipeline
+op.Object Type = 1
+r = Get Report Property
+r.Tekla Model Object <- op.Tekla Model Object
+r.Property Name = GUID
+g = Get Object By GUID
+g.Guid <- r.Property Value
+solve");
+
+            Assert.Contains("op (Object Pipeline):\n  Tekla Model Object {0}: Beam 101; Beam 103\n", output.Replace("\r", ""));
+            Assert.Contains("  Tekla Model Object {0;1}: Beam 103", output);
+        }
+
+        [Fact]
+        public void CreateSelectionFilterWritesTheFilterThatGetFilterExpressionAndObjectPipelineRead()
+        {
+            string output = Host.Define(TwoBeams + @"
+cf = Create Selection Filter
+cf.Filter Expression = (Part.Name == ""BEAM"")
+cf.Filter Name = beams
+solve
+gf = Get Filter expression
+gf.Selection Filter <- cf.Created Filter Name
+op = Object Pipeline
+op.Selection filter <- cf.Created Filter Name
+solve");
+
+            Assert.Contains("  Created Filter Name {0}: beams", output);
+            Assert.Contains("  Filter Name {0}: beams", output);
+            Assert.Contains("  Expression {0}: (PART.NAME == \"BEAM\")", output);
+            Assert.Contains("        proNAME \n", output.Replace("\r", ""));
+            Assert.Contains("  Tekla Model Object {0}: Beam 101; Beam 103", output);
+            Assert.DoesNotContain("warning", output.Substring(output.IndexOf("cf (")));
+        }
+
+        [Fact]
+        public void GetFatherAndGetChildrenFollowABooleanCut()
+        {
+            string output = Host.Define(@"
+b = Create Steel Beam
+b.Curve = (0,0,0)-(6000,0,0)
+b.Profile = HEA300
+solve
+c = Create Steel Beam
+c.Curve = (3000,-500,0)-(3000,500,0)
+c.Profile = HEA300
+solve
+cut = Boolean Cut
+cut.Cutting Father Part <- b.Tekla Beam
+cut.Cutting Operative Part <- c.Tekla Beam
+solve
+fa = Get Father
+fa.Tekla Model Object <- cut.Tekla Boolean Cut
+ch = Get Children
+ch.Tekla Model Object <- b.Tekla Beam
+solve");
+
+            Assert.Contains("  Tekla Father {0}: Beam 101", output);
+            Assert.Contains("  Tekla Children {0;0}: BooleanPart 105", output);
+        }
+
+        [Fact]
+        public void GetCoordinateSystemTurnsTheLocalPlaneUpOnlyWhenAlignedWithZ()
+        {
+            string output = Host.Define(TwoBeams + @"
+cs = Get Coordinate System
+cs.Tekla Model Object <- b.Tekla Beam
+cz = Get Coordinate System
+cz.Tekla Model Object <- b.Tekla Beam
+cz.Align With Z = false
+solve");
+
+            Assert.Contains("  Local Plane {0;1}: O(0, 3000, 0) Z(0, 0, 1)", output);
+            Assert.Contains("  Local Plane {0;1}: O(0, 3000, 0) Z(0, -1, 0)", output);
+        }
+
+        [Fact]
+        public void ReportPropertiesAreReadByValueTypeAndAreNullWhereTheObjectLacksThem()
+        {
+            string output = Host.Define(TwoBeams + @"
+i = Get Report Property
+i.Tekla Model Object <- b.Tekla Beam
+i.Property Name = ""ID; int""
+f = Get Report Property
+f.Tekla Model Object <- b.Tekla Beam
+f.Property Name = LENGTH
+f.Property Value Type = 2
+s = Get Report Property
+s.Tekla Model Object <- b.Tekla Beam
+s.Property Name = LENGTH
+s.Property Value Type = 3
+n = Get Report Property
+n.Tekla Model Object <- b.Tekla Beam
+n.Property Name = NOSUCH
+e = Get Report Property
+e.Tekla Model Object <- b.Tekla Beam
+e.Property Name =
+solve");
+
+            Assert.Contains("i (Get Report Property):\n  Property Value {0;0}: 101\n  Property Value {0;1}: 103", output.Replace("\r", ""));
+            Assert.Contains("f (Get Report Property):\n  Property Value {0;0}: 6000", output.Replace("\r", ""));
+            Assert.Contains("s (Get Report Property):\n  Property Value {0;0}: <null>", output.Replace("\r", ""));
+            Assert.Contains("n (Get Report Property):\n  Property Value {0;0}: <null>", output.Replace("\r", ""));
+            Assert.Contains("e (Get Report Property):\n  warning: Input parameter PN failed to collect data", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void UdasOfEachTypeAreWrittenAndReadBackWithTheirTypes()
+        {
+            string output = Host.Define(TwoBeams + @"
+u = Construct UDA
+u.UDA Name = count; width; note; when
+u.UDA Value = 7; 2.5; abc; 86400
+u.UDA Type = 1; 2; 3; 4
+su = Set UDA
+su.Tekla Model Object <- b.Tekla Beam
+su.UDA <- u.UDA
+solve
+gu = Get UDA Value
+gu.Tekla Model Object <- su.Tekla Model Object
+gu.UDA Name = count; width; note; when
+gu.UDA Type = 1; 2; 3; 4
+solve
+tekla");
+
+            Assert.Contains("  UDA Value {0;0}: 7\n  UDA Value {0;1}: 2.5\n  UDA Value {0;2}: abc\n  UDA Value {0;3}: 01/02/1970 00:00:00",
+                output.Replace("\r", ""));
+            var beam = Host.Tekla(output).First(o => o.Type == "Beam");
+            Assert.Equal(new[] { "7", "2.5", "abc", "86400" }, new[] { "count", "width", "note", "when" }.Select(n => beam["UDA." + n]));
+        }
+
+        [Fact]
+        public void AFilterExpressionThatDoesNotParseGivesAnErrorAndNoFilter()
+        {
+            string output = Host.Define(TwoBeams + @"
+cf = Create Selection Filter
+cf.Filter Expression = (Part.Name BEAM)
+cf.Filter Name = bad
+solve");
+
+            Assert.Contains("  Created Filter Name {0}: \n  error: Filter expression could not be parsed: unexpected text at position 2",
+                output.Replace("\r", ""));
+        }
+    }
+}
