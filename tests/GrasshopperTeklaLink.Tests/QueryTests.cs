@@ -129,7 +129,7 @@ solve");
             Assert.Contains("  Created Filter Name {0}: beams", output);
             Assert.Contains("  Filter Name {0}: beams", output);
             Assert.Contains("  Expression {0}: (PART.NAME == \"BEAM\")", output);
-            Assert.Contains("        proNAME \n", output.Replace("\r", ""));
+            Assert.Matches(@"SObjGrpString \{0\}: TITLE_OBJECT_GROUP .* PART +co_part +proNAME .* BEAM ", output);
             Assert.Contains("  Tekla Model Object {0}: Beam 101; Beam 103", output);
             Assert.DoesNotContain("warning", output.Substring(output.IndexOf("cf (")));
         }
