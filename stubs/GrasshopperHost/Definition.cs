@@ -245,7 +245,7 @@ namespace GrasshopperHost
                     Rhino.Geometry.BoundingBox bounds = brep.GetBoundingBox(true);
                     return $"{(brep.IsSolid ? "Closed" : "Open")} Brep {Format(bounds.Min)}-{Format(bounds.Max)}";
                 case Rhino.Geometry.Box box:
-                    return FormattableString.Invariant($"Box {Format(box.Center)} {box.X.Length:0.###} x {box.Y.Length:0.###} x {box.Z.Length:0.###}");
+                    return FormattableString.Invariant($"{item} {box.X.Length:0.###} x {box.Y.Length:0.###} x {box.Z.Length:0.###}");
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:

@@ -91,8 +91,8 @@ solve");
 
             Assert.Contains("  Solid Brep {0;0;0}: Closed Brep (0,-145,-150)-(6000,145,150)", output);
             Assert.Contains("  Solid Mesh {0;1;0}: Mesh", output);
-            Assert.Contains("  Box {0;0}: Box (3000,0,0) 6000 x 300 x 290", output);
-            Assert.Contains("  Box {0;1}: Box (3000,3000,0) 6000 x 300 x 290", output);
+            Assert.Contains("  Box {0;0}: Box (C:3000,0,0) 6000 x 300 x 290", output);
+            Assert.Contains("  Box {0;1}: Box (C:3000,3000,0) 6000 x 300 x 290", output);
         }
 
         [Fact]
