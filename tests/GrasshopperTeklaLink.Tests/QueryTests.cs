@@ -91,8 +91,7 @@ solve");
 
             Assert.Contains("  Solid Brep {0;0;0}: Closed Brep (0,-145,-150)-(6000,145,150)", output);
             Assert.Contains("  Solid Mesh {0;1;0}: Mesh", output);
-            Assert.Contains("  Box {0;0}: Box (C:3000,0,0) 6000 x 300 x 290", output);
-            Assert.Contains("  Box {0;1}: Box (C:3000,3000,0) 6000 x 300 x 290", output);
+            Assert.Contains("  Box {0}: Box (C:3000,0,0) 6000 x 300 x 290; Box (C:3000,3000,0) 6000 x 300 x 290", output);
         }
 
         [Fact]
@@ -110,6 +109,32 @@ solve");
 
             Assert.Contains("op (Object Pipeline):\n  Tekla Model Object {0}: Beam 101; Beam 103\n", output.Replace("\r", ""));
             Assert.Contains("  Tekla Model Object {0;1}: Beam 103", output);
+        }
+
+        [Fact]
+        public void ObjectPipelineNotRunCollectsOnDoubleClickAndUpdateParameter()
+        {
+            string output = Host.Define(@"
+b = Create Steel Beam
+b.Curve = (0,0,0)-(6000,0,0)
+b.Profile = HEA300
+solve
+op = Object Pipeline
+op.Object Type = 1
+op.Run Pipeline = false
+solve
+dblclick op
+solve
+c = Create Steel Beam
+c.Curve = (0,3000,0)-(6000,3000,0)
+c.Profile = HEA300
+solve
+menu op Update Parameter
+solve").Replace("\r", "");
+
+            Assert.Contains("op (Object Pipeline):\nb (", output);
+            Assert.Contains("op (Object Pipeline):\n  Tekla Model Object {0}: Beam 101\nc (", output);
+            Assert.Contains("op (Object Pipeline):\n  Tekla Model Object {0}: Beam 101; Beam 103\n", output);
         }
 
         [Fact]
@@ -228,6 +253,25 @@ tekla");
                 output.Replace("\r", ""));
             var beam = Host.Tekla(output).First(o => o.Type == "Beam");
             Assert.Equal(new[] { "7", "2.5", "abc", "86400" }, new[] { "count", "width", "note", "when" }.Select(n => beam["UDA." + n]));
+        }
+
+        [Fact]
+        public void ABoundingBoxOfObjectsFarApartIsOneBoxAnObjectUnlessUnionBoxIsChecked()
+        {
+            string output = Host.Define(@"
+b = Create Steel Beam
+b.Curve = (0,0,0)-(6000,0,0); (0,50000,0)-(6000,50000,0)
+b.Profile = HEA300
+solve
+bb = Bounding Box
+bb.Tekla Model Object <- b.Tekla Beam
+bb.Plane = plane (0,0,0) <1,0,0> <0,1,0>
+solve
+menu bb Create union box
+solve");
+
+            Assert.Contains("  Box {0}: Box (C:3000,0,0) 6000 x 290 x 300; Box (C:3000,50000,0) 6000 x 290 x 300", output);
+            Assert.Contains("  Box {0}: Box (C:3000,25000,0) 6000 x 50290 x 300", output);
         }
 
         [Fact]

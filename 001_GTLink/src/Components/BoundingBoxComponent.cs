@@ -78,7 +78,7 @@ namespace GTLink.Components
         /// </summary>
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            RegisterModelObjectInputParam(pManager, ParamInfos.TeklaModelObject);
+            RegisterModelObjectInputParam(pManager, ParamInfos.TeklaModelObject, GH_ParamAccess.list);
             base.RegisterInputParams(pManager);
 
             pManager.AddPlaneParameter(ParamInfos.Plane.Name, ParamInfos.Plane.NickName, ParamInfos.Plane.Description, GH_ParamAccess.item);
