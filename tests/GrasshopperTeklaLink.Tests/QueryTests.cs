@@ -6,6 +6,13 @@ namespace GrasshopperTeklaLink.Tests
     /// <summary>Reading and querying the model: report properties, phases, UDAs, solids, pipelines, GUIDs and filters.</summary>
     public class QueryTests
     {
+        private const string OneBeam = @"
+b = Create Steel Beam
+b.Curve = (0,0,0)-(6000,0,0)
+b.Profile = HEA300
+solve
+";
+
         private const string TwoBeams = @"
 b = Create Steel Beam
 b.Curve = (0,0,0)-(6000,0,0); (0,3000,0)-(6000,3000,0)
@@ -114,11 +121,7 @@ solve");
         [Fact]
         public void ObjectPipelineNotRunCollectsOnDoubleClickAndUpdateParameter()
         {
-            string output = Host.Define(@"
-b = Create Steel Beam
-b.Curve = (0,0,0)-(6000,0,0)
-b.Profile = HEA300
-solve
+            string output = Host.Define(OneBeam + @"
 op = Object Pipeline
 op.Object Type = 1
 op.Run Pipeline = false
@@ -162,11 +165,7 @@ solve");
         [Fact]
         public void GetFatherAndGetChildrenFollowABooleanCut()
         {
-            string output = Host.Define(@"
-b = Create Steel Beam
-b.Curve = (0,0,0)-(6000,0,0)
-b.Profile = HEA300
-solve
+            string output = Host.Define(OneBeam + @"
 c = Create Steel Beam
 c.Curve = (3000,-500,0)-(3000,500,0)
 c.Profile = HEA300
