@@ -121,6 +121,8 @@ namespace Tekla.Structures.StandIn
                 case ModelObject modelObject: return "#" + modelObject.Identifier.ID;
                 case string text: return text.Length == 0 ? (skipEmpty ? string.Empty : "\"\"") : text.Contains(" ") ? $"\"{text}\"" : text;
                 case double number: return skipEmpty && number == 0 ? string.Empty : number.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+                case ContourPoint point when point.Chamfer != null && (point.Chamfer.Type != Chamfer.ChamferTypeEnum.CHAMFER_NONE || point.Chamfer.X != 0 || point.Chamfer.Y != 0):
+                    return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###}) {point.Chamfer.Type} {point.Chamfer.X:0.###}x{point.Chamfer.Y:0.###}");
                 case Geometry3d.Point point: return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 case Geometry3d.LineSegment line: return Simple(line.Point1, false) + "-" + Simple(line.Point2, false);
                 case Geometry3d.Arc arc: return $"arc {Simple(arc.StartPoint, false)}-{Simple(arc.ArcMiddlePoint, false)}-{Simple(arc.EndPoint, false)}";

@@ -61,9 +61,14 @@ namespace GTLink.Tools
             lock (_lock) _iterationSolvers.Add(solver);
         }
 
+        /// <summary>The solver is done, also with any async solving (a failed one ends here).</summary>
         public void IterationSolverFinished(Solver solver)
         {
-            lock (_lock) _iterationSolvers.Remove(solver);
+            lock (_lock)
+            {
+                _iterationSolvers.Remove(solver);
+                _asyncSolvers.Remove(solver);
+            }
         }
 
         public void AsyncIterationSolvingStarted(Solver solver)
