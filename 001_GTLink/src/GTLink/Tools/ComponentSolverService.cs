@@ -61,7 +61,7 @@ namespace GTLink.Tools
             lock (_lock) _iterationSolvers.Add(solver);
         }
 
-        /// <summary>The solver is done, also with any async solving (a failed one ends here).</summary>
+        /// <summary>The solver's iteration is over, its async part too (it may have failed or been cancelled).</summary>
         public void IterationSolverFinished(Solver solver)
         {
             lock (_lock)
