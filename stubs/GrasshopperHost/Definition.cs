@@ -180,7 +180,8 @@ namespace GrasshopperHost
             }
         }
 
-        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends.</summary>
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (closed polylines by
+        /// their corners).</summary>
         private static string Format(object item)
         {
             object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
@@ -188,6 +189,8 @@ namespace GrasshopperHost
             {
                 case Tekla.Structures.Model.ModelObject modelObject:
                     return $"{modelObject.GetType().Name} {modelObject.Identifier.ID}";
+                case Rhino.Geometry.Curve curve when curve.IsClosed && curve.TryGetPolyline(out Rhino.Geometry.Polyline corners):
+                    return $"{curve.GetType().Name} {string.Join("-", corners.Select(c => Format(c)))}";
                 case Rhino.Geometry.Curve curve:
                     return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
                 case Rhino.Geometry.Point3d point:

@@ -1,5 +1,7 @@
-// Stand-in for Tekla Structures' CrossSection: the outline and holes of a catalog profile, centred on the profile's middle.
+// Stand-in for Tekla Structures' CrossSection: the outline and holes of a catalog profile, centred on the profile's middle,
+// its height along X and its width along Y.
 using System.Collections.Generic;
+using System.Linq;
 using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Catalogs
@@ -25,9 +27,12 @@ namespace Tekla.Structures.Catalogs
             if (profile == null)
                 return false;
             CatalogData.Section(profile, out List<Point> outline, out List<List<Point>> holes);
-            OuterSurfacePoints = outline;
-            InnerSurfacePoints = holes;
+            OuterSurfacePoints = Turned(outline);
+            InnerSurfacePoints = holes.Select(Turned).ToList();
             return true;
         }
+
+        // The link reads a section with the profile's height along X (its top towards -X) and its width along Y.
+        private static List<Point> Turned(List<Point> points) => points.Select(p => new Point(-p.Y, p.X, p.Z)).ToList();
     }
 }
