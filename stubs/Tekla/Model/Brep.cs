@@ -15,11 +15,19 @@ namespace Tekla.Structures.Model
         public Offset StartPointOffset { get; set; } = new Offset();
         public Offset EndPointOffset { get; set; } = new Offset();
 
+        /// <summary>The item's shape in the catalog (names are matched as the link writes them, in any case); null when there is none.</summary>
+        private ShapeItem Shape()
+        {
+            lock (CatalogData.Lock)
+                return CatalogData.Shapes.FirstOrDefault(s => string.Equals(s.Name, Profile.ProfileString, System.StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>Tekla takes an item only with a shape of the catalog.</summary>
+        internal override bool Acceptable() => base.Acceptable() && Shape() != null;
+
         internal override List<List<Point>> Faces()
         {
-            ShapeItem shape;
-            lock (CatalogData.Lock)
-                shape = CatalogData.Shapes.FirstOrDefault(s => s.Name == Profile.ProfileString);
+            ShapeItem shape = Shape();
             if (shape?.ShapeFacetedBrep == null)
                 return new List<List<Point>>();
             CoordinateSystem cs = GetCoordinateSystem();

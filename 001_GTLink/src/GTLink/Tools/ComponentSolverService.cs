@@ -61,9 +61,17 @@ namespace GTLink.Tools
             lock (_lock) _iterationSolvers.Add(solver);
         }
 
+        /// <summary>
+        /// The solver is done with its iteration, also when its async solving ended without completing (a failure, a
+        /// cancel): other components no longer wait for it.
+        /// </summary>
         public void IterationSolverFinished(Solver solver)
         {
-            lock (_lock) _iterationSolvers.Remove(solver);
+            lock (_lock)
+            {
+                _iterationSolvers.Remove(solver);
+                _asyncSolvers.Remove(solver);
+            }
         }
 
         public void AsyncIterationSolvingStarted(Solver solver)
