@@ -310,7 +310,7 @@ namespace GrasshopperHost
             _output.WriteLine($"tekla: {objects.Count} objects");
             foreach (Tekla.Structures.Model.ModelObject modelObject in objects)
                 _output.WriteLine("  " + TeklaHost.Describe(modelObject));
-            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()) }.Where(s => s.Item2.Count > 0))
+            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()), ("catalog adds", TeklaHost.CatalogAdditions()) }.Where(s => s.Item2.Count > 0))
                 _output.WriteLine($"{section.Item1}: {section.Item2.Count}\n  " + string.Join("\n  ", section.Item2));
             if (TeklaHost.WorkPlane() != null)
                 _output.WriteLine("work plane: " + TeklaHost.WorkPlane());

@@ -36,7 +36,7 @@ namespace GrasshopperHost
             return items;
         }
 
-        /// <summary>A number, true/false, a point, vector, line, polyline, plane, box, or text (quotes optional).</summary>
+        /// <summary>A number, true/false, a point, vector, line, polyline, plane, box, planar surface, or text (quotes optional).</summary>
         public static object Parse(string text)
         {
             text = text.Trim();
@@ -63,6 +63,8 @@ namespace GrasshopperHost
                 string[] parts = Tokens(words[1]);
                 return new Box(Plane.WorldXY, new[] { Point(parts[0]), Point(parts[1]) });
             }
+            if (words[0] == "surface" && words.Length == 2 && Parse(words[1]) is Polyline outline)
+                return Brep.CreatePlanarBreps(new PolylineCurve(outline), 0.001)?.FirstOrDefault() ?? throw new FormatException("not a planar outline");
             string[] corners = text.Split(new[] { ")-(" }, StringSplitOptions.None);
             if (corners.Length > 1 && corners.All(c => PointText.IsMatch("(" + c.Trim('(', ')') + ")")))
             {
@@ -114,6 +116,7 @@ namespace GrasshopperHost
                 case Polyline p: return new GH_Curve(new PolylineCurve(p));
                 case Plane p: return new GH_Plane(p);
                 case Box b: return new GH_Box(b);
+                case Brep b: return new GH_Brep(b);
                 default: return new GH_String(value.ToString());
             }
         }

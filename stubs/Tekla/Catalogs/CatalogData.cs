@@ -28,6 +28,8 @@ namespace Tekla.Structures.Catalogs
         internal static readonly List<RebarItem> Rebars = new List<RebarItem>();
         internal static readonly List<ShapeItem> Shapes = new List<ShapeItem>();
         internal static readonly List<ComponentItem> Components = new List<ComponentItem>();
+        /// <summary>The names of the shapes the file holds (the others were added since).</summary>
+        internal static readonly HashSet<string> FileShapes;
 
         static CatalogData()
         {
@@ -36,6 +38,7 @@ namespace Tekla.Structures.Catalogs
                 for (string line; (line = reader.ReadLine()) != null;)
                     if (line.Trim().Length > 0 && !line.StartsWith("#"))
                         Read(line.Split(';').Select(f => f.Trim()).ToArray());
+            FileShapes = new HashSet<string>(Shapes.Select(s => s.Name));
         }
 
         private static void Read(string[] f)

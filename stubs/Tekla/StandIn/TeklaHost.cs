@@ -86,6 +86,22 @@ namespace Tekla.Structures.StandIn
             return plane == "(0,0,0) X=(1,0,0) Y=(0,1,0)" ? null : plane;
         }
 
+        /// <summary>The shapes and library profiles added to the catalog since it was read from its file: each name with
+        /// its size (a shape's extent in x, y and z, a profile outline's in x and y) and a profile's holes.</summary>
+        public static List<string> CatalogAdditions()
+        {
+            lock (Catalogs.CatalogData.Lock)
+                return Catalogs.CatalogData.Shapes.Where(s => !Catalogs.CatalogData.FileShapes.Contains(s.Name))
+                    .Select(s => $"shape {s.Name} {Size(s.ShapeFacetedBrep.Vertices.Select(v => new Geometry3d.Point(v.X, v.Y, v.Z)), 3)}")
+                    .Concat(Catalogs.CatalogData.Profiles.Where(p => p.Outline != null)
+                        .Select(p => $"profile {p.Name} {Size(p.Outline, 2)}" + (p.Holes.Count > 0 ? $" holes {p.Holes.Count}" : "")))
+                    .ToList();
+        }
+
+        private static string Size(IEnumerable<Geometry3d.Point> points, int axes) =>
+            string.Join(" x ", new Func<Geometry3d.Point, double>[] { p => p.X, p => p.Y, p => p.Z }.Take(axes)
+                .Select(c => (points.Max(c) - points.Min(c)).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture)));
+
         private static void Describe(string name, object value, List<string> parts, int depth)
         {
             string simple = Simple(value, true);
