@@ -64,7 +64,7 @@ namespace GrasshopperHost
                 return new Box(Plane.WorldXY, new[] { Point(parts[0]), Point(parts[1]) });
             }
             if (words[0] == "surface" && words.Length == 2 && Parse(words[1]) is Polyline outline)
-                return Brep.CreatePlanarBreps(new PolylineCurve(outline), 0.001)?.FirstOrDefault() ?? throw new FormatException("not a planar outline");
+                return Brep.CreatePlanarBreps(new PolylineCurve(outline), 0.001)?.FirstOrDefault() ?? throw new FormatException($"{text} is not a closed planar outline");
             string[] corners = text.Split(new[] { ")-(" }, StringSplitOptions.None);
             if (corners.Length > 1 && corners.All(c => PointText.IsMatch("(" + c.Trim('(', ')') + ")")))
             {
