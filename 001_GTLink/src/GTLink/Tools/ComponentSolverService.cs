@@ -61,10 +61,7 @@ namespace GTLink.Tools
             lock (_lock) _iterationSolvers.Add(solver);
         }
 
-        /// <summary>
-        /// The solver is done with its iteration, also when its async solving ended without completing (a failure, a
-        /// cancel): other components no longer wait for it.
-        /// </summary>
+        /// <summary>The solver's iteration is over, its async part too (it may have failed or been cancelled).</summary>
         public void IterationSolverFinished(Solver solver)
         {
             lock (_lock)
