@@ -140,6 +140,28 @@ tekla");
         }
 
         [Fact]
+        public void TheBoltCatalogGivesTheBoltPicked()
+        {
+            string output = Host.Define(BeamAndPlate + @"
+bc = Bolt Catalog
+dialog 7968 24
+dblclick bc
+ba = Bolt Attributes
+ba.Bolt Standard <- bc.Bolt Standard
+bg = Create Bolt Group
+bg.Main Part <- b.Tekla Beam
+bg.Curve = (50,0,150)-(250,0,150)
+bg.Bolt Attributes <- ba.Bolt Attributes
+solve
+tekla");
+
+            Assert.Contains("  Bolt Standard {0}: 7968; 24", output);
+            var bolts = Host.Tekla(output).Single(o => o.Type == "BoltArray");
+            Assert.Equal("7968", bolts["BoltStandard"]);
+            Assert.Equal("24", bolts["BoltSize"]);
+        }
+
+        [Fact]
         public void CreateWeldMakesAPolygonWeldAlongTheCurveWithTheSizeAbove()
         {
             string output = Host.Define(BeamAndPlate + @"

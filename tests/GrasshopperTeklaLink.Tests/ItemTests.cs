@@ -83,6 +83,68 @@ tekla");
         }
 
         [Fact]
+        public void CreateShapeReplacesItsRenamedShapeUnlessItKeepsAll()
+        {
+            string output = Host.Define(@"
+sh = Create Shape
+sh.Shape Geometry = box (0,0,0) (400,400,400)
+sh.Shape Name = BOX1
+solve
+sh.Shape Name = BOX2
+solve
+tekla
+menu sh Keep all inserted shapes
+sh.Shape Name = BOX3
+solve
+tekla");
+
+            Assert.Contains("catalog adds: 1\n  shape BOX2 400 x 400 x 400\n", output);
+            Assert.Contains("catalog adds: 2\n  shape BOX2 400 x 400 x 400\n  shape BOX3 400 x 400 x 400", output);
+        }
+
+        [Fact]
+        public void BakingKeepsTheItemsShapeNameOrBakesACopyOfTheShape()
+        {
+            string output = Host.Define(@"
+c = Create Concrete Item
+c.Item Location = (0,0,0)
+c.Profile = CUBE100
+solve
+menu c Bake To Tekla And Keep Shape Name
+tekla
+menu c Bake To Tekla
+tekla");
+
+            Assert.Equal("CUBE100", Host.Tekla(output, 0).Single(o => o.Type == "Brep")["Profile"]);
+            var copy = Host.Tekla(output).Last(o => o.Type == "Brep");
+            Assert.StartsWith("_", copy["Profile"]);
+            Assert.Contains($"  shape {copy["Profile"]} 100 x 100 x 100", output);
+        }
+
+        [Fact]
+        public void TheProfileAndShapeCatalogsGiveWhatIsPicked()
+        {
+            string output = Host.Define(@"
+pc = Profile Catalog
+dialog IPE300
+dblclick pc
+sc = Shape Catalog
+dialog BLOCK1000*500*300
+dblclick sc
+b = Create Steel Beam
+b.Curve = (0,0,0)-(3000,0,0)
+b.Profile <- pc.Profile
+i = Create Item
+i.Item Location = (0,0,0)
+i.Profile <- sc.Shape
+solve
+tekla");
+
+            Assert.Equal("IPE300", Host.Tekla(output).Single(o => o.Type == "Beam")["Profile"]);
+            Assert.Equal("BLOCK1000*500*300", Host.Tekla(output).Single(o => o.Type == "Brep")["Profile"]);
+        }
+
+        [Fact]
         public void ACreatedProfileWithAHoleIsABeamProfileWithItsContour()
         {
             string output = Host.Define(@"
