@@ -259,7 +259,8 @@ namespace GrasshopperHost
             }
         }
 
-        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (polylines by their points).</summary>
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (polylines by their
+        /// points), breps by whether they are closed and their bounding box, boxes by centre and size.</summary>
         private static string Format(object item)
         {
             object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
@@ -271,6 +272,11 @@ namespace GrasshopperHost
                     return $"{polyline.GetType().Name} {string.Join("-", polyline.ToPolyline().Select(p => Format(p)))}";
                 case Rhino.Geometry.Curve curve:
                     return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
+                case Rhino.Geometry.Brep brep:
+                    Rhino.Geometry.BoundingBox bounds = brep.GetBoundingBox(true);
+                    return $"{(brep.IsSolid ? "Closed" : "Open")} Brep {Format(bounds.Min)}-{Format(bounds.Max)}";
+                case Rhino.Geometry.Box box:
+                    return FormattableString.Invariant($"{item} {box.X.Length:0.###} x {box.Y.Length:0.###} x {box.Z.Length:0.###}");
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:
@@ -446,7 +452,7 @@ namespace GrasshopperHost
             _output.WriteLine($"tekla: {objects.Count} objects");
             foreach (Tekla.Structures.Model.ModelObject modelObject in objects)
                 _output.WriteLine("  " + TeklaHost.Describe(modelObject));
-            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()) }.Where(s => s.Item2.Count > 0))
+            foreach (var section in new[] { ("base points", TeklaHost.BasePoints()), ("views show", Views.Shown()), ("catalog adds", TeklaHost.CatalogAdditions()) }.Where(s => s.Item2.Count > 0))
                 _output.WriteLine($"{section.Item1}: {section.Item2.Count}\n  " + string.Join("\n  ", section.Item2));
             if (TeklaHost.WorkPlane() != null)
                 _output.WriteLine("work plane: " + TeklaHost.WorkPlane());
