@@ -88,6 +88,22 @@ namespace Tekla.Structures.StandIn
             return plane == "(0,0,0) X=(1,0,0) Y=(0,1,0)" ? null : plane;
         }
 
+        /// <summary>The shapes and library profiles added to the catalog since it was read from its file: each name with
+        /// its size (a shape's extent in x, y and z, a profile outline's in x and y) and a profile's holes.</summary>
+        public static List<string> CatalogAdditions()
+        {
+            lock (Catalogs.CatalogData.Lock)
+                return Catalogs.CatalogData.Shapes.Where(s => !Catalogs.CatalogData.FileShapes.Contains(s.Name))
+                    .Select(s => $"shape {s.Name} {Size(s.ShapeFacetedBrep.Vertices.Select(v => new Geometry3d.Point(v.X, v.Y, v.Z)), 3)}")
+                    .Concat(Catalogs.CatalogData.Profiles.Where(p => p.Outline != null)
+                        .Select(p => $"profile {p.Name} {Size(p.Outline, 2)}" + (p.Holes.Count > 0 ? $" holes {p.Holes.Count}" : "")))
+                    .ToList();
+        }
+
+        private static string Size(IEnumerable<Geometry3d.Point> points, int axes) =>
+            string.Join(" x ", new Func<Geometry3d.Point, double>[] { p => p.X, p => p.Y, p => p.Z }.Take(axes)
+                .Select(c => (points.Max(c) - points.Min(c)).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture)));
+
         private static void Describe(string name, object value, List<string> parts, int depth)
         {
             string simple = Simple(value, true);
@@ -131,6 +147,8 @@ namespace Tekla.Structures.StandIn
                 case ModelObject modelObject: return "#" + modelObject.Identifier.ID;
                 case string text: return text.Length == 0 ? (skipEmpty ? string.Empty : "\"\"") : text.Contains(" ") ? $"\"{text}\"" : text;
                 case double number: return skipEmpty && number == 0 ? string.Empty : number.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+                case ContourPoint point when point.Chamfer != null && (point.Chamfer.Type != Chamfer.ChamferTypeEnum.CHAMFER_NONE || point.Chamfer.X != 0 || point.Chamfer.Y != 0):
+                    return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###}) {point.Chamfer.Type} {point.Chamfer.X:0.###}x{point.Chamfer.Y:0.###}");
                 case Geometry3d.Point point: return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 case Geometry3d.LineSegment line: return Simple(line.Point1, false) + "-" + Simple(line.Point2, false);
                 case Geometry3d.Arc arc: return $"arc {Simple(arc.StartPoint, false)}-{Simple(arc.ArcMiddlePoint, false)}-{Simple(arc.EndPoint, false)}";
