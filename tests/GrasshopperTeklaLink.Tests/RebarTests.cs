@@ -97,15 +97,19 @@ tekla");
         }
 
         [Fact]
-        public void ModifySingleRebarChangesTheBarItIsGiven()
+        public void ModifySingleRebarChangesTheBarItIsGivenAndCreatesNone()
         {
             string output = Host.Define(SingleRebar + @"
 ms = Modify Single Rebar
 ms.Tekla Single Rebar <- sr.Tekla Single Rebar
 ms.Single Bar Shape Polygon = (50,100,-200)-(5950,100,-200)
+n = Modify Single Rebar
+n.Rebar Father Part <- b.Tekla Beam
+n.Single Bar Shape Polygon = (50,100,-200)-(5950,100,-200)
 solve
 tekla");
 
+            Assert.Contains("  warning: Input parameter Tekla Single Rebar failed to collect data", output);
             var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
             Assert.Equal(new object[] { 103, "[(50,100,-200); (5950,100,-200)]", "16" }, new object[] { bar.Id, bar["Polygon"], bar["Size"] });
         }
@@ -131,6 +135,17 @@ tekla");
             Assert.Equal(new[] { "[30]", "40", "60" }, new[] { bar["OnPlaneOffsets"], bar["StartPointOffsetValue"], bar["EndPointOffsetValue"] });
             // Legs 30 inside (x 80 to 5920, bottom at z -170), ends 40 and 60 down from z 0, a bar 12 thick
             Assert.Contains("  Box {0}: Box (C:3000,-100,-108)", output);
+        }
+
+        [Fact]
+        public void ReinforcementCatalogListsTheCatalogAndGivesThePickedGradeAndSize()
+        {
+            string output = Host.Define(SingleRebar.Replace("ra.Rebar Size = 16\nra.Rebar Grade = B500B",
+                "c = Reinforcement Catalog\ndialog B500B; 20\ndblclick c\nra.Rebar Size <- c.Rebar Size"));
+
+            Assert.Contains("dialog: Reinforcement Catalog: B500B; 8; B500B; 10; B500B; 12; B500B; 16; B500B; 20; B500B; 25", output);
+            var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
+            Assert.Equal(new[] { "20", "B500B", "[140]" }, new[] { bar["Size"], bar["Grade"], bar["RadiusValues"] });
         }
 
         [Fact]
