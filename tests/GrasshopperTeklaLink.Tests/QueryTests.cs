@@ -21,28 +21,30 @@ solve
 ";
 
         [Fact]
-        public void GetReportPropertyReadsLengthAndProfile()
+        public void GetReportPropertyReadsLengthAndTheProfileNamedByObjectProperty()
         {
             string output = Host.Define(TwoBeams + @"
 r = Get Report Property
 r.Tekla Model Object <- b.Tekla Beam
 r.Property Name = LENGTH
+opc = Object Property
+dialog PROFILE; string; ReportProperty
+dblclick opc
 p = Get Report Property
 p.Tekla Model Object <- b.Tekla Beam
-p.Property Name = ""PROFILE; string; ReportProperty""
+p.Property Name <- opc.Property Name
 e = Expand Object Properties
-e.Object to expand = ""PROFILE; string; ReportProperty""; LENGTH
+e.Object to expand <- opc.Property Name
 solve");
 
             Assert.Contains("  Property Value {0;1}: 6000", output);
             Assert.Contains("  Property Value {0;1}: HEA300", output);
-            Assert.Contains("  Property Name {0}: PROFILE; LENGTH", output);
-            Assert.Contains("  Property Value Type {0}: string; undefined", output);
-            Assert.Contains("  Property Type {0}: ReportProperty; Undefined", output);
+            Assert.Contains("  Property Name {0}: PROFILE\n  Property Value Type {0}: string\n  Property Type {0}: ReportProperty",
+                output.Replace("\r", ""));
         }
 
         [Fact]
-        public void SetPhaseCreatesThePhaseAndGetPhaseReadsItBack()
+        public void SetPhaseCreatesThePhaseThatGetPhaseAndPhaseCatalogReadBack()
         {
             string output = Host.Define(TwoBeams + @"
 ph = Set Phase
@@ -52,9 +54,14 @@ ph.Phase Name = Second
 solve
 gp = Get Phase
 gp.Tekla Model Object <- ph.Tekla Model Object
+pc = Phase Catalog
+dialog 2 Second
+dblclick pc
 solve
 tekla");
 
+            Assert.Contains("dialog: Phase Catalog: 1 Phase 1; 2 Second", output);
+            Assert.Contains("  Phase {0}: 2", output);
             Assert.Contains("  Phase Number {0;1}: 2", output);
             Assert.Contains("  Phase Name {0;1}: Second", output);
             Assert.All(Host.Tekla(output).Where(o => o.Type == "Beam"), b => Assert.Equal("2", b["Phase"]));
