@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,6 +23,7 @@ namespace GrasshopperHost
         private readonly TextWriter _output;
         private readonly GH_Document _document = new GH_Document();
         private readonly Dictionary<string, IGH_DocumentObject> _objects = new Dictionary<string, IGH_DocumentObject>();
+        private string _dialogText;
 
         public Definition(TextWriter output)
         {
@@ -32,12 +34,20 @@ namespace GrasshopperHost
             messageBoxes.Start();
         }
 
-        /// <summary>The user reads each message box the plug-in shows and presses OK.</summary>
+        /// <summary>The user reads each message box the plug-in shows and presses OK; in the dialog a double-click opened,
+        /// the user types the text the `dblclick` line gave and presses OK.</summary>
         private void AnswerMessageBoxes()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text == null && form.Modal && _dialogText != null && form.Controls.OfType<TextBox>().FirstOrDefault() is TextBox box)
+                {
+                    _output.WriteLine($"dialog: {form.Text}: {_dialogText}");
+                    box.Text = _dialogText;
+                    _dialogText = null;
+                    form.DialogResult = DialogResult.OK;
+                }
                 if (text == null)
                     continue;
                 _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
@@ -83,7 +93,11 @@ namespace GrasshopperHost
                     if (Instances.DocumentEditor.StatusBarText != status)
                         _output.WriteLine("status: " + Instances.DocumentEditor.StatusBarText);
                     return;
-                case "dblclick": Act(() => DoubleClick(Find(rest))); return;
+                case "dblclick":
+                    string[] clicked = rest.Split(new[] { ' ' }, 2);
+                    _dialogText = clicked.Length > 1 ? clicked[1].Trim() : null;
+                    Act(() => DoubleClick(Find(clicked[0])));
+                    return;
                 case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
             }
@@ -277,8 +291,10 @@ namespace GrasshopperHost
         {
             if (owner.Attributes == null)
                 owner.CreateAttributes();
+            owner.Attributes.PerformLayout();
+            RectangleF bounds = owner.Attributes.Bounds;
             owner.Attributes.RespondToMouseDoubleClick(Instances.ActiveCanvas,
-                new GH_CanvasMouseEvent(owner.Attributes.Pivot));
+                new GH_CanvasMouseEvent(new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2)));
         }
 
         /// <summary>

@@ -46,6 +46,24 @@ solve
         }
 
         [Fact]
+        public void TheComponentCatalogGivesTheItemPickedInItsDialog()
+        {
+            string output = Host.Define(Parts + @"
+cat = Component Catalog
+dblclick cat End plate; 144
+k = Create Component
+k.Component Item <- cat.Component Item
+k.Main Part <- b2.Tekla Column
+k.Secondary Part/Parts <- b1.Tekla Beam
+solve
+tekla");
+
+            Assert.Contains("dialog: Component Catalog: End plate; 144", output);
+            Assert.Contains("  Component Item {0}: End plate; 144; CONNECTION", output);
+            Assert.Equal("End plate", Host.Tekla(output).Single(o => o.Type == "Connection")["Name"]);
+        }
+
+        [Fact]
         public void SetComponentAttributeSetsAttributesAndThePhase()
         {
             string output = Host.Define(EndPlate + @"
