@@ -25,7 +25,7 @@ namespace GrasshopperHost
         private readonly TextWriter _output;
         private readonly GH_Document _document = new GH_Document();
         private readonly Dictionary<string, IGH_DocumentObject> _objects = new Dictionary<string, IGH_DocumentObject>();
-        private string _dialogText;
+        private string _dialogAnswer;
 
         public Definition(TextWriter output)
         {
@@ -36,26 +36,47 @@ namespace GrasshopperHost
             messageBoxes.Start();
         }
 
-        /// <summary>The user reads each message box the plug-in shows and presses OK; in the dialog a double-click opened,
-        /// the user types the text the `dblclick` line gave and presses OK.</summary>
+        /// <summary>The user reads each message box the plug-in shows and presses OK.</summary>
         private void AnswerMessageBoxes()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (text == null && form.Modal && _dialogText != null && form.Controls.OfType<TextBox>().FirstOrDefault() is TextBox box)
+                if (text == null)
+                    AnswerDialog(form);
+                else
                 {
-                    _output.WriteLine($"dialog: {form.Text}: {_dialogText}");
-                    box.Text = _dialogText;
-                    _dialogText = null;
+                    _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
                     form.DialogResult = DialogResult.OK;
                 }
-                if (text == null)
-                    continue;
-                _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
-                form.DialogResult = DialogResult.OK;
             }
         }
+
+        /// <summary>
+        /// The user reads a dialog of the link (its title and its list), picks the list item the definition named
+        /// (`dialog`), or types the text when the list has none, and presses OK.
+        /// </summary>
+        private void AnswerDialog(Form form)
+        {
+            if (!form.Modal || !form.Visible || form.AcceptButton == null)
+                return;
+            List<Control> controls = Descendants(form).ToList();
+            ListBox list = controls.OfType<ListBox>().FirstOrDefault();
+            _output.WriteLine($"dialog: {form.Text}" + (list == null ? "" : ": " + string.Join("; ", list.Items.Cast<object>())));
+            int index = _dialogAnswer == null ? -1 : list?.FindStringExact(_dialogAnswer) ?? -1;
+            if (index >= 0)
+            {
+                list.ClearSelected();
+                list.SetSelected(index, true);
+            }
+            else if (_dialogAnswer != null && controls.OfType<TextBox>().FirstOrDefault() is TextBox box)
+                box.Text = _dialogAnswer;
+            _dialogAnswer = null;
+            form.DialogResult = DialogResult.OK;
+        }
+
+        private static IEnumerable<Control> Descendants(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         /// <summary>Runs every line; false when a line could not be carried out.</summary>
         public bool Run(TextReader lines)
@@ -99,11 +120,10 @@ namespace GrasshopperHost
                     return;
                 case "dblclick":
                     before = _document.Objects.ToList();
-                    string[] clicked = rest.Split(new[] { ' ' }, 2);
-                    _dialogText = clicked.Length > 1 && _objects.ContainsKey(clicked[0]) ? clicked[1].Trim() : null;
-                    Act(() => { if (_objects.ContainsKey(clicked[0])) DoubleClick(Find(clicked[0])); else DoubleClickGrip(AnyParam(rest)); });
+                    Act(() => { if (_objects.ContainsKey(rest)) DoubleClick(Find(rest)); else DoubleClickGrip(AnyParam(rest)); });
                     PrintPlaced(before);
                     return;
+                case "dialog": _dialogAnswer = rest; return;
                 case "pick": TeklaHost.QueuePick(Values.Split(rest).Select(Values.ParseTekla)); return;
                 case "select": TeklaHost.SetSelection(Values.Split(rest).Select(Values.ParseTekla).Cast<Tekla.Structures.Identifier>()); return;
             }
@@ -239,7 +259,8 @@ namespace GrasshopperHost
             }
         }
 
-        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (polylines by their points).</summary>
+        /// <summary>An output item as the user reads it: Tekla objects by type and ID, curves by their ends (polylines by their
+        /// points), breps by whether they are closed and their bounding box, boxes by centre and size.</summary>
         private static string Format(object item)
         {
             object value = item is IGH_Goo goo ? goo.ScriptVariable() : item;
@@ -251,6 +272,11 @@ namespace GrasshopperHost
                     return $"{polyline.GetType().Name} {string.Join("-", polyline.ToPolyline().Select(p => Format(p)))}";
                 case Rhino.Geometry.Curve curve:
                     return $"{curve.GetType().Name} {Format(curve.PointAtStart)}-{Format(curve.PointAtEnd)}";
+                case Rhino.Geometry.Brep brep:
+                    Rhino.Geometry.BoundingBox bounds = brep.GetBoundingBox(true);
+                    return $"{(brep.IsSolid ? "Closed" : "Open")} Brep {Format(bounds.Min)}-{Format(bounds.Max)}";
+                case Rhino.Geometry.Box box:
+                    return FormattableString.Invariant($"{item} {box.X.Length:0.###} x {box.Y.Length:0.###} x {box.Z.Length:0.###}");
                 case Rhino.Geometry.Point3d point:
                     return FormattableString.Invariant($"({point.X:0.###},{point.Y:0.###},{point.Z:0.###})");
                 default:
@@ -353,7 +379,7 @@ namespace GrasshopperHost
         {
             if (owner.Attributes == null)
                 owner.CreateAttributes();
-            owner.Attributes.PerformLayout();
+            // On the middle of the object, where a user double-clicks it
             RectangleF bounds = owner.Attributes.Bounds;
             owner.Attributes.RespondToMouseDoubleClick(Instances.ActiveCanvas,
                 new GH_CanvasMouseEvent(new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2)));

@@ -50,7 +50,8 @@ solve
         {
             string output = Host.Define(Parts + @"
 cat = Component Catalog
-dblclick cat End plate; 144
+dialog End plate (144)
+dblclick cat
 k = Create Component
 k.Component Item <- cat.Component Item
 k.Main Part <- b2.Tekla Column
@@ -58,7 +59,7 @@ k.Secondary Part/Parts <- b1.Tekla Beam
 solve
 tekla");
 
-            Assert.Contains("dialog: Component Catalog: End plate; 144", output);
+            Assert.Contains("dialog: Component Catalog: End plate (144); Bolted gusset (11); Base plate (1004)", output);
             Assert.Contains("  Component Item {0}: End plate; 144; CONNECTION", output);
             Assert.Equal("End plate", Host.Tekla(output).Single(o => o.Type == "Connection")["Name"]);
         }
