@@ -46,6 +46,25 @@ solve
         }
 
         [Fact]
+        public void TheComponentCatalogGivesTheItemPickedInItsDialog()
+        {
+            string output = Host.Define(Parts + @"
+cat = Component Catalog
+dialog End plate (144)
+dblclick cat
+k = Create Component
+k.Component Item <- cat.Component Item
+k.Main Part <- b2.Tekla Column
+k.Secondary Part/Parts <- b1.Tekla Beam
+solve
+tekla");
+
+            Assert.Contains("dialog: Component Catalog: End plate (144); Bolted gusset (11); Base plate (1004)", output);
+            Assert.Contains("  Component Item {0}: End plate; 144; CONNECTION", output);
+            Assert.Equal("End plate", Host.Tekla(output).Single(o => o.Type == "Connection")["Name"]);
+        }
+
+        [Fact]
         public void SetComponentAttributeSetsAttributesAndThePhase()
         {
             string output = Host.Define(EndPlate + @"
