@@ -83,10 +83,14 @@ gu.Tekla Model Object <- su.Tekla Model Object
 gu.UDA Name = comment
 ga = Get All UDAs
 ga.Tekla Model Object <- su.Tekla Model Object
+r = Get Report Property
+r.Tekla Model Object <- su.Tekla Model Object
+r.Property Name = comment
 solve
 tekla");
 
             Assert.Contains("  UDA Value {0;1}: abc", output);
+            Assert.Contains("r (Get Report Property):\n  Property Value {0;0}: abc", output.Replace("\r", ""));
             Assert.Contains("  UDAs {0;1}: comment \"abc\"", output);
             Assert.All(Host.Tekla(output).Where(o => o.Type == "Beam"), b => Assert.Equal("abc", b["UDA.comment"]));
         }
