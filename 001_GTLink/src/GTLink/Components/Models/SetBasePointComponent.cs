@@ -56,7 +56,7 @@ namespace GTLink.Components
 
         protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
         {
-            RefreshBasePointNames();
+            RefreshBasePointNames().Wait();
             BasePointAttributes basePointAttributes = new BasePointAttributes();
             //Name
             string name = null;
@@ -174,11 +174,11 @@ namespace GTLink.Components
                 ViewHandler.RedrawView(modelViewEnumerator.Current);
             }
         }
-        private void RefreshBasePointNames()
+        private Task RefreshBasePointNames()
         {
 
 
-            Task.Run(() =>
+            return Task.Run(() =>
             {
                 try
                 {
