@@ -26,6 +26,7 @@ namespace GrasshopperHost
         private readonly GH_Document _document = new GH_Document();
         private readonly Dictionary<string, IGH_DocumentObject> _objects = new Dictionary<string, IGH_DocumentObject>();
         private string _dialogAnswer;
+        private readonly HashSet<Form> _answered = new HashSet<Form>();
 
         public Definition(TextWriter output)
         {
@@ -44,10 +45,14 @@ namespace GrasshopperHost
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text == null)
                     AnswerDialog(form);
-                else
+                else if (!form.InvokeRequired || _answered.Add(form))
                 {
                     _output.WriteLine($"message: {form.Text}: {text.GetValue(form)}");
-                    form.DialogResult = DialogResult.OK;
+                    // A box shown on a thread of its own (the loader's warnings) is answered on that thread.
+                    if (form.InvokeRequired)
+                        form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.OK));
+                    else
+                        form.DialogResult = DialogResult.OK;
                 }
             }
         }
