@@ -96,12 +96,15 @@ namespace GrasshopperTeklaLink.Tests
         }
 
         /// <summary>Runs a definition; returns the exit code and what gh-host printed.</summary>
-        public static (int ExitCode, string Output) Run(string definition, string folder = null)
+        public static (int ExitCode, string Output) Run(string definition, string folder = null, bool again = true)
         {
             using (var host = new Host(folder))
             {
                 host.Send(definition);
                 int exitCode = host.Finish();
+                // Xvfb now and then refuses a connection; that run never reached the definition, so it runs once more.
+                if (again && host.Output.Contains("Could not open display"))
+                    return Run(definition, folder, false);
                 return (exitCode, host.Output);
             }
         }
