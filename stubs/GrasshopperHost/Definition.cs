@@ -58,6 +58,23 @@ namespace GrasshopperHost
         }
 
         /// <summary>
+        /// Before the definition the user answers the boxes shown as the plug-ins loaded (the loader's warning runs on a
+        /// thread of its own; Mono's X11 layer may crash when it still runs while the definition opens a dialog).
+        /// </summary>
+        private void AnswerStartMessageBoxes()
+        {
+            var quiet = System.Diagnostics.Stopwatch.StartNew();
+            var limit = System.Diagnostics.Stopwatch.StartNew();
+            while (quiet.ElapsedMilliseconds < 500 && limit.ElapsedMilliseconds < 10000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+                if (Application.OpenForms.Cast<Form>().ToList().Any(f => f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance) != null))
+                    quiet.Restart();
+            }
+        }
+
+        /// <summary>
         /// The user reads a dialog of the link (its title and its list), picks the list item the definition named
         /// (`dialog`), or types the text when the list has none, and presses OK.
         /// </summary>
@@ -86,6 +103,7 @@ namespace GrasshopperHost
         /// <summary>Runs every line; false when a line could not be carried out.</summary>
         public bool Run(TextReader lines)
         {
+            AnswerStartMessageBoxes();
             string line;
             int number = 0;
             while ((line = lines.ReadLine()) != null)
