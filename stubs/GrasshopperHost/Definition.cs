@@ -42,7 +42,7 @@ namespace GrasshopperHost
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
-                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo text = MessageBoxText(form);
                 if (text == null)
                     AnswerDialog(form);
                 else if (!form.InvokeRequired || _answered.Add(form))
@@ -69,10 +69,14 @@ namespace GrasshopperHost
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
-                if (Application.OpenForms.Cast<Form>().ToList().Any(f => f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance) != null))
+                if (Application.OpenForms.Cast<Form>().ToList().Any(f => MessageBoxText(f) != null))
                     quiet.Restart();
             }
         }
+
+        /// <summary>The text field of Mono's message box form; null for any other form.</summary>
+        private static FieldInfo MessageBoxText(Form form) =>
+            form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 
         /// <summary>
         /// The user reads a dialog of the link (its title and its list), picks the list item the definition named
