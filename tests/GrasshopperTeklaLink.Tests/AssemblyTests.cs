@@ -167,7 +167,7 @@ tekla"));
         }
 
         [Fact]
-        public void AsSubAssembliesThePlatesAssemblyJoinsAndAnAssemblyIsNotAddedToItself()
+        public void AsSubAssembliesThePlatesAssemblyJoinsAndAnAssemblyIsNotAddedToItselfAtAnyDepth()
         {
             string output = Host.Define(Frame + @"
 ad = Add To Assembly
@@ -177,6 +177,17 @@ ad.Tekla Assemblable/Assembly <- p.Tekla Plate
 self = Add To Assembly
 self.Tekla Assembly <- a.Tekla Assembly
 self.Tekla Assemblable/Assembly <- a.Tekla Assembly
+g = Get Assembly
+g.Tekla Model Object <- b.Tekla Beam
+loop = Add To Assembly
+loop.Tekla Assembly <- g.Tekla Assembly
+loop.Tekla Assemblable/Assembly <- a.Tekla Assembly
+solve
+top = Get Assembly
+top.Tekla Model Object <- b.Tekla Beam
+top.Assembly Level = -1
+d = Deconstruct Assembly
+d.Tekla Assembly <- a.Tekla Assembly
 solve
 tekla");
 
@@ -186,6 +197,8 @@ tekla");
             var subAssemblies = Of(model, "Beam", "BEAM").Concat(Of(model, "ContourPlate")).Select(o => Ref(AssemblyOf(model, o)));
             Assert.Equal("[" + string.Join("; ", subAssemblies) + "]", frame["SubAssemblies"]);
             Assert.Equal(4, model.Count(o => o.Type == "Assembly"));
+            Assert.Contains($"  Tekla Assembly {{0}}: Assembly {frame.Id}; Assembly {frame.Id}\n", output.Replace("\r", ""));
+            Assert.Contains("  Assembly Name {0}: FRAME", output);
         }
     }
 }

@@ -91,14 +91,27 @@ tekla");
         }
 
         [Fact]
-        public void FittingMovesTheBeamsNearerEndToThePlane()
+        public void FittingCutsTheBeamsNearerEndAtThePlaneWhileItExists()
         {
-            string output = Host.Define(Column + "f = Fitting\nf.Fitting Father Part <- col.Tekla Column\nf.Plane = plane (0,3000,2800) <1,0,0> <0,1,0>\nsolve\ntekla");
+            string output = Host.Define(Column + @"
+f = Fitting
+f.Fitting Father Part <- col.Tekla Column
+f.Plane = plane (0,3000,2800) <1,0,0> <0,1,0>
+r = Get Report Property
+r.Tekla Model Object <- col.Tekla Column
+r.Property Name = LENGTH
+solve
+tekla
+menu f Delete tekla fittings in Tekla
+r.Property Name = LENGTH
+solve");
 
             var column = Host.Tekla(output).Single(o => o.Type == "Beam");
-            Assert.Equal(new[] { "(0,3000,0)", "(0,3000,2800)" }, new[] { column["StartPoint"], column["EndPoint"] });
+            Assert.Equal(new[] { "(0,3000,0)", "(0,3000,3000)" }, new[] { column["StartPoint"], column["EndPoint"] });
             Assert.Equal("#101", Host.Tekla(output).Single(o => o.Type == "Fitting")["Father"]);
             Assert.Contains("  Fitting Father Part {0}: Beam 101\n  Tekla Fitting {0}: Fitting 103", output.Replace("\r", ""));
+            Assert.Contains("  Property Value {0}: 2800", output);
+            Assert.Contains("  Property Value {0}: 3000", output.Substring(output.LastIndexOf("r (Get Report Property)")));
         }
 
         [Fact]

@@ -94,7 +94,7 @@ st.Boundary = (100,100,100)-(1000,100,100)-(1000,1000,100)-(100,1000,100)-(100,1
 ";
 
         [Fact]
-        public void CreateSurfaceTreatmentPutsItOnThePartAndIsMadeAnewWhenThePartChanges()
+        public void CreateSurfaceTreatmentPutsItOnThePartAndIsMadeAnewWhenThePartChangesOrIsAnother()
         {
             string output = Host.Define(SlabWithTreatment + @"
 st.Surface Direction = (100,100,100)-(100,1000,100)
@@ -110,6 +110,14 @@ tekla
 menu st Delete If Input Is Modified
 s.Boundary = (0,0,0)-(8000,0,0)-(8000,3000,0)-(0,3000,0)-(0,0,0)
 solve
+tekla
+o = Create Slab
+o.Boundary = (0,0,0)-(6000,0,0)-(6000,3000,0)-(0,3000,0)-(0,0,0)
+o.Profile = 300
+solve
+menu st.Tekla Part Disconnect
+st.Tekla Part <- o.Tekla Slab
+solve
 tekla");
 
             var treatment = Host.Tekla(output, 0).Single(o => o.Type == "SurfaceTreatment");
@@ -123,7 +131,10 @@ tekla");
             int remade = Host.Tekla(output, 1).Single(o => o.Type == "SurfaceTreatment").Id;
             Assert.NotEqual(treatment.Id, remade);
             Assert.Contains("Delete If Input Is Modified: unchecked", output);
-            Assert.Equal(remade, Host.Tekla(output).Single(o => o.Type == "SurfaceTreatment").Id);
+            Assert.Equal(remade, Host.Tekla(output, 2).Single(o => o.Type == "SurfaceTreatment").Id);
+            var other = Host.Tekla(output).Single(o => o.Type == "ContourPlate" && o["Profile"] == "300");
+            Assert.Equal("#" + other.Id, Host.Tekla(output).Single(o => o.Type == "SurfaceTreatment")["Father"]);
+            Assert.DoesNotContain("Failed to modify", output);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for Tekla Structures' Assembly: a main part, secondary parts and sub-assemblies. Members changed with
 // Add, Remove and SetMainPart take effect on Insert or Modify; a part let go by its assembly gets one of its own, and
-// an assembly left empty is deleted.
+// an assembly left empty is deleted. An assembly that would hold itself, at any depth, is refused.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,11 +63,15 @@ namespace Tekla.Structures.Model
         public bool Add(Assembly assembly)
         {
             int id = assembly?.Identifier.ID ?? 0;
-            if (id <= 0 || id == Identifier.ID || _subAssemblies.Contains(id))
+            if (id <= 0 || _subAssemblies.Contains(id) || Holds(id, Identifier.ID))
                 return false;
             _subAssemblies.Add(id);
             return true;
         }
+
+        /// <summary>Whether the assembly is the other one or holds it as a sub-assembly at any depth.</summary>
+        private static bool Holds(int outer, int inner) =>
+            outer == inner || ModelStore.Find(new Identifier(outer)) is Assembly stored && stored._subAssemblies.Any(id => Holds(id, inner));
 
         public bool Remove(ModelObject modelObject) => Remove(modelObject?.Identifier.ID ?? 0);
 
@@ -112,9 +116,8 @@ namespace Tekla.Structures.Model
         {
             lock (ModelStore.Lock)
             {
-                if (!(ModelStore.Find(Identifier) is Assembly stored))
+                if (!(ModelStore.Find(Identifier) is Assembly stored) || !base.Delete())
                     return false;
-                ModelStore.Remove(Identifier);
                 foreach (int id in stored.Members())
                     if (ModelStore.Find(new Identifier(id)) is Part part && Of(id) == null)
                         OwnAssembly(part);

@@ -37,15 +37,6 @@ namespace Tekla.Structures.Model
 
         public override bool Modify() => Store(base.Modify);
 
-        /// <summary>Deletes the component, which then has no identifier: the link inserts it anew.</summary>
-        public override bool Delete()
-        {
-            if (!base.Delete())
-                return false;
-            Identifier = new Identifier();
-            return true;
-        }
-
         public bool GetAttribute(string name, ref string value) => Get(name, ref value);
 
         public bool GetAttribute(string name, ref int value) => Get(name, ref value);

@@ -1,5 +1,6 @@
-// Stand-in for Tekla Structures' Beam: a part along a line from its start point to its end point.
+// Stand-in for Tekla Structures' Beam: a part along a line from its start point to its end point, as its fittings cut it.
 using System.Collections.Generic;
+using System.Linq;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.StandIn;
 
@@ -49,11 +50,14 @@ namespace Tekla.Structures.Model
             return new CoordinateSystem(line[0], x, y);
         }
 
-        /// <summary>The start and end points moved by their offsets.</summary>
+        /// <summary>The start and end points moved by their offsets, then cut or extended by the fittings on the beam.</summary>
         internal Point[] Line()
         {
             PartGeometry.Axes(StartPoint, EndPoint, out Vector x, out Vector y, out Vector z);
-            return new[] { PartGeometry.Offset(StartPoint, StartPointOffset, x, y, z), PartGeometry.Offset(EndPoint, EndPointOffset, x, y, z) };
+            var line = new[] { PartGeometry.Offset(StartPoint, StartPointOffset, x, y, z), PartGeometry.Offset(EndPoint, EndPointOffset, x, y, z) };
+            foreach (Fitting fitting in ModelStore.All().OfType<Fitting>().Where(f => Identifier.ID > 0 && f.Father?.Identifier.ID == Identifier.ID))
+                fitting.Fit(line);
+            return line;
         }
     }
 }

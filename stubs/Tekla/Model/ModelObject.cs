@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' ModelObject: the base of everything in the model. Insert gives a new ID and GUID
-// and stores a copy; Select reads the stored copy back; Modify replaces it; Delete removes it and what hangs on it.
+// and stores a copy; Select reads the stored copy back; Modify replaces it; Delete removes it and what hangs on it
+// and clears its identifier.
 // User properties, dynamic string properties and the phase are kept by the model per object, as in Tekla.
 using System;
 using System.Collections;
@@ -81,7 +82,14 @@ namespace Tekla.Structures.Model
             return true;
         }
 
-        public virtual bool Delete() => ModelStore.Remove(Identifier);
+        /// <summary>Deletes the object, which then has no identifier: the link inserts it anew.</summary>
+        public virtual bool Delete()
+        {
+            if (!ModelStore.Remove(Identifier))
+                return false;
+            Identifier = new Identifier();
+            return true;
+        }
 
         /// <summary>The objects this one hangs on (a boolean's part, a bolt's parts...): GetChildren of those lists it,
         /// and it is deleted with them.</summary>
