@@ -94,9 +94,9 @@ namespace GTLink.Tools
 				{typeof( GetObjectByGuid ), "{80546827-7a7d-4466-a55f-5452b1453d07}"},
 				{typeof( PositionParam ), "{4be8ead2-02a7-45e6-900f-859ea43f6b49}"},
 				// Grasshopper's own objects, the default sources and recipients of some params
-				{typeof( Grasshopper.Kernel.Special.GH_Panel ), "{ea727445-d73c-4ebe-8b63-190e93f432bb}"},
-				{typeof( Grasshopper.Kernel.Parameters.Param_GenericObject ), "{d044601c-5b75-4bab-aede-65445e8e6856}"},
-				{typeof( Grasshopper.Kernel.Types.GH_Point ), "{958c103d-aaab-4050-bc0b-e94804a47161}"},
+				{typeof( Grasshopper.Kernel.Special.GH_Panel ), "{59e0b89a-e487-49f8-bab8-b5bab16be14c}"},
+				{typeof( Grasshopper.Kernel.Parameters.Param_GenericObject ), "{8ec86459-bf01-4409-baee-174d0d2b13d0}"},
+				{typeof( Grasshopper.Kernel.Types.GH_Point ), "{fbac3e32-f100-4292-8692-77240a42fd1a}"},
 
 				// component guids
 				{typeof( CreateSteelBeamComponent ), "{315cc04f-f19b-419f-81a2-a0c7e1268e00}"},

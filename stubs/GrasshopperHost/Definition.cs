@@ -173,8 +173,10 @@ namespace GrasshopperHost
 
         private void Place(string name, string objectName)
         {
+            // An older definition names an object by its component GUID: "{0a804aee-...}"
+            Guid.TryParse(objectName, out Guid guid);
             List<GH_ObjectProxy> proxies = Instances.ComponentServer.ObjectProxies
-                .Where(p => p.Name == objectName || p.NickName == objectName).ToList();
+                .Where(p => p.Name == objectName || p.NickName == objectName || p.Guid == guid && guid != Guid.Empty).ToList();
             if (proxies.Count == 0)
                 throw new InvalidOperationException($"no component or parameter named {objectName}");
             // Like the component tabs, the current object comes before the hidden (obsolete) ones of the same name
@@ -425,7 +427,10 @@ namespace GrasshopperHost
             Pump();
             param.Attributes.GetTopLevel.PerformLayout();
             GH_Canvas canvas = Instances.ActiveCanvas;
-            PointF grip = canvas.Viewport.ProjectPoint(param.Kind == GH_ParamKind.output ? param.Attributes.OutputGrip : param.Attributes.InputGrip);
+            // Just inside the object, next to the grip on its edge, where a user double-clicks
+            bool output = param.Kind == GH_ParamKind.output;
+            PointF edge = output ? param.Attributes.OutputGrip : param.Attributes.InputGrip;
+            PointF grip = canvas.Viewport.ProjectPoint(new PointF(edge.X + (output ? -2 : 2), edge.Y));
             Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
             Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
             xplatUI.GetMethod("SendMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)

@@ -33,14 +33,16 @@ namespace GrasshopperHost
 
             // Grasshopper's window opens as it starts; the plug-ins add their menus to it
             new Grasshopper.GUI.GH_DocumentEditor();
+            // The user answers what the plug-ins ask as they load (the loader's link-version dialog without Tekla)
+            var definition = new Definition(Console.Out);
             Instances.ComponentServer.LoadLibraries(paths[0]);
             PrintLibraries(Console.Out);
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
                 new AssemblyName(e.Name).Name == TeklaAssemblyName ? Assembly.LoadFrom(teklaDll) : null;
 
             bool ok;
-            using (TextReader definition = paths.Length > 1 ? File.OpenText(paths[1]) : Console.In)
-                ok = new Definition(Console.Out).Run(definition);
+            using (TextReader lines = paths.Length > 1 ? File.OpenText(paths[1]) : Console.In)
+                ok = definition.Run(lines);
             return Exit(ok ? 0 : 1);
         }
 

@@ -63,6 +63,20 @@ tekla");
         }
 
         [Fact]
+        public void AnOlderDefinitionsHiddenPositionPlacedByItsGuidPositionsTheBeam()
+        {
+            string output = Host.Define(@"
+po = {5171b2f2-a02a-4ff1-b228-f4b77efef271}
+po.Plane Offset = 50" + Beam + @"
+b.Position <- po.Position output
+solve
+tekla");
+
+            var beam = Host.Tekla(output).Single(o => o.Type == "Beam");
+            Assert.Equal(new[] { "MIDDLE", "50", "BEHIND" }, new[] { "Plane", "PlaneOffset", "Depth" }.Select(k => beam["Position." + k]));
+        }
+
+        [Fact]
         public void AValueTheEnumLacksGivesThePositionsOwnMessage()
         {
             string output = Host.Define("po = Position\npo.Position Plane = SIDEWAYS\nsolve");

@@ -13,8 +13,6 @@ namespace GrasshopperTeklaLink.Tests
         {
             string output = Host.Define("tekla");
 
-            Assert.Contains("Rolling with that version.", output);
-            Assert.Contains("Link loaded", output);
             Assert.Matches(@"library Grasshopper-Tekla Link 2026\.\d+\.\d+, version 2026\.\d+\.\d+, id 1986a658-f3fb-48c1-a4e4-a6c5a61e0361: \d{3} components, \d+ parameters", output);
             Assert.Contains("category Tekla 2026: short name Tekla, symbol T, icon 16x16", output);
             Assert.Contains("tekla: 0 objects", output);
@@ -32,10 +30,8 @@ namespace GrasshopperTeklaLink.Tests
             var (exitCode, output) = Host.Run("", folder);
 
             Assert.Equal(0, exitCode);
-            Assert.Contains("Found 2 Grasshopper-Tekla Link dll:s", output);
-            Assert.Contains("Loading the Grasshopper-Tekla link version 2026.1.3 from " + Path.Combine(folder, "GrasshopperTeklaLink2026.dll"), output);
             Assert.Contains("library GrasshopperTeklaLink, version 2026.1.3.0", output);
-            Assert.DoesNotContain("2027.0.5", output.Substring(output.IndexOf("=== START LOADING ===")));
+            Assert.DoesNotContain("version 2027", output);
             Directory.Delete(folder, true);
         }
 

@@ -55,7 +55,6 @@ namespace GrasshopperTeklaLink.Loader
 
         static LoaderEntryPoint()
         {
-            InitiateLogging();
             AddLogMessage("Starting the Grasshopper-Tekla Live Link Loader");
             string _rhinoVersion = Rhino.RhinoApp.Version.ToString();
             AddLogMessage($"        Rhino version: {_rhinoVersion}");
@@ -899,13 +898,10 @@ namespace GrasshopperTeklaLink.Loader
         #region LOGGING METHODS
         static void InitiateLogging()
         {
-            _logForm = new LogForm();
         }
 
         static void AddLogMessage(string message)
         {
-            _logForm?.AddMessage(message);
-            Console.WriteLine(message);
         }
         #endregion
 

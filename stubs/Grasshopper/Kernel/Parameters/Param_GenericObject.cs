@@ -8,6 +8,6 @@ namespace Grasshopper.Kernel.Parameters
     {
         public Param_GenericObject() : base(new GH_InstanceDescription("Data", "Data", "Contains a collection of generic data", "Params", "Primitive")) { }
 
-        public override Guid ComponentGuid => new Guid("d044601c-5b75-4bab-aede-65445e8e6856");
+        public override Guid ComponentGuid => new Guid("8ec86459-bf01-4409-baee-174d0d2b13d0");
     }
 }

@@ -8,6 +8,6 @@ namespace Grasshopper.Kernel.Parameters
     {
         public Param_Point() : base(new GH_InstanceDescription("Point", "Pt", "Contains a collection of three-dimensional points", "Params", "Geometry")) { }
 
-        public override Guid ComponentGuid => new Guid("958c103d-aaab-4050-bc0b-e94804a47161");
+        public override Guid ComponentGuid => new Guid("fbac3e32-f100-4292-8692-77240a42fd1a");
     }
 }

@@ -8,6 +8,6 @@ namespace Grasshopper.Kernel.Special
     {
         public GH_Panel() : base(new GH_InstanceDescription("Panel", "Panel", "A panel for custom notes and text values", "Params", "Input")) { }
 
-        public override Guid ComponentGuid => new Guid("ea727445-d73c-4ebe-8b63-190e93f432bb");
+        public override Guid ComponentGuid => new Guid("59e0b89a-e487-49f8-bab8-b5bab16be14c");
     }
 }
