@@ -93,7 +93,7 @@ tekla");
         [Fact]
         public void FittingCutsTheBeamsNearerEndAtThePlaneWhileItExists()
         {
-            string output = Host.Define(Column + @"
+            string output = Host.Define(Column.Replace("HEB200", "HEB300") + @"
 f = Fitting
 f.Fitting Father Part <- col.Tekla Column
 f.Plane = plane (0,3000,2800) <1,0,0> <0,1,0>
