@@ -47,6 +47,32 @@ solve
             var beamAssemblies = Of(model, "Beam", "BEAM").Select(b => Ref(AssemblyOf(model, b)));
             Assert.Equal("[" + string.Join("; ", beamAssemblies) + "]", frame["SubAssemblies"]);
             Assert.Equal(4, model.Count(o => o.Type == "Assembly"));
+
+            // On a new solve the assembly holds just the parts it is given: beam 105, dropped from the input, leaves it
+            string output = Host.Define(@"
+c = Create Steel Column
+c.Curve = (0,0,0)-(0,0,3000)
+solve
+b = Create Steel Beam
+b.Curve = (0,0,3000)-(4000,0,3000); (0,0,1500)-(2500,0,1500)
+solve
+s = Tekla Beam
+pick 103; 105
+menu s Set Multiple
+a = Create Assembly
+a.Assembly Main Part <- c.Tekla Column
+a.Assembly Secondaries <- s
+solve
+tekla
+pick 103
+menu s Set Multiple
+solve
+tekla");
+            var before = Host.Tekla(output, 0);
+            var after = Host.Tekla(output);
+            string Own(List<TeklaObject> m, int id) => Ref(AssemblyOf(m, m.Single(o => o.Id == id)));
+            Assert.Equal(new[] { $"[{Own(before, 103)}; {Own(before, 105)}]", $"[{Own(after, 103)}]" },
+                new[] { before, after }.Select(m => AssemblyOf(m, m.Single(o => o.Id == 101))["SubAssemblies"]));
         }
 
         [Fact]
@@ -114,6 +140,36 @@ tekla"));
             var frame = model.Single(o => o["Name"] == "FRAME");
             Assert.Null(frame["SubAssemblies"]);
             Assert.Equal(2, model.Count(o => o.Type == "Assembly"));
+
+            // As sub-assemblies, a secondary part of another assembly leaves it and joins in an assembly of its own
+            model = Host.Tekla(Host.Define(@"
+c1 = Create Steel Column
+c1.Curve = (0,0,0)-(0,0,3000)
+c2 = Create Steel Column
+c2.Curve = (8000,0,0)-(8000,0,3000)
+b1 = Create Steel Beam
+b1.Curve = (0,0,3000)-(4000,0,3000)
+b2 = Create Steel Beam
+b2.Curve = (0,0,1500)-(2500,0,1500)
+solve
+a = Create Assembly
+menu a Create assemblies with Tekla Structures
+a.Assembly Main Part <- c1.Tekla Column
+a.Assembly Secondaries <- b1.Tekla Beam
+a.Assembly Secondaries <- b2.Tekla Beam
+a.Assembly Name = FIRST
+solve
+a2 = Create Assembly
+a2.Assembly Main Part <- c2.Tekla Column
+a2.Assembly Secondaries <- b1.Tekla Beam
+a2.Assembly Name = SECOND
+solve
+tekla"));
+            TeklaObject At(string start) => model.Single(o => o["StartPoint"] == start);
+            var first = model.Single(o => o["Name"] == "FIRST");
+            var second = model.Single(o => o["Name"] == "SECOND");
+            Assert.Equal(new[] { Ref(At("(0,0,0)")), "[" + Ref(At("(0,0,1500)")) + "]", Ref(At("(8000,0,0)")), "[" + Ref(AssemblyOf(model, At("(0,0,3000)"))) + "]" },
+                new[] { first["MainPart"], first["Secondaries"], second["MainPart"], second["SubAssemblies"] });
         }
 
         [Fact]

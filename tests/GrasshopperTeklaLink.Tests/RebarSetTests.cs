@@ -105,11 +105,14 @@ ra = Rebar Attributes
 ra.Rebar Size = 16
 pma = Property Modifier Attributes
 pma.First Affected = 2
+pma.Modify Distribution = true
+pma.Affect Whole Bar Plane = true
 pm = Create Rebar Set Property Modifier
 pm.Rebar Set Father <- rs.Tekla Rebar Set
 pm.Rebar Set Modifier Curve = (0,1500,-50)-(6000,1500,-50)
 pm.Rebar Attributes Modifier <- ra.Rebar Attributes
 pm.Property Modifier Attributes <- pma.Property Modifier Attributes
+pm.Guideline Attributes <- ga.Guideline Attributes
 solve
 tekla");
 
@@ -117,6 +120,8 @@ tekla");
             var modifier = Host.Tekla(output).Single(o => o.Type == "RebarPropertyModifier");
             Assert.Equal(new[] { "#103", "16", "64", "2" },
                 new[] { modifier["Father"], modifier["RebarProperties.Size"], modifier["RebarProperties.BendingRadius"], modifier["FirstAffectedBar"] });
+            // Modify Distribution spaces the bars it affects as its Guideline Attributes say
+            Assert.Equal(new[] { "True", "150" }, new[] { modifier["AffectsWholeBarPlane"], modifier["SpacingOverride.TargetSpace"] });
         }
 
         [Fact]

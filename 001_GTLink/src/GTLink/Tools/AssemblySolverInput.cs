@@ -27,12 +27,26 @@ namespace GTLink.Tools
             assembly.SetMainPart(MainParts.ElementAtOrLast(i));
             assembly.Name = Names?.ElementAtOrLastOrDefault(i) ?? assembly.Name;
 
+            // The assembly holds just what it is given: members of an earlier solve are taken out first.
+            foreach (ModelObject member in assembly.GetSecondaries().Cast<ModelObject>().Concat(assembly.GetSubAssemblies().Cast<ModelObject>()).ToList())
+                assembly.Remove(member);
+
             foreach (var secondary in Secondaries?.ElementAtOrDefault(i) ?? new List<ModelObject>())
             {
                 if (secondary is Assembly subAssembly)
                     assembly.Add(subAssembly);
                 else if (AddAsSubAssemblies && secondary is Part part)
-                    assembly.Add(part.GetAssembly());
+                {
+                    // As Add To Assembly: a part that isn't its assembly's main part leaves it for an assembly of its own.
+                    var partsAssembly = part.GetAssembly();
+                    if (!partsAssembly.GetMainPart().Identifier.Equals(part.Identifier))
+                    {
+                        partsAssembly.Remove(part);
+                        partsAssembly.Modify();
+                        partsAssembly = part.GetAssembly();
+                    }
+                    assembly.Add(partsAssembly);
+                }
                 else if (secondary is IAssemblable assemblable)
                     assembly.Add(assemblable);
             }

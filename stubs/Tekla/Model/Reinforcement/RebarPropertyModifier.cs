@@ -9,5 +9,7 @@ namespace Tekla.Structures.Model
 
         public GroupingTypeEnum GroupingType { get; set; }
         public RebarProperties RebarProperties { get; } = new RebarProperties();
+        public bool AffectsWholeBarPlane { get; set; }
+        public RebarSpacing SpacingOverride { get; set; }
     }
 }

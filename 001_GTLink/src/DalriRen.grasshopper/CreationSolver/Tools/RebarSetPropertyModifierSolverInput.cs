@@ -36,6 +36,10 @@ namespace GTLink.Tools
                 modifier.BarsAffected = modifierAttributes.BarsAffected;
                 modifier.FirstAffectedBar = modifierAttributes.FirstAffectedBar;
                 modifier.GroupingType = modifierAttributes.GroupingType;
+                modifier.AffectsWholeBarPlane = modifierAttributes.AffectWholeBarPlane;
+                modifier.SpacingOverride = modifierAttributes.ModifyDistribution
+                    ? RebarSetSolverInput.GetRebarSpacingFromGuideLineAttributes(GuidelineAttributes?.ElementAtOrLastOrDefault(i) ?? DefaultGuidelineAttributes)
+                    : null;
             }
 
             if (rebarAttributes != null)
