@@ -47,7 +47,7 @@ tekla
         [Fact]
         public void ModifyBoltChangesTheGivenGroupAndCreatesNone()
         {
-            string output = Host.Define(BoltGroup + @"
+            string output = Host.Define(BoltGroup.Replace("ba.Bolt Size = 20\n", "ba.Bolt Size = 20\nba.Bolt Connect As = AS_SUB_ASSEMBLY\nba.Bolt Cut Length = 80\n") + @"
 mb = Modify Bolt
 mb.Tekla Bolt Group <- bg.Tekla Bolt Group
 ba2 = Bolt Attributes
@@ -60,6 +60,8 @@ tekla");
             Assert.Equal(Host.Tekla(output, 0).Single(o => o.Type == "BoltArray").Id, bolts.Id);
             Assert.Equal("24", bolts["BoltSize"]);
             Assert.Contains("  Tekla Bolt Group {0}: BoltArray " + bolts.Id, output.Substring(output.IndexOf("mb (Modify Bolt)")));
+            // What the second builder leaves unset stays as it was: connected as sub-assembly, cut length 80, the default washer 3
+            Assert.Equal(new[] { "True", "80", "True", null }, new[] { bolts["ConnectAssemblies"], bolts["CutLength"], bolts["Washer3"], bolts["Washer1"] });
         }
 
         [Fact]
@@ -167,6 +169,7 @@ tekla");
             string output = Host.Define(BeamAndPlate + @"
 wa = Weld Attributes
 wa.Weld Size = 8
+wa.Weld Additional Size = 4
 w = Create Weld
 w.Weld Main Part <- b.Tekla Beam
 w.Weld Secondary Part <- p.Tekla Plate
@@ -181,6 +184,7 @@ tekla");
             Assert.Equal("#" + model.Single(o => o.Type == "Beam").Id, weld["MainObject"]);
             Assert.Equal("#" + model.Single(o => o.Type == "ContourPlate").Id, weld["SecondaryObject"]);
             Assert.Equal("8", weld["SizeAbove"]);
+            Assert.Equal("4", weld["AdditionalSizeAbove"]);
         }
 
         [Fact]

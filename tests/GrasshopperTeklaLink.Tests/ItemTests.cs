@@ -17,9 +17,13 @@ solve
         public void CreateItemMakesAShapeOfTheBoxAndPlacesIt()
         {
             string output = Host.Define(@"
+de = Deforming Attributes
+de.Start Point Offset X = 25
+de.End Point Offset Z = -40
 i = Create Item
 i.Item Geometry = box (0,0,0) (1000,500,300)
 i.Item Location = (0,0,0)
+i.Deforming Attributes <- de.Deforming Attributes
 solve
 tekla");
 
@@ -28,6 +32,8 @@ tekla");
             Assert.Equal("S235JR", item["Material"]);
             Assert.Contains($"catalog adds: 1\n  shape {item["Profile"]} 1000 x 500 x 300", output);
             Assert.Contains("  Tekla Item {0}: Brep " + item.Id, output);
+            // The item gets the deforming offsets a beam gets
+            Assert.Equal(new[] { "25", "-40" }, new[] { item["StartPointOffset.Dx"], item["EndPointOffset.Dz"] });
         }
 
         [Fact]

@@ -141,11 +141,13 @@ tekla");
         public void ReinforcementCatalogListsTheCatalogAndGivesThePickedGradeAndSize()
         {
             string output = Host.Define(SingleRebar.Replace("ra.Rebar Size = 16\nra.Rebar Grade = B500B",
-                "c = Reinforcement Catalog\ndialog B500B; 20\ndblclick c\nra.Rebar Size <- c.Rebar Size"));
+                "c = Reinforcement Catalog\ndialog B500B; 20\ndblclick c\nra.Rebar Size <- c.Rebar Size\nn = Reinforcement Catalog\ndialog B500B; 99\ndblclick n"));
 
             Assert.Contains("dialog: Reinforcement Catalog: B500B; 8; B500B; 10; B500B; 12; B500B; 16; B500B; 20; B500B; 25", output);
             var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
             Assert.Equal(new[] { "20", "B500B", "[140]" }, new[] { bar["Size"], bar["Grade"], bar["RadiusValues"] });
+            // A second catalog answered with a size the catalog lacks picks nothing, not the first catalog's pick
+            Assert.Contains("n (Reinforcement Catalog):\n  Rebar Size {0}: \n", output.Replace("\r", ""));
         }
 
         [Fact]

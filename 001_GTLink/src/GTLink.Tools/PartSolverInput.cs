@@ -108,6 +108,13 @@ namespace GTLink.Tools
                 if (deforming.EndPointOffset != null)
                     beam.EndPointOffset = deforming.EndPointOffset.Clone();
             }
+            else if (part is Brep item)
+            {
+                if (deforming.StartPointOffset != null)
+                    item.StartPointOffset = deforming.StartPointOffset.Clone();
+                if (deforming.EndPointOffset != null)
+                    item.EndPointOffset = deforming.EndPointOffset.Clone();
+            }
         }
     }
 }

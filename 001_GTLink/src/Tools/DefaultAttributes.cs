@@ -40,7 +40,8 @@ namespace GTLink.Tools
             public GuidelineAttributes GuideLine = new GuidelineAttributes { Spacings = new List<double> { 200 }, SpacingType = BaseRebarGroup.RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_SPACE_FLEX_AT_BOTH };
             public LegSurfaceAttributes LegSurface = new LegSurfaceAttributes();
             public PropertyModifierAttributes PropertyModifier = new PropertyModifierAttributes { BarsAffected = BaseRebarModifier.BarsAffectedEnum.ALL };
-            public BoltAttributes Bolt = new BoltAttributes { Standard = "7990", Size = 20, CutLength = 100, ExtraLength = 0, StudLength = 100, Bolt = true, Washer3 = true, Nut1 = true };
+            public BoltAttributes Bolt = new BoltAttributes { Standard = "7990", Size = 20, CutLength = 100, ExtraLength = 0, StudLength = 100, Bolt = true, Washer3 = true, Nut1 = true,
+                BoltType = BoltGroup.BoltTypeEnum.BOLT_TYPE_SITE, BoltThreadInMaterial = BoltGroup.BoltThreadInMaterialEnum.AUTO_BASED };
 
             private static PartAttributes Part(string name, string profile, string material, string partClass)
                 => new PartAttributes { Name = name, Profile = profile, Material = material, Class = partClass };

@@ -131,18 +131,18 @@ namespace GTLink.Tools
 
                     boltGroup.BoltStandard = boltAttributes?.Standard ?? DefaultBoltAttributes.Standard;
                     boltGroup.BoltSize = boltAttributes?.Size ?? DefaultBoltAttributes.Size!.Value;
-                    boltGroup.BoltType = boltAttributes?.BoltType ?? DefaultBoltAttributes.BoltType;
-                    boltGroup.ConnectAssemblies = boltAttributes?.ConnectAs ?? DefaultBoltAttributes.ConnectAs;
-                    boltGroup.ThreadInMaterial = boltAttributes?.BoltThreadInMaterial ?? DefaultBoltAttributes.BoltThreadInMaterial;
+                    boltGroup.BoltType = boltAttributes?.BoltType ?? DefaultBoltAttributes.BoltType.GetValueOrDefault();
+                    boltGroup.ConnectAssemblies = boltAttributes?.ConnectAs ?? DefaultBoltAttributes.ConnectAs.GetValueOrDefault();
+                    boltGroup.ThreadInMaterial = boltAttributes?.BoltThreadInMaterial ?? DefaultBoltAttributes.BoltThreadInMaterial.GetValueOrDefault();
                     boltGroup.CutLength = boltAttributes?.CutLength ?? DefaultBoltAttributes.CutLength!.Value;
                     boltGroup.ExtraLength = boltAttributes?.ExtraLength ?? DefaultBoltAttributes.ExtraLength!.Value;
                     boltGroup.Length = boltAttributes?.StudLength ?? DefaultBoltAttributes.StudLength!.Value;
-                    boltGroup.Bolt = boltAttributes?.Bolt ?? DefaultBoltAttributes.Bolt;
-                    boltGroup.Washer1 = boltAttributes?.Washer1 ?? DefaultBoltAttributes.Washer1;
-                    boltGroup.Washer2 = boltAttributes?.Washer2 ?? DefaultBoltAttributes.Washer2;
-                    boltGroup.Washer3 = boltAttributes?.Washer3 ?? DefaultBoltAttributes.Washer3;
-                    boltGroup.Nut1 = boltAttributes?.Nut1 ?? DefaultBoltAttributes.Nut1;
-                    boltGroup.Nut2 = boltAttributes?.Nut2 ?? DefaultBoltAttributes.Nut2;
+                    boltGroup.Bolt = boltAttributes?.Bolt ?? DefaultBoltAttributes.Bolt.GetValueOrDefault();
+                    boltGroup.Washer1 = boltAttributes?.Washer1 ?? DefaultBoltAttributes.Washer1.GetValueOrDefault();
+                    boltGroup.Washer2 = boltAttributes?.Washer2 ?? DefaultBoltAttributes.Washer2.GetValueOrDefault();
+                    boltGroup.Washer3 = boltAttributes?.Washer3 ?? DefaultBoltAttributes.Washer3.GetValueOrDefault();
+                    boltGroup.Nut1 = boltAttributes?.Nut1 ?? DefaultBoltAttributes.Nut1.GetValueOrDefault();
+                    boltGroup.Nut2 = boltAttributes?.Nut2 ?? DefaultBoltAttributes.Nut2.GetValueOrDefault();
 
                     boltGroup.Position = boltPosition.Position;
                     boltGroup.StartPointOffset = boltPosition.StartPointOffset;

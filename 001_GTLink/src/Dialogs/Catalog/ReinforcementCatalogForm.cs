@@ -28,7 +28,7 @@ namespace GTLink.Catalog
             if (items.Count > 0)
                 SelectedItem = (RebarItem)items[0];
             else if (text.Length > 0)
-                SelectedItem = ReinforcementHelper.GetRebarItem(text) ?? SelectedItem;
+                SelectedItem = ReinforcementHelper.GetRebarItem(text);
         }
     }
 }

@@ -21,15 +21,16 @@ namespace GTLink.Components
 
         public override bool Write(GH_IO.Serialization.GH_IWriter writer)
         {
-            writer.SetInt32(ParamInfos.BoltAttributes.Name, ToggleAttributes.CurrentAssembly);
+            if (ToggleAttributes.AssemblyGiven)
+                writer.SetInt32(ParamInfos.BoltAttributes.Name, ToggleAttributes.CurrentAssembly);
             return base.Write(writer);
         }
 
         public override bool Read(GH_IO.Serialization.GH_IReader reader)
         {
             int assembly = 19;
-            reader.TryGetInt32(ParamInfos.BoltAttributes.Name, ref assembly);
-            ToggleAttributes.CurrentAssembly = assembly;
+            if (reader.TryGetInt32(ParamInfos.BoltAttributes.Name, ref assembly))
+                ToggleAttributes.CurrentAssembly = assembly;
             return base.Read(reader);
         }
 
@@ -37,9 +38,9 @@ namespace GTLink.Components
         {
             pManager.AddParameter(new Param_DoubleClickString(ParamInfos.BoltStandard, GH_ParamAccess.item, typeof(BoltCatalogComponent)));
             pManager.AddNumberParameter(ParamInfos.BoltSize.Name, ParamInfos.BoltSize.NickName, ParamInfos.BoltSize.Description, GH_ParamAccess.item);
-            pManager.AddParameter(new EnumParam<BoltGroup.BoltTypeEnum>(ParamInfos.BoltType, GH_ParamAccess.item, BoltGroup.BoltTypeEnum.BOLT_TYPE_SITE));
-            pManager.AddParameter(new EnumParam<BoltGroupAttributes.ConnectAs>(ParamInfos.BoltConnectAs, GH_ParamAccess.item, BoltGroupAttributes.ConnectAs.AS_SECONDARY_PART));
-            pManager.AddParameter(new EnumParam<BoltGroup.BoltThreadInMaterialEnum>(ParamInfos.BoltThreadInMaterial, GH_ParamAccess.item, BoltGroup.BoltThreadInMaterialEnum.AUTO_BASED));
+            pManager.AddParameter(new EnumParam<BoltGroup.BoltTypeEnum>(ParamInfos.BoltType, GH_ParamAccess.item));
+            pManager.AddParameter(new EnumParam<BoltGroupAttributes.ConnectAs>(ParamInfos.BoltConnectAs, GH_ParamAccess.item));
+            pManager.AddParameter(new EnumParam<BoltGroup.BoltThreadInMaterialEnum>(ParamInfos.BoltThreadInMaterial, GH_ParamAccess.item));
             pManager.AddNumberParameter(ParamInfos.BoltCutLength.Name, ParamInfos.BoltCutLength.NickName, ParamInfos.BoltCutLength.Description, GH_ParamAccess.item);
             pManager.AddNumberParameter(ParamInfos.BoltExtraLength.Name, ParamInfos.BoltExtraLength.NickName, ParamInfos.BoltExtraLength.Description, GH_ParamAccess.item);
             pManager.AddNumberParameter(ParamInfos.BoltStudLength.Name, ParamInfos.BoltStudLength.NickName, ParamInfos.BoltStudLength.Description, GH_ParamAccess.item);
@@ -86,7 +87,8 @@ namespace GTLink.Components
             if (DA.GetData(ParamInfos.BoltStudLength.Name, ref length))
                 boltAttributes.StudLength = length;
 
-            boltAttributes.SetAssemblySettings(ToggleAttributes.CurrentAssembly);
+            if (ToggleAttributes.AssemblyGiven)
+                boltAttributes.SetAssemblySettings(ToggleAttributes.CurrentAssembly);
 
             DA.SetData(ParamInfos.BoltAttributes.Name, new BoltAttributesGoo(boltAttributes));
         }

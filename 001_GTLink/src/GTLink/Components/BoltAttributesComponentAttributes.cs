@@ -23,8 +23,17 @@ namespace GTLink.Components
             _owner = owner;
         }
 
+        private int _currentAssembly = 19;
+
         /// <summary>Bolt assembly bit mask: 1 bolt, 2/4/8 washers 1-3, 16/32 nuts 1-2 (see BoltAttributes.SetAssemblySettings).</summary>
-        public int CurrentAssembly { get; set; } = 19;
+        public int CurrentAssembly
+        {
+            get => _currentAssembly;
+            set { _currentAssembly = value; AssemblyGiven = true; }
+        }
+
+        /// <summary>Whether the assembly was set (a toggle clicked, or read); until then the bolts keep their own.</summary>
+        public bool AssemblyGiven { get; private set; }
 
         protected override void Layout()
         {

@@ -83,6 +83,7 @@ namespace GTLink.Tools
                 weld.PrefixAboveLine = above.Prefix ?? weld.PrefixAboveLine;
                 weld.TypeAbove = above.Type;
                 weld.SizeAbove = above.Size;
+                weld.AdditionalSizeAbove = above.AdditionalSize;
                 weld.AngleAbove = above.Angle;
                 weld.ContourAbove = above.Contour;
                 weld.FinishAbove = above.Finish;
@@ -100,6 +101,7 @@ namespace GTLink.Tools
                 weld.PrefixBelowLine = below.Prefix ?? weld.PrefixBelowLine;
                 weld.TypeBelow = below.Type;
                 weld.SizeBelow = below.Size;
+                weld.AdditionalSizeBelow = below.AdditionalSize;
                 weld.AngleBelow = below.Angle;
                 weld.ContourBelow = below.Contour;
                 weld.FinishBelow = below.Finish;

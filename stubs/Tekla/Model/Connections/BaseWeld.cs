@@ -63,6 +63,7 @@ namespace Tekla.Structures.Model
         public string PrefixAboveLine { get; set; } = string.Empty;
         public WeldTypeEnum TypeAbove { get; set; }
         public double SizeAbove { get; set; }
+        public double AdditionalSizeAbove { get; set; }
         public double AngleAbove { get; set; }
         public WeldContourEnum ContourAbove { get; set; }
         public WeldFinishEnum FinishAbove { get; set; }
@@ -75,6 +76,7 @@ namespace Tekla.Structures.Model
         public string PrefixBelowLine { get; set; } = string.Empty;
         public WeldTypeEnum TypeBelow { get; set; }
         public double SizeBelow { get; set; }
+        public double AdditionalSizeBelow { get; set; }
         public double AngleBelow { get; set; }
         public WeldContourEnum ContourBelow { get; set; }
         public WeldFinishEnum FinishBelow { get; set; }
