@@ -76,10 +76,18 @@ d.Tekla Component <- sa.Tekla Component
 sp = Set Component Attribute
 sp.Tekla Component <- sa.Tekla Component
 sp.Component Attributes = phase=3
+ss = Set Component Attribute
+ss.Tekla Component <- sp.Tekla Component
+ss.Attribute File = standard
+ss.Component Attributes = tpl2=5
+ds = Deconstruct Component
+ds.Tekla Component <- ss.Tekla Component
 solve
 tekla");
 
             Assert.Contains("  Component Attributes {0}: group_no -100 position_type 0 tpl1 25", output);
+            // The standard attribute file gives the component's defaults: tpl1 is no longer set
+            Assert.Contains("  Component Attributes {0}: group_no -100 position_type 0 tpl2 5 zsuunta 7", output);
             Assert.Equal("3", Host.Tekla(output).Single(o => o.Type == "Connection")["Phase"]);
         }
 

@@ -172,7 +172,7 @@ tekla");
         {
             string output = Host.Define(@"
 ms = Create Profile Multi-Section
-ms.Profile Outline List = (0,0,0)-(200,0,0)-(200,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(300,0,0)-(300,100,0)-(0,100,0)-(0,0,0)
+ms.Profile Outline List = (0,0,0)-(200,0,0)-(200,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(300,0,0)-(300,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(400,0,0)-(400,100,0)-(0,100,0)-(0,0,0)
 ms.Profile Name = TAPER1
 solve
 b = Create Steel Beam
@@ -182,7 +182,7 @@ solve
 tekla");
 
             Assert.Equal("TAPER1", Host.Tekla(output).Single(o => o.Type == "Beam")["Profile"]);
-            Assert.Contains("\n  profile TAPER1 ", output);
+            Assert.Contains("\n  profile TAPER1 200 x 100 at 0; 300 x 100 at 0.5; 400 x 100 at 1\n", output.Replace("\r", ""));
         }
 
         [Fact]

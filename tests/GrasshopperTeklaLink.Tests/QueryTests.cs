@@ -39,6 +39,9 @@ solve");
 
             Assert.Contains("  Property Value {0;1}: 6000", output);
             Assert.Contains("  Property Value {0;1}: HEA300", output);
+            string dialog = output.Split('\n').Single(l => l.StartsWith("dialog: Object Property: "));
+            Assert.Contains("; LENGTH; float; ReportProperty; ", dialog);
+            Assert.Contains("; WEIGHT; float; ReportProperty", dialog);
             Assert.Contains("  Property Name {0}: PROFILE\n  Property Value Type {0}: string\n  Property Type {0}: ReportProperty",
                 output.Replace("\r", ""));
         }

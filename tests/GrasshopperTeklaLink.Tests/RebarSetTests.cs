@@ -87,14 +87,25 @@ ed = Create Rebar Set End Detail
 ed.Rebar Set Father <- rs.Tekla Rebar Set
 ed.End Modifier Attributes <- ca.Cranking Attributes
 ed.End Detail Attributes <- eda.End Detail Attributes
+rm = Create Rebar Set
+rm.Rebar Father Part <- s.Tekla Slab
+rm.Rebar Set Surface = mesh (50,50,-50)-(5950,50,-50)-(5950,2950,-50)-(50,2950,-50)-(50,50,-50)
+rm.Rebar Set Guideline = (50,50,-50)-(50,2950,-50)
+rm.Guideline Attributes <- ga.Guideline Attributes
+em = Create Rebar Set End Detail
+em.Rebar Set Father <- rm.Tekla Rebar Set
+em.End Modifier Attributes <- ca.Cranking Attributes
 solve
 tekla");
 
             // With no curve, one end detail a fifth of a millimetre inside each end of the bars (x 50 to 5950)
-            var details = Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier").ToList();
+            var details = Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier" && o["Father"] == "#103").ToList();
             Assert.Equal(new[] { "5949.8", "50.2" }, details.Select(d => d["Curve"].Substring(2, d["Curve"].IndexOf(',') - 2)));
             Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "300", "50" },
                 new[] { d["Father"], d["EndType"], d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"] }));
+            // On a leg surface of two triangles the first and last bars lie on the edges of its faces: the ends still line up
+            Assert.Equal(new[] { "[(50.2,50,-50); (50.2,1500,-50); (50.2,2950,-50)]", "[(5949.8,50,-50); (5949.8,1500,-50); (5949.8,2950,-50)]" },
+                Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier" && o["Father"] != "#103").Select(d => d["Curve"]).OrderBy(c => c));
         }
 
         [Fact]

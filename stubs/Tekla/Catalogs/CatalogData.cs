@@ -19,6 +19,10 @@ namespace Tekla.Structures.Catalogs
             internal double[] Dimensions;
             internal List<Point> Outline;
             internal List<List<Point>> Holes;
+            /// <summary>An imported profile's cross sections, each at its relative location along the part (the first is the
+            /// profile's own outline and holes); a section's name is its cross section's.</summary>
+            internal List<Profile> Sections;
+            internal double Location;
         }
 
         internal static readonly object Lock = new object();

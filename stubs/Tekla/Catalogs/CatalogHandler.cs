@@ -30,29 +30,42 @@ namespace Tekla.Structures.Catalogs
         public ComponentItemEnumerator GetComponentItems() =>
             new ComponentItemEnumerator(CatalogData.Components.Select(c => c.Copy()));
 
-        /// <summary>Adds the profiles of the .lis files in the folder (name, outline points, holes from point 1001 on) to the catalog.</summary>
+        /// <summary>Adds the profiles of the .lis files in the folder to the catalog: each with its cross sections (the
+        /// sub types and their locations), each cross section's outline points and holes (from point 1001 on).</summary>
         public bool ImportLibraryProfileItems(string folderPath)
         {
             foreach (string file in Directory.GetFiles(folderPath, "*.lis"))
             {
-                string text = File.ReadAllText(file);
-                string name = Regex.Match(text, "PROFILE_NAME\\s*=\\s*\"([^\"]*)\"").Groups[1].Value;
-                var loops = new SortedDictionary<int, List<Point>>();
-                foreach (Match m in Regex.Matches(text, @"POINT_NUMBER\s*=\s*(\d+);\s*\{\s*POINT_X\s*=\s*([-\d.,E+]+);\s*POINT_Y\s*=\s*([-\d.,E+]+);"))
+                string[] parts = Regex.Split(File.ReadAllText(file), "CROSS_SECTION_NAME\\s*=\\s*");
+                string name = Regex.Match(parts[0], "PROFILE_NAME\\s*=\\s*\"([^\"]*)\"").Groups[1].Value;
+                var sections = new List<CatalogData.Profile>();
+                foreach (Match sub in Regex.Matches(parts[0], "SUB_TYPE\\s*=\\s*\"([^\"]*)\";\\s*COORDINATE\\s*=\\s*([-\\d.,E+]+);"))
                 {
-                    int number = int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
-                    if (!loops.ContainsKey(number / 1000))
-                        loops[number / 1000] = new List<Point>();
-                    loops[number / 1000].Add(new Point(Number(m.Groups[2].Value), Number(m.Groups[3].Value)));
+                    string points = parts.Skip(1).FirstOrDefault(p => p.StartsWith("\"" + sub.Groups[1].Value + "\""));
+                    var loops = new SortedDictionary<int, List<Point>>();
+                    foreach (Match m in Regex.Matches(points ?? "", @"POINT_NUMBER\s*=\s*(\d+);\s*\{\s*POINT_X\s*=\s*([-\d.,E+]+);\s*POINT_Y\s*=\s*([-\d.,E+]+);"))
+                    {
+                        int number = int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
+                        if (!loops.ContainsKey(number / 1000))
+                            loops[number / 1000] = new List<Point>();
+                        loops[number / 1000].Add(new Point(Number(m.Groups[2].Value), Number(m.Groups[3].Value)));
+                    }
+                    if (!loops.ContainsKey(0))
+                        return false;
+                    sections.Add(new CatalogData.Profile
+                    {
+                        Name = sub.Groups[1].Value, Location = Number(sub.Groups[2].Value), Outline = loops[0],
+                        Holes = loops.Where(l => l.Key > 0).Select(l => l.Value).ToList()
+                    });
                 }
-                if (name.Length == 0 || !loops.ContainsKey(0))
+                if (name.Length == 0 || sections.Count == 0)
                     return false;
                 lock (CatalogData.Lock)
                 {
                     CatalogData.Profiles.RemoveAll(p => p.Name == name);
                     CatalogData.Profiles.Add(new CatalogData.Profile
                     {
-                        Name = name, Type = "POINTS", Outline = loops[0], Holes = loops.Where(l => l.Key > 0).Select(l => l.Value).ToList()
+                        Name = name, Type = "POINTS", Outline = sections[0].Outline, Holes = sections[0].Holes, Sections = sections
                     });
                 }
             }

@@ -2,6 +2,9 @@
 // Its attributes go with the object (set, then inserted or modified) and show among its user properties; those set
 // since the object was last inserted or modified stay set when it is selected again.
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace Tekla.Structures.Model
 {
@@ -13,8 +16,23 @@ namespace Tekla.Structures.Model
         public string Name { get; set; } = string.Empty;
         public int Number { get; set; } = -1;
 
-        /// <summary>Loads a saved attribute file; the files hold no attributes here, so the attributes stay as they are.</summary>
-        public bool LoadAttributesFromFile(string filename) => !string.IsNullOrEmpty(filename);
+        /// <summary>Loads the attribute file of that name saved for the component (its catalog item's extension) in the
+        /// model's attributes folder, one "name value" a line; "standard" without such a file gives the component's
+        /// defaults (no attribute set). Another name without a file is refused.</summary>
+        public bool LoadAttributesFromFile(string filename)
+        {
+            string extension = Catalogs.CatalogData.Components.FirstOrDefault(c => c.Name == Name && c.Number == Number)?.AttributeFileExtension;
+            string path = Path.Combine(ModelStore.Path, "attributes", filename + "." + extension);
+            if (!File.Exists(path) && filename != "standard")
+                return false;
+            _set = _attributes.Keys.ToDictionary(n => n, n => (object)null); // gone, also when the object is selected again
+            _attributes.Clear();
+            foreach (string[] line in File.Exists(path) ? File.ReadLines(path).Select(l => l.Trim().Split(new[] { ' ' }, 2)) : new string[0][])
+                if (line.Length == 2)
+                    _attributes[line[0]] = _set[line[0]] = int.TryParse(line[1], out int whole) ? whole
+                        : double.TryParse(line[1], NumberStyles.Float, CultureInfo.InvariantCulture, out double number) ? number : (object)line[1].Trim();
+            return true;
+        }
 
         public void SetAttribute(string name, string value) => _attributes[name] = _set[name] = value;
 
@@ -29,7 +47,10 @@ namespace Tekla.Structures.Model
                 return false;
             _set = set;
             foreach (KeyValuePair<string, object> attribute in set)
-                _attributes[attribute.Key] = attribute.Value;
+                if (attribute.Value == null)
+                    _attributes.Remove(attribute.Key);
+                else
+                    _attributes[attribute.Key] = attribute.Value;
             return true;
         }
 

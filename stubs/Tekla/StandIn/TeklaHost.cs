@@ -89,14 +89,16 @@ namespace Tekla.Structures.StandIn
         }
 
         /// <summary>The shapes and library profiles added to the catalog since it was read from its file: each name with
-        /// its size (a shape's extent in x, y and z, a profile outline's in x and y) and a profile's holes.</summary>
+        /// its size (a shape's extent in x, y and z, a profile outline's in x and y) and a profile's holes; a profile of
+        /// several cross sections has each with its relative location.</summary>
         public static List<string> CatalogAdditions()
         {
             lock (Catalogs.CatalogData.Lock)
                 return Catalogs.CatalogData.Shapes.Where(s => !Catalogs.CatalogData.FileShapes.Contains(s.Name))
                     .Select(s => $"shape {s.Name} {Size(s.ShapeFacetedBrep.Vertices.Select(v => new Geometry3d.Point(v.X, v.Y, v.Z)), 3)}")
                     .Concat(Catalogs.CatalogData.Profiles.Where(p => p.Outline != null)
-                        .Select(p => $"profile {p.Name} {Size(p.Outline, 2)}" + (p.Holes.Count > 0 ? $" holes {p.Holes.Count}" : "")))
+                        .Select(p => $"profile {p.Name} " + string.Join("; ", p.Sections.Select(s => Size(s.Outline, 2)
+                            + (s.Holes.Count > 0 ? $" holes {s.Holes.Count}" : "") + (p.Sections.Count > 1 ? " at " + Simple(s.Location, false) : "")))))
                     .ToList();
         }
 

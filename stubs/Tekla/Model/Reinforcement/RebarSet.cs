@@ -74,6 +74,9 @@ namespace Tekla.Structures.Model
                         cut.Reverse();
                     bar.AddRange(bar.Count > 0 && Distance(cut[0], bar.Last()) < 1 ? cut.Skip(1) : cut);
                 }
+                // A bar runs the way the one before it does (a bar crossing fewer legs has no other to follow)
+                if (bars.Count > 0 && bar.Count > 1 && Distance(bar.Last(), bars.Last()[0]) < Distance(bar[0], bars.Last()[0]))
+                    bar.Reverse();
                 if (CloseShape && bar.Count > 2)
                     bar.Add(bar[0]);
                 if (bar.Count > 1)
@@ -98,7 +101,8 @@ namespace Tekla.Structures.Model
             }
         }
 
-        /// <summary>Where the plane through the point square to the direction crosses the leg's outline: the two crossings farthest apart.</summary>
+        /// <summary>Where the plane through the point square to the direction crosses the leg's outline: the two crossings
+        /// farthest apart; none when the plane only touches the leg at a corner (the edge of a leg surface's face).</summary>
         private static List<Point> Cut(List<Point> leg, Point at, Vector direction)
         {
             var crossings = new List<Point>();
@@ -112,7 +116,7 @@ namespace Tekla.Structures.Model
             if (crossings.Count < 2)
                 return crossings;
             Point far = crossings.OrderBy(c => -Distance(c, crossings[0])).First();
-            return new List<Point> { crossings[0], far };
+            return Distance(far, crossings[0]) < 1 ? new List<Point>() : new List<Point> { crossings[0], far };
         }
 
         private static double Distance(Point a, Point b) => new Vector(a - b).GetLength();
