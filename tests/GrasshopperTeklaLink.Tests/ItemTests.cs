@@ -17,9 +17,13 @@ solve
         public void CreateItemMakesAShapeOfTheBoxAndPlacesIt()
         {
             string output = Host.Define(@"
+de = Deforming Attributes
+de.Start Point Offset X = 25
+de.End Point Offset Z = -40
 i = Create Item
 i.Item Geometry = box (0,0,0) (1000,500,300)
 i.Item Location = (0,0,0)
+i.Deforming Attributes <- de.Deforming Attributes
 solve
 tekla");
 
@@ -28,6 +32,8 @@ tekla");
             Assert.Equal("S235JR", item["Material"]);
             Assert.Contains($"catalog adds: 1\n  shape {item["Profile"]} 1000 x 500 x 300", output);
             Assert.Contains("  Tekla Item {0}: Brep " + item.Id, output);
+            // The item gets the deforming offsets a beam gets
+            Assert.Equal(new[] { "25", "-40" }, new[] { item["StartPointOffset.Dx"], item["EndPointOffset.Dz"] });
         }
 
         [Fact]
@@ -172,7 +178,7 @@ tekla");
         {
             string output = Host.Define(@"
 ms = Create Profile Multi-Section
-ms.Profile Outline List = (0,0,0)-(200,0,0)-(200,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(300,0,0)-(300,100,0)-(0,100,0)-(0,0,0)
+ms.Profile Outline List = (0,0,0)-(200,0,0)-(200,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(300,0,0)-(300,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(400,0,0)-(400,100,0)-(0,100,0)-(0,0,0)
 ms.Profile Name = TAPER1
 solve
 b = Create Steel Beam
@@ -182,7 +188,7 @@ solve
 tekla");
 
             Assert.Equal("TAPER1", Host.Tekla(output).Single(o => o.Type == "Beam")["Profile"]);
-            Assert.Contains("\n  profile TAPER1 ", output);
+            Assert.Contains("\n  profile TAPER1 200 x 100 at 0; 300 x 100 at 0.5; 400 x 100 at 1\n", output.Replace("\r", ""));
         }
 
         [Fact]
