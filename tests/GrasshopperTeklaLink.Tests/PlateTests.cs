@@ -72,21 +72,22 @@ tekla");
         }
 
         [Fact]
-        public void CreateBentPlateJoinsTheBoundariesAsLegs()
+        public void CreateBentPlateJoinsTheBoundariesAsLegsWithTheRadius()
         {
             string output = Host.Define(BentPlate + "tekla");
 
             Assert.Contains("  Tekla Bent Plate {0}: BentPlate 101", output);
             Assert.Contains("Geometry=[[(0,0,0); (1000,0,0); (1000,0,500); (0,0,500)]; [(0,0,0); (1000,0,0); (1000,-500,0); (0,-500,0)]] Profile=PL10",
                 Line(output, "BentPlate"));
+            Assert.EndsWith(" Geometry.Radius=[20]", Line(output, "BentPlate").TrimEnd());
         }
 
         [Fact]
-        public void ABentPlateWhoseBoundariesShareNoEdgeIsNotMade()
+        public void ABentPlateWhoseBoundariesShareNoEdgeIsNotMadeThoughItsProfileExists()
         {
             string output = Host.Define(BentPlate.Replace("(0,0,0)-(1000,0,0)-(1000,-500,0)-(0,-500,0)-(0,0,0)", "(0,100,0)-(1000,100,0)-(1000,-500,0)-(0,-500,0)-(0,100,0)") + "tekla");
 
-            Assert.Contains("  error: System.Exception: Failed to insert Bent Plate # 0.", output);
+            Assert.Contains("  error: System.Exception: Failed to insert Bent Plate # 0. Check that input values are valid", output);
             Assert.Empty(Host.Tekla(output));
         }
 

@@ -21,12 +21,15 @@ solve
 ";
 
         [Fact]
-        public void GetReportPropertyReadsLengthAndTheProfileNamedByObjectProperty()
+        public void GetReportPropertyReadsLengthWeightAndTheProfileNamedByObjectProperty()
         {
             string output = Host.Define(TwoBeams + @"
 r = Get Report Property
 r.Tekla Model Object <- b.Tekla Beam
 r.Property Name = LENGTH
+w = Get Report Property
+w.Tekla Model Object <- b.Tekla Beam
+w.Property Name = WEIGHT
 opc = Object Property
 dialog PROFILE; string; ReportProperty
 dblclick opc
@@ -38,6 +41,7 @@ e.Object to expand <- opc.Property Name
 solve");
 
             Assert.Contains("  Property Value {0;1}: 6000", output);
+            Assert.Contains("w (Get Report Property):\n  Property Value {0;0}: 500.53", output.Replace("\r", ""));
             Assert.Contains("  Property Value {0;1}: HEA300", output);
             string dialog = output.Split('\n').Single(l => l.StartsWith("dialog: Object Property: "));
             Assert.Contains("; LENGTH; float; ReportProperty; ", dialog);
@@ -99,7 +103,7 @@ tekla");
         }
 
         [Fact]
-        public void ConvertToBrepAndMeshGiveTheClosedSolidAndBoundingBoxItsBox()
+        public void ConvertToBrepAndMeshGiveTheClosedSolidWhereItIsAndBoundingBoxItsBox()
         {
             string output = Host.Define(TwoBeams + @"
 br = Convert To Brep
@@ -108,11 +112,18 @@ me = Convert To Mesh
 me.Tekla Model Object <- b.Tekla Beam
 bb = Bounding Box
 bb.Tekla Model Object <- b.Tekla Beam
+i = Create Item
+i.Item Geometry = box (0,0,0) (1000,500,300)
+i.Item Location = (0,0,0)
+bi = Convert To Brep
+bi.Tekla Model Object <- i.Tekla Item
 solve");
 
             Assert.Contains("  Solid Brep {0;0;0}: Closed Brep (0,-145,-150)-(6000,145,150)", output);
             Assert.Contains("  Solid Mesh {0;1;0}: Mesh", output);
             Assert.Contains("  Box {0}: Box (C:3000,0,0) 6000 x 300 x 290; Box (C:3000,3000,0) 6000 x 300 x 290", output);
+            // An item's solid comes back where its geometry was drawn
+            Assert.Contains("bi (Convert To Brep):\n  Solid Brep {0;0}: Closed Brep (0,0,0)-(1000,500,300)", output.Replace("\r", ""));
         }
 
         [Fact]

@@ -29,6 +29,7 @@ namespace Tekla.Structures.Catalogs
         internal static readonly List<Profile> Profiles = new List<Profile>();
         internal static readonly Dictionary<string, string> Parametric = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         internal static readonly List<string> Materials = new List<string>();
+        internal static readonly Dictionary<string, double> Densities = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
         internal static readonly List<BoltItem> Bolts = new List<BoltItem>();
         internal static readonly List<RebarItem> Rebars = new List<RebarItem>();
         internal static readonly List<ShapeItem> Shapes = new List<ShapeItem>();
@@ -52,7 +53,7 @@ namespace Tekla.Structures.Catalogs
             {
                 case "profile": Profiles.Add(new Profile { Name = f[1], Type = f[2], Dimensions = Numbers(f[3], ' ') }); break;
                 case "parametric": Parametric[f[1]] = f[2]; break;
-                case "material": Materials.Add(f[1]); break;
+                case "material": Materials.Add(f[1]); Densities[f[1]] = Numbers(f[2], ' ')[0]; break;
                 case "bolt": Bolts.AddRange(Numbers(f[2], ' ').Select(s => new BoltItem { Standard = f[1], Size = s })); break;
                 case "rebar": Rebars.Add(new RebarItem { Grade = f[1], Size = f[2], BendRadius = Numbers(f[3], ' ')[0] }); break;
                 case "shape":
@@ -98,8 +99,8 @@ namespace Tekla.Structures.Catalogs
             {
                 return null;
             }
-            int count = type == "D" ? 1 : 2;
-            return dimensions.Length == count && dimensions.All(d => d > 0)
+            // A plate's thickness alone (PL20, a slab's 200) is a plate profile too.
+            return dimensions.Length >= 1 && dimensions.Length <= (type == "D" ? 1 : 2) && dimensions.All(d => d > 0)
                 ? new Profile { Name = name, Type = type, Dimensions = dimensions }
                 : null;
         }
@@ -124,8 +125,8 @@ namespace Tekla.Structures.Catalogs
                     holes.Add(Circle(d[0] - 2 * d[1]));
                     break;
                 case "D": outline = Circle(d[0]); break;
-                case "PL": outline = Rectangle(d[0], d[1]); break;
-                case "RECT": outline = Rectangle(d[1], d[0]); break;
+                case "PL": outline = Rectangle(d[0], d.ElementAtOrDefault(1)); break;
+                case "RECT": outline = Rectangle(d.ElementAtOrDefault(1), d[0]); break;
                 default:
                     outline = p.Outline.Select(q => new Point(q)).ToList();
                     holes = p.Holes.Select(hole => hole.Select(q => new Point(q)).ToList()).ToList();

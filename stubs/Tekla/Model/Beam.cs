@@ -1,6 +1,7 @@
 // Stand-in for Tekla Structures' Beam: a part along a line from its start point to its end point, as its fittings cut it.
 using System.Collections.Generic;
 using System.Linq;
+using Tekla.Structures.Catalogs;
 using Tekla.Structures.Geometry3d;
 using Tekla.Structures.StandIn;
 
@@ -39,6 +40,17 @@ namespace Tekla.Structures.Model
         public Offset EndPointOffset { get; set; } = new Offset();
 
         internal override List<List<Point>> Faces() => PartGeometry.Swept(Line(), Profile.ProfileString, Position);
+
+        /// <summary>The profile's section (its outline less its holes) times the beam's length.</summary>
+        internal override double Volume()
+        {
+            CatalogData.Profile profile = CatalogData.FindProfile(Profile.ProfileString, true, true);
+            if (profile == null)
+                return 0;
+            CatalogData.Section(profile, out List<Point> outline, out List<List<Point>> holes);
+            Point[] line = Line();
+            return (PartGeometry.Area(outline) - holes.Sum(PartGeometry.Area)) * new Vector(line[1] - line[0]).GetLength();
+        }
 
         /// <summary>A beam also needs a length: its start and end points apart.</summary>
         internal override bool Acceptable() => base.Acceptable() && StartPoint != null && EndPoint != null && !StartPoint.Equals(EndPoint);

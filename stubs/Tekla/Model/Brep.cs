@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' Brep (an item): a shape from the catalog, placed from its start point along the
-// line to its end point.
+// line to its end point, its up axis up, turned and moved by its position.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tekla.Structures.Catalogs;
@@ -25,14 +26,21 @@ namespace Tekla.Structures.Model
         /// <summary>Tekla takes an item only with a shape of the catalog.</summary>
         internal override bool Acceptable() => base.Acceptable() && Shape() != null;
 
+        /// <summary>The shape placed at the start point, its X along the line and its up axis (its Z, or else its Y) up
+        /// (the item's Y axis turned by the rotation about the line), moved by the depth and plane offsets.</summary>
         internal override List<List<Point>> Faces()
         {
             ShapeItem shape = Shape();
             if (shape?.ShapeFacetedBrep == null)
                 return new List<List<Point>>();
             CoordinateSystem cs = GetCoordinateSystem();
-            Vector z = cs.AxisX.Cross(cs.AxisY);
-            return shape.ShapeFacetedBrep.Faces.Select(f => f.Vertices.Select(p => cs.Origin + cs.AxisX * p.X + cs.AxisY * p.Y + z * p.Z).ToList()).ToList();
+            Vector x = cs.AxisX, y = cs.AxisY, z = x.Cross(y);
+            double angle = ((int)Position.Rotation - 1) * Math.PI / 2 + Position.RotationOffset * Math.PI / 180;
+            Vector up = y * Math.Cos(angle) + z * Math.Sin(angle), across = z * Math.Cos(angle) - y * Math.Sin(angle);
+            Point origin = cs.Origin + y * Position.DepthOffset + z * Position.PlaneOffset;
+            bool zUp = shape.UpAxis == ShapeUpAxis.Z_Axis || shape.UpAxis == ShapeUpAxis.AboveZAxis;
+            return shape.ShapeFacetedBrep.Faces.Select(f => f.Vertices.Select(p =>
+                origin + x * p.X + (zUp ? up * p.Z - across * p.Y : up * p.Y + across * p.Z)).ToList()).ToList();
         }
 
         public override CoordinateSystem GetCoordinateSystem()

@@ -1,4 +1,4 @@
-// Stand-in for Tekla Structures' ConnectiveGeometry: the legs of a bent plate, each a contour.
+// Stand-in for Tekla Structures' ConnectiveGeometry: the legs of a bent plate, each a contour, and the radii of its bends.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,6 +8,9 @@ namespace Tekla.Structures.Model
     {
         /// <summary>The legs, in the order they were added.</summary>
         internal readonly List<Contour> Legs = new List<Contour>();
+
+        /// <summary>The radius of each bend, in the order the legs after the first were added.</summary>
+        internal readonly List<double> Radii = new List<double>();
 
         public ConnectiveGeometry(Contour contour)
         {

@@ -1,8 +1,9 @@
 // Stand-in for Tekla Structures' Part: the base of beams, plates and items. A part gets an assembly of its own when
-// inserted; its solid is the plain geometry of its input; its bolts, welds, components and surface objects are the
+// inserted; its solid is the plain geometry of its input, its weight that volume times its material's density; its bolts, welds, components and surface objects are the
 // objects that hang on it.
 using System.Collections.Generic;
 using System.Linq;
+using Tekla.Structures.Catalogs;
 using Tekla.Structures.Geometry3d;
 
 namespace Tekla.Structures.Model
@@ -91,9 +92,14 @@ namespace Tekla.Structures.Model
                 case "COG_X": return Middle(p => p.X);
                 case "COG_Y": return Middle(p => p.Y);
                 case "COG_Z": return Middle(p => p.Z);
+                case "WEIGHT": return CatalogData.Densities.TryGetValue(Material?.MaterialString ?? string.Empty, out double density) ? Volume() * density * 1e-9 : (object)null;
                 default: return base.Report(name);
             }
         }
+
+        /// <summary>The volume (mm3) of the part's plain geometry, from its faces.</summary>
+        internal virtual double Volume() =>
+            System.Math.Abs(Faces().Sum(f => Enumerable.Range(1, f.Count - 2).Sum(i => new Vector(f[0]).Dot(new Vector(f[i]).Cross(new Vector(f[i + 1])))))) / 6;
 
         /// <summary>How far the part reaches along the direction.</summary>
         private double Extent(Vector direction)

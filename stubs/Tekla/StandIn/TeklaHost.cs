@@ -54,6 +54,8 @@ namespace Tekla.Structures.StandIn
                 Describe("Secondaries", assembly.GetSecondaries(), parts, 0);
                 Describe("SubAssemblies", assembly.GetSubAssemblies(), parts, 0);
             }
+            if (modelObject is BentPlate bent && bent.Geometry != null)
+                Describe("Geometry.Radius", bent.Geometry.Radii, parts, 0);
             if (modelObject is BoltGroup bolts)
             {
                 Describe("BoltDistX", bolts._BoltDistX, parts, 0);

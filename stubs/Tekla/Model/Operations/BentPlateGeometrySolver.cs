@@ -1,6 +1,6 @@
-// Stand-in for Tekla Structures' BentPlateGeometrySolver: adds legs to a bent plate's geometry. The stand-in's bent
-// plates are their legs side by side, so the bend and its radius are not modelled. A leg that shares no edge with the
-// legs before it can't be bent to them: the result is null.
+// Stand-in for Tekla Structures' BentPlateGeometrySolver: adds legs to a bent plate's geometry, each with the radius
+// of its bend. The stand-in's bent plates are their legs side by side, so the bend itself is not modelled. A leg that
+// shares no edge with the legs before it can't be bent to them: the result is null.
 using System.Collections.Generic;
 using System.Linq;
 using Tekla.Structures.Geometry3d;
@@ -16,6 +16,7 @@ namespace Tekla.Structures.Model.Operations
             if (geometry == null || !geometry.Legs.Any(l => Edges(l).Any(e => Edges(contour).Any(o => Same(e, o)))))
                 return null;
             geometry.Legs.Add(contour);
+            geometry.Radii.Add(radius);
             return geometry;
         }
 
