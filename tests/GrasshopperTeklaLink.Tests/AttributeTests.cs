@@ -47,6 +47,7 @@ tekla");
 po = Position
 po.Position Plane = LEFT
 po.Position Depth = 1
+po.Position Rotation = BELOW
 po.Position Rotation Offset = 15
 menu po.Position output Insert default recipient
 ep = Expand Position
@@ -56,9 +57,9 @@ solve
 tekla");
 
             var beam = Host.Tekla(output).Single(o => o.Type == "Beam");
-            Assert.Equal(new[] { "LEFT", "FRONT", "15" }, new[] { "Plane", "Depth", "RotationOffset" }.Select(k => beam["Position." + k]));
+            Assert.Equal(new[] { "LEFT", "FRONT", "BELOW", "15" }, new[] { "Plane", "Depth", "Rotation", "RotationOffset" }.Select(k => beam["Position." + k]));
             Assert.Contains("placed Expand Position: Expand Position.Position <- po.Position output", output);
-            Assert.Contains("  Position Plane {0}: LEFT\n  Position Plane Offset {0}: 0\n  Position Rotation {0}: TOP\n" +
+            Assert.Contains("  Position Plane {0}: LEFT\n  Position Plane Offset {0}: 0\n  Position Rotation {0}: BELOW\n" +
                 "  Position Rotation Offset {0}: 15\n  Position Depth {0}: FRONT", output.Replace("\r", ""));
         }
 

@@ -17,6 +17,8 @@ p.Profile = PL20
         private const string BoltGroup = BeamAndPlate + @"
 ba = Bolt Attributes
 ba.Bolt Size = 20
+ba.Bolt Type = BOLT_TYPE_WORKSHOP
+ba.Bolt Thread In Material = THREAD_IN_MATERIAL_YES
 ga = Bolt Group Attributes
 ga.Bolt Distance X = 80; 80
 bg = Create Bolt Group
@@ -39,7 +41,7 @@ tekla
             Assert.Equal("#" + model.Single(o => o.Type == "Beam").Id, bolts["PartToBoltTo"]);
             Assert.Equal("#" + model.Single(o => o.Type == "ContourPlate").Id, bolts["PartToBeBolted"]);
             Assert.Equal("(250,0,150)", bolts["SecondPosition"]);
-            Assert.Equal("20", bolts["BoltSize"]);
+            Assert.Equal(new[] { "20", "BOLT_TYPE_WORKSHOP", "THREAD_IN_MATERIAL_YES" }, new[] { bolts["BoltSize"], bolts["BoltType"], bolts["ThreadInMaterial"] });
             Assert.Contains(" BoltDistX=[80; 80] ", output);
             Assert.Contains("  Tekla Bolt Group {0}: BoltArray " + bolts.Id, output);
         }
@@ -167,6 +169,7 @@ tekla");
             string output = Host.Define(BeamAndPlate + @"
 wa = Weld Attributes
 wa.Weld Size = 8
+wa.Weld Type = WELD_TYPE_BEVEL_GROOVE_SINGLE_V_BUTT
 w = Create Weld
 w.Weld Main Part <- b.Tekla Beam
 w.Weld Secondary Part <- p.Tekla Plate
@@ -180,7 +183,7 @@ tekla");
             Assert.Contains(" Polygon=[(0,-200,150); (300,-200,150)] ", output);
             Assert.Equal("#" + model.Single(o => o.Type == "Beam").Id, weld["MainObject"]);
             Assert.Equal("#" + model.Single(o => o.Type == "ContourPlate").Id, weld["SecondaryObject"]);
-            Assert.Equal("8", weld["SizeAbove"]);
+            Assert.Equal(new[] { "8", "WELD_TYPE_BEVEL_GROOVE_SINGLE_V_BUTT" }, new[] { weld["SizeAbove"], weld["TypeAbove"] });
         }
 
         [Fact]
@@ -189,8 +192,13 @@ tekla");
             string output = Host.Define(BeamAndPlate + @"
 wc = Weld Common Attributes
 wc.Weld Around = false
+wc.Weld Position = WELD_POSITION_MINUS_Z
+wc.Weld Placement = PLACEMENT_MAIN
 wt = Weld TailInformation Attributes
 wt.Weld Reference Text = REF1
+wt.Weld NDT Inspection = WELD_NDT_INSPECTION_B
+wt.Weld Electrode Classification = WELD_ELECTRODE_CLASSIFICATION_E70XX
+wt.Weld Process Type = WELD_PROCESS_GMAW
 w = Create Weld
 w.Weld Main Part <- b.Tekla Beam
 w.Weld Secondary Part <- p.Tekla Plate
@@ -203,7 +211,8 @@ tekla");
 
             var weld = Host.Tekla(output).Single(o => o.Type == "Weld");
             Assert.Null(weld["AroundWeld"]);
-            Assert.Equal("REF1", weld["ReferenceText"]);
+            Assert.Equal(new[] { "REF1", "WELD_POSITION_MINUS_Z", "PLACEMENT_MAIN", "WELD_NDT_INSPECTION_B", "WELD_ELECTRODE_CLASSIFICATION_E70XX", "WELD_PROCESS_GMAW" },
+                new[] { "ReferenceText", "Position", "Placement", "NDTInspection", "ElectrodeClassification", "ProcessType" }.Select(k => weld[k]));
             Assert.Contains("wn (Create Weld):\n  Tekla Weld {0}: \n  remark: Main input(s) are empty", output);
         }
     }

@@ -57,7 +57,7 @@ tekla");
             string output = Host.Define(@"
 co = Create Construction Object
 co.Control Object Geometry = (0,0,0); (0,0,0)-(1000,0,0); arc (0,0,0) (500,500,0) (1000,0,0); circle (0,0,0) (1000,1000,0) (2000,0,0); plane (0,0,0) <1,0,0> <0,1,0>; (0,0,0)-(1000,0,0)-(1000,1000,0)
-co.Control Object Color = 1
+co.Control Object Color = YELLOW
 co.Control Object Line Type = 0
 solve
 tekla");
@@ -68,7 +68,7 @@ tekla");
             Assert.Equal("(1000,0,0)", objects["ControlCircle"]["Point1"]);
             Assert.Equal("(0,0,0)-(1000,0,0)", objects["ControlLine"]["Line"]);
             Assert.Contains(" Geometry=(0,0,0)-(1000,0,0) (1000,0,0)-(1000,1000,0) ", output);
-            Assert.Equal("YELLOW", objects["ControlPolycurve"]["Color"]);
+            Assert.Equal(new[] { "YELLOW", "YELLOW" }, new[] { objects["ControlPolycurve"]["Color"], objects["ControlLine"]["Color"] });
             Assert.Equal("SOLID", objects["ControlArc"]["LineType"]);
         }
 
@@ -100,7 +100,8 @@ st.Boundary = (100,100,100)-(1000,100,100)-(1000,1000,100)-(100,1000,100)-(100,1
 st.Surface Direction = (100,100,100)-(100,1000,100)
 st.Name = TOPPING
 st.Surface Treatment Thickness = 20
-st.Surface Treatment Color = 0
+st.Surface Treatment Type = TILE_SURFACE
+st.Surface Treatment Color = CYAN
 st.UDA = comment wet
 solve
 tekla
@@ -118,7 +119,7 @@ tekla");
             Assert.Equal("(100,1000,100)", treatment["EndPoint"]);
             Assert.Equal("TOPPING", treatment["Name"]);
             Assert.Equal("20", treatment["Thickness"]);
-            Assert.Equal("DEFAULT0", treatment["Color"]);
+            Assert.Equal(new[] { "TILE_SURFACE", "CYAN" }, new[] { treatment["Type"], treatment["Color"] });
             Assert.Equal("wet", treatment["UDA.comment"]);
             int remade = Host.Tekla(output, 1).Single(o => o.Type == "SurfaceTreatment").Id;
             Assert.NotEqual(treatment.Id, remade);

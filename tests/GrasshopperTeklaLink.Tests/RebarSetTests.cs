@@ -38,6 +38,7 @@ solve
             Assert.Equal("2", set["LegFaces[0].LayerOrderNumber"]);
             Assert.Equal("[(50,50,-50); (50,2950,-50)]", set["Guidelines[0].Curve"]);
             Assert.Equal("150", set["Guidelines[0].Spacing.TargetSpace"]);
+            Assert.Equal("21", set["Bars"]);
         }
 
         [Fact]
@@ -59,8 +60,10 @@ tekla");
             string output = Host.Define(RebarSet + @"
 la = Lapping Attributes
 la.Lap Length = 600
+la.Lap Placement = PERPENDICULAR_TO_LEG_FACE
 spa = Splitter Attributes
 spa.Split Offset = 100
+spa.Stagger Type = STAGGER_LEFT
 sp = Create Rebar Set Splitter
 sp.Rebar Set Father <- rs.Tekla Rebar Set
 sp.Rebar Set Modifier Curve = (3000,0,-50)-(3000,3000,-50)
@@ -71,8 +74,9 @@ tekla");
 
             Assert.Contains("  Splitter {0}: RebarSplitter 104", output);
             var splitter = Host.Tekla(output).Single(o => o.Type == "RebarSplitter");
-            Assert.Equal(new[] { "#103", "[(3000,0,-50); (3000,3000,-50)]", "LAPPING", "600", "100" },
-                new[] { splitter["Father"], splitter["Curve"], splitter["SplitType"], splitter["Lapping.LapLength"], splitter["SplitOffset"] });
+            Assert.Equal(new[] { "#103", "[(3000,0,-50); (3000,3000,-50)]", "LAPPING", "600", "100", "PERPENDICULAR_TO_LEG_FACE", "STAGGER_LEFT" },
+                new[] { splitter["Father"], splitter["Curve"], splitter["SplitType"], splitter["Lapping.LapLength"], splitter["SplitOffset"],
+                    splitter["Lapping.LapPlacement"], splitter["StaggerType"] });
         }
 
         [Fact]
@@ -83,6 +87,7 @@ ca = Cranking Attributes
 ca.Straight Length = 300
 eda = End Detail Attributes
 eda.Adjustment Length = 50
+eda.Adjustment Type = END_OFFSET
 ed = Create Rebar Set End Detail
 ed.Rebar Set Father <- rs.Tekla Rebar Set
 ed.End Modifier Attributes <- ca.Cranking Attributes
@@ -93,8 +98,8 @@ tekla");
             // With no curve, one end detail a fifth of a millimetre inside each end of the bars (x 50 to 5950)
             var details = Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier").ToList();
             Assert.Equal(new[] { "5949.8", "50.2" }, details.Select(d => d["Curve"].Substring(2, d["Curve"].IndexOf(',') - 2)));
-            Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "300", "50" },
-                new[] { d["Father"], d["EndType"], d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"] }));
+            Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "300", "50", "END_OFFSET" }, new[] { d["Father"], d["EndType"],
+                d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"], d["RebarLengthAdjustment.AdjustmentType"] }));
         }
 
         [Fact]
@@ -105,6 +110,7 @@ ra = Rebar Attributes
 ra.Rebar Size = 16
 pma = Property Modifier Attributes
 pma.First Affected = 2
+pma.Grouping Type = MANUAL
 pm = Create Rebar Set Property Modifier
 pm.Rebar Set Father <- rs.Tekla Rebar Set
 pm.Rebar Set Modifier Curve = (0,1500,-50)-(6000,1500,-50)
@@ -115,8 +121,23 @@ tekla");
 
             Assert.Contains("  Property Modifier {0}: RebarPropertyModifier 104", output);
             var modifier = Host.Tekla(output).Single(o => o.Type == "RebarPropertyModifier");
-            Assert.Equal(new[] { "#103", "16", "64", "2" },
-                new[] { modifier["Father"], modifier["RebarProperties.Size"], modifier["RebarProperties.BendingRadius"], modifier["FirstAffectedBar"] });
+            Assert.Equal(new[] { "#103", "16", "64", "2", "MANUAL" }, new[] { modifier["Father"], modifier["RebarProperties.Size"],
+                modifier["RebarProperties.BendingRadius"], modifier["FirstAffectedBar"], modifier["GroupingType"] });
+        }
+
+        [Fact]
+        public void GuidelineExcludeTypeFirstLeavesTheFirstBarOut()
+        {
+            string output = Host.Define(RebarSet.Replace("ga.Rebar Spacings = 150", "ga.Rebar Spacings = 150\nga.Rebar Exclude Type = EXCLUDE_TYPE_FIRST") + @"
+ed = Create Rebar Set End Detail
+ed.Rebar Set Father <- rs.Tekla Rebar Set
+solve
+tekla");
+
+            var set = Host.Tekla(output).Single(o => o.Type == "RebarSet");
+            Assert.Equal(new[] { "EXCLUDE_TYPE_FIRST", "20" }, new[] { set["Guidelines[0].Spacing.ExcludeType"], set["Bars"] });
+            // With no curve, an end detail runs through the first, middle and last bar: the first one space (145) past y 50
+            Assert.Equal("[(50.2,195,-50); (50.2,1645,-50); (50.2,2950,-50)]", Host.Tekla(output).Last(o => o.Type == "RebarEndDetailModifier")["Curve"]);
         }
 
         [Fact]

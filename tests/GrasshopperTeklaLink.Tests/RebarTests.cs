@@ -12,14 +12,14 @@ b.Curve = (0,0,0)-(6000,0,0)
 b.Profile = 500*300
 ";
 
-        // The hook shapes by their values: 1 HOOK_135_DEGREES, 2 HOOK_90_DEGREES
+        // The hook shapes by Tekla's number (1 HOOK_90_DEGREES) and by name
         private const string SingleRebar = Beam + @"
 ra = Rebar Attributes
 ra.Rebar Size = 16
 ra.Rebar Grade = B500B
 h = Hooks Attributes
-h.Start Hook Shape = 2
-h.End Hook Shape = 1
+h.Start Hook Shape = 1
+h.End Hook Shape = HOOK_135_DEGREES
 sr = Create Single Rebar
 sr.Rebar Father Part <- b.Tekla Beam
 sr.Single Bar Shape Polygon = (50,-100,-200)-(5950,-100,-200)
@@ -57,7 +57,7 @@ tekla
         [Fact]
         public void HookAttributesGiveBothEndsTheSameHook()
         {
-            string output = Host.Define(SingleRebar.Replace("h = Hooks Attributes\nh.Start Hook Shape = 2\nh.End Hook Shape = 1",
+            string output = Host.Define(SingleRebar.Replace("h = Hooks Attributes\nh.Start Hook Shape = 1\nh.End Hook Shape = HOOK_135_DEGREES",
                 "h = Hook Attributes\nh.Hook Length = 100"));
 
             var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
@@ -120,6 +120,7 @@ tekla");
             string output = Host.Define(Beam + @"
 ca = Cover Attributes
 ca.Start Point Offset = 40
+ca.Start Point Offset Type = OFFSET_TYPE_LEG_LENGTH
 ca.End Point Offset = 60
 ca.On Plane Offsets = 30
 sr = Create Single Rebar
@@ -133,8 +134,25 @@ tekla");
 
             var bar = Host.Tekla(output).Single(o => o.Type == "SingleRebar");
             Assert.Equal(new[] { "[30]", "40", "60" }, new[] { bar["OnPlaneOffsets"], bar["StartPointOffsetValue"], bar["EndPointOffsetValue"] });
-            // Legs 30 inside (x 80 to 5920, bottom at z -170), ends 40 and 60 down from z 0, a bar 12 thick
-            Assert.Contains("  Box {0}: Box (C:3000,-100,-108)", output);
+            Assert.Equal("OFFSET_TYPE_LEG_LENGTH", bar["StartPointOffsetType"]);
+            // Legs 30 inside (x 80 to 5920, bottom at z -170), a start leg 40 long (up to z -130), the end 60 down from z 0, a bar 12 thick
+            Assert.Contains("  Box {0}: Box (C:3000,-100,-118) 5852 x 12 x 116", output);
+        }
+
+        [Fact]
+        public void AGroupsStartAndEndFromPlaneCoversLayItsBarsInsideThem()
+        {
+            string output = Host.Define(RebarGroup.Replace("(50,", "(0,").Replace("(5950,", "(6000,").Replace("solve", @"ca = Cover Attributes
+ca.From Plane Offset = 25; 35
+rg.Cover Attributes <- ca.Cover Attributes
+bb = Bounding Box
+bb.Tekla Model Object <- rg.Tekla Rebar Group
+solve"));
+
+            var group = Host.Tekla(output).Single(o => o.Type == "RebarGroup");
+            Assert.Equal(new[] { "25", "35" }, new[] { group["StartFromPlaneOffset"], group["EndFromPlaneOffset"] });
+            // Bars from x 25 to 5965 (200 apart, 70 at both ends), 12 thick
+            Assert.Contains("  Box {0}: Box (C:2995,0,0) 5952 x 212 x 412", output);
         }
 
         [Fact]

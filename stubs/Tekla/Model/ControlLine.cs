@@ -8,8 +8,16 @@ namespace Tekla.Structures.Model
     {
         public enum ControlLineColorEnum
         {
+            YELLOW_RED = -1,
+            BLACK,
+            WHITE,
+            RED,
             GREEN,
-            COLOR5
+            BLUE,
+            CYAN,
+            YELLOW,
+            MAGENTA,
+            COLOR5 // named by the link, not among Tekla's documented members
         }
 
         public ControlLine()

@@ -3,8 +3,15 @@ namespace Tekla.Structures.Model
 {
     public enum ControlObjectColorEnum
     {
+        YELLOW_RED = -1,
+        BLACK,
+        WHITE,
+        RED,
         GREEN,
-        YELLOW
+        BLUE,
+        CYAN,
+        YELLOW,
+        MAGENTA
     }
 
     public enum ControlObjectLineType

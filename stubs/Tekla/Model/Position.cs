@@ -22,7 +22,8 @@ namespace Tekla.Structures.Model
         {
             FRONT,
             TOP,
-            BACK
+            BACK,
+            BELOW
         }
 
         public PlaneEnum Plane { get; set; }

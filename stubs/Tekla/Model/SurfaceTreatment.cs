@@ -9,12 +9,23 @@ namespace Tekla.Structures.Model
     {
         public enum SurfaceTypeEnum
         {
-            SIMPLE
+            SIMPLE, // named by the link, not among Tekla's documented members
+            CONCRETE_FINISH,
+            SPECIAL_MIX,
+            TILE_SURFACE,
+            STEEL_FINISH
         }
 
         public enum SurfaceColorEnum
         {
-            DEFAULT0,
+            DEFAULT0, // named by the link, as C3, not among Tekla's documented members
+            WHITE,
+            RED,
+            GREEN,
+            BLUE,
+            CYAN,
+            YELLOW,
+            MAGENTA,
             C3
         }
 

@@ -40,7 +40,8 @@ namespace Tekla.Structures.StandIn
         }
 
         /// <summary>One line about an object: its type, ID, GUID, the values it holds (but empty ones), the objects it
-        /// refers to or hangs on (#ID), an assembly's members, and the phase and user properties the model keeps for it.</summary>
+        /// refers to or hangs on (#ID), an assembly's members, a rebar set's number of bars, and the phase and user
+        /// properties the model keeps for it.</summary>
         public static string Describe(ModelObject modelObject)
         {
             var parts = new List<string> { modelObject.GetType().Name, modelObject.Identifier.ID.ToString(), modelObject.Identifier.GUID.ToString() };
@@ -54,6 +55,8 @@ namespace Tekla.Structures.StandIn
                 Describe("Secondaries", assembly.GetSecondaries(), parts, 0);
                 Describe("SubAssemblies", assembly.GetSubAssemblies(), parts, 0);
             }
+            if (modelObject is RebarSet set)
+                parts.Add("Bars=" + set.GetReinforcements().GetSize());
             if (modelObject is BoltGroup bolts)
             {
                 Describe("BoltDistX", bolts._BoltDistX, parts, 0);

@@ -9,41 +9,97 @@ namespace Tekla.Structures.Model
     {
         public enum WeldTypeEnum
         {
-            WELD_TYPE_FILLET
+            WELD_TYPE_NONE,
+            WELD_TYPE_EDGE_FLANGE,
+            WELD_TYPE_SQUARE_GROOVE_SQUARE_BUTT,
+            WELD_TYPE_BEVEL_GROOVE_SINGLE_V_BUTT,
+            WELD_TYPE_BEVEL_GROOVE_SINGLE_BEVEL_BUTT,
+            WELD_TYPE_SINGLE_V_BUTT_WITH_BROAD_ROOT_FACE,
+            WELD_TYPE_SINGLE_BEVEL_BUTT_WITH_BROAD_ROOT_FACE,
+            WELD_TYPE_U_GROOVE_SINGLE_U_BUTT,
+            WELD_TYPE_J_GROOVE_J_BUTT,
+            WELD_TYPE_BEVEL_BACKING,
+            WELD_TYPE_FILLET,
+            WELD_TYPE_PLUG,
+            WELD_TYPE_SPOT,
+            WELD_TYPE_SEAM,
+            WELD_TYPE_SLOT,
+            WELD_TYPE_FLARE_BEVEL_GROOVE,
+            WELD_TYPE_FLARE_V_GROOVE,
+            WELD_TYPE_CORNER_FLANGE
         }
 
         public enum WeldContourEnum
         {
-            WELD_CONTOUR_NONE
+            WELD_CONTOUR_NONE,
+            WELD_CONTOUR_FLUSH,
+            WELD_CONTOUR_CONVEX,
+            WELD_CONTOUR_CONCAVE
         }
 
         public enum WeldFinishEnum
         {
-            WELD_FINISH_NONE
+            WELD_FINISH_NONE,
+            WELD_FINISH_GRIND,
+            WELD_FINISH_MACHINE,
+            WELD_FINISH_CHIP,
+            WELD_FINISH_FINISHED_WELD,
+            WELS_FINISH_SMOOTH_TRANSITION
         }
 
         public enum WeldIntermittentTypeEnum
         {
+            CONTINUOUS,
+            CHAIN_INTERMITTENT,
+            STAGGERED_INTERMITTENT
         }
 
         public enum WeldPlacementTypeEnum
         {
+            PLACEMENT_AUTO,
+            PLACEMENT_MAIN,
+            PLACEMENT_SECONDARY
         }
 
         public enum WeldPreparationTypeEnum
         {
+            PREPARATION_NONE,
+            PREPARATION_AUTO,
+            PREPARATION_MAIN,
+            PREPARATION_SECONDARY
         }
 
         public enum WeldProcessTypeEnum
         {
+            WELD_PROCESS_NONE,
+            WELD_PROCESS_SMAW,
+            WELD_PROCESS_SAW,
+            WELD_PROCESS_GMAW,
+            WELD_PROCESS_FCAW,
+            WELD_PROCESS_ESW,
+            WELD_PROCESS_EGW
         }
 
         public enum WeldNDTInspectionEnum
         {
+            WELD_NDT_INSPECTION_NONE,
+            WELD_NDT_INSPECTION_A,
+            WELD_NDT_INSPECTION_B,
+            WELD_NDT_INSPECTION_C,
+            WELD_NDT_INSPECTION_D,
+            WELD_NDT_INSPECTION_E
         }
 
         public enum WeldElectrodeClassificationEnum
         {
+            WELD_ELECTRODE_CLASSIFICATION_NONE,
+            WELD_ELECTRODE_CLASSIFICATION_35,
+            WELD_ELECTRODE_CLASSIFICATION_42,
+            WELD_ELECTRODE_CLASSIFICATION_50,
+            WELD_ELECTRODE_CLASSIFICATION_E60XX,
+            WELD_ELECTRODE_CLASSIFICATION_E70XX,
+            WELD_ELECTRODE_CLASSIFICATION_E80XX,
+            WELD_ELECTRODE_CLASSIFICATION_E90XX
         }
 
         public ModelObject MainObject { get; set; }

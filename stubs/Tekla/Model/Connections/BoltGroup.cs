@@ -25,12 +25,15 @@ namespace Tekla.Structures.Model
 
         public enum BoltThreadInMaterialEnum
         {
-            AUTO_BASED
+            THREAD_IN_MATERIAL_NO,
+            THREAD_IN_MATERIAL_YES,
+            AUTO_BASED // named by the link, not among Tekla's documented members
         }
 
         public enum BoltTypeEnum
         {
-            BOLT_TYPE_SITE
+            BOLT_TYPE_SITE,
+            BOLT_TYPE_WORKSHOP
         }
 
         // The distances of an array or the coordinates of a list; read and written by reflection too.

@@ -10,7 +10,12 @@ namespace Tekla.Structures.Model
     {
         public enum WeldPositionEnum
         {
-            WELD_POSITION_PLUS_Y
+            WELD_POSITION_PLUS_X = 1,
+            WELD_POSITION_MINUS_X,
+            WELD_POSITION_PLUS_Y,
+            WELD_POSITION_MINUS_Y,
+            WELD_POSITION_PLUS_Z,
+            WELD_POSITION_MINUS_Z
         }
 
         public WeldPositionEnum Position { get; set; }

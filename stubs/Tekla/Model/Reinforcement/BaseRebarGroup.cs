@@ -20,6 +20,10 @@ namespace Tekla.Structures.Model
 
         public enum ExcludeTypeEnum
         {
+            EXCLUDE_TYPE_NONE = 1,
+            EXCLUDE_TYPE_FIRST,
+            EXCLUDE_TYPE_LAST,
+            EXCLUDE_TYPE_BOTH
         }
 
         public Point StartPoint { get; set; } = new Point();
@@ -31,7 +35,8 @@ namespace Tekla.Structures.Model
         public ExcludeTypeEnum ExcludeType { get; set; }
 
         /// <summary>Spacings are the spaces one by one (exact spacings), the number of bars (exact number), the exact
-        /// space (flexible at both ends), or else the target space.</summary>
+        /// space (flexible at both ends), or else the target space; all inside the start and end from-plane covers, less
+        /// the bars the exclude type leaves out.</summary>
         internal IEnumerable<IList<Point>> Spread(List<List<Point>> polygons)
         {
             if (polygons.Count == 0 || polygons[0].Count == 0)
@@ -45,10 +50,13 @@ namespace Tekla.Structures.Model
                 ? new RebarSpacing { Type = RebarSpacing.SpacingType.Multiple, ExactElements = Spacings.Cast<object>()
                     .Select(s => new RebarSpacing.ExactSpacing.Element(1, Convert.ToDouble(s))).ToList() }
                 : SpacingType == RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_SPACE_FLEX_AT_BOTH && value > 0
-                ? new RebarSpacing { Type = RebarSpacing.SpacingType.Multiple, ExactElements = FlexAtBoth(length, value) }
+                ? new RebarSpacing { Type = RebarSpacing.SpacingType.Multiple, ExactElements = FlexAtBoth(length - StartFromPlaneOffset - EndFromPlaneOffset, value) }
                 : SpacingType == RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_NUMBER
                 ? new RebarSpacing { Type = RebarSpacing.SpacingType.ExactNumberOfBars, NumberOfBars = (int)value }
                 : new RebarSpacing { Type = RebarSpacing.SpacingType.Between, TargetSpace = value };
+            spacing.StartOffset = StartFromPlaneOffset;
+            spacing.EndOffset = EndFromPlaneOffset;
+            spacing.ExcludeType = (RebarSpacing.ExcludeTypeEnum)ExcludeType;
             return spacing.Stations(length).Select(s => length > 0 ? s / length : 0).Select(t => (IList<Point>)first
                 .Select((p, i) => p + (blend ? new Vector(last[i] - p) * t : along * t)).ToList()).ToList();
         }

@@ -9,7 +9,11 @@ namespace Tekla.Structures.Model
     {
         public enum BarsAffectedEnum
         {
-            ALL
+            ALL_BARS,
+            EVERY_SECOND_BAR,
+            EVERY_THIRD_BAR,
+            EVERY_FOURTH_BAR,
+            ALL = ALL_BARS // named by the link, not among Tekla's documented members
         }
 
         public RebarSet Father { get; set; }

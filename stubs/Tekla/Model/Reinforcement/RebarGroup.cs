@@ -10,10 +10,11 @@ namespace Tekla.Structures.Model
     {
         public enum RebarGroupStirrupTypeEnum
         {
-            SINGLE_POLYGON,
-            MULTIPLE_POLYGONS,
             STIRRUP_TYPE_POLYGONAL,
             STIRRUP_TYPE_SPIRAL,
+            STIRRUP_TYPE_TAPERED_CURVED,
+            SINGLE_POLYGON, // these four named by the link, not among Tekla's documented members
+            MULTIPLE_POLYGONS,
             STIRRUP_TYPE_PER_FACE,
             STIRRUP_TYPE_PER_MULTIPLANAR
         }

@@ -5,9 +5,11 @@ namespace Tekla.Structures.Model
     {
         public enum RebarHookShapeEnum
         {
-            CUSTOM_HOOK,
+            NO_HOOK,
+            HOOK_90_DEGREES,
             HOOK_135_DEGREES,
-            HOOK_90_DEGREES
+            HOOK_180_DEGREES,
+            CUSTOM_HOOK
         }
 
         public RebarHookShapeEnum Shape { get; set; }

@@ -17,6 +17,8 @@ namespace Tekla.Structures.Model
 
         public enum LapPlacementEnum
         {
+            ON_LEG_FACE,
+            PERPENDICULAR_TO_LEG_FACE
         }
 
         public LappingTypeEnum LappingType { get; set; }

@@ -10,6 +10,9 @@ namespace Tekla.Structures.Model
     {
         public enum LengthAdjustmentTypeEnum
         {
+            NO_ADJUSTMENT,
+            END_OFFSET,
+            LEG_LENGTH
         }
 
         public LengthAdjustmentTypeEnum? AdjustmentType { get; set; }

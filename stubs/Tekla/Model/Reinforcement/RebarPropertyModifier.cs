@@ -5,6 +5,9 @@ namespace Tekla.Structures.Model
     {
         public enum GroupingTypeEnum
         {
+            AUTOMATIC,
+            MANUAL,
+            NO_GROUPING
         }
 
         public GroupingTypeEnum GroupingType { get; set; }

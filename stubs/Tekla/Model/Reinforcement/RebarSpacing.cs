@@ -1,5 +1,6 @@
 // Stand-in for Tekla Structures' RebarSpacing: how the bars of a rebar set are spaced along a guideline.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Tekla.Structures.Model
 {
@@ -14,6 +15,10 @@ namespace Tekla.Structures.Model
 
         public enum ExcludeTypeEnum
         {
+            EXCLUDE_TYPE_NONE = 1,
+            EXCLUDE_TYPE_FIRST,
+            EXCLUDE_TYPE_LAST,
+            EXCLUDE_TYPE_BOTH
         }
 
         /// <summary>An offset from a guideline's end: the flag and the distance given.</summary>
@@ -70,8 +75,17 @@ namespace Tekla.Structures.Model
                 : type == BaseRebarGroup.RebarGroupSpacingTypeEnum.SPACING_TYPE_EXACT_SPACINGS ? SpacingType.Multiple : SpacingType.Between,
             start, end, space);
 
-        /// <summary>Where the bars lie along a guideline of the given length, measured from its start.</summary>
+        /// <summary>Where the bars lie along a guideline of the given length, measured from its start, less the first
+        /// and/or last bar its exclude type leaves out.</summary>
         internal List<double> Stations(double length)
+        {
+            List<double> stations = Spaced(length);
+            int first = ExcludeType == ExcludeTypeEnum.EXCLUDE_TYPE_FIRST || ExcludeType == ExcludeTypeEnum.EXCLUDE_TYPE_BOTH ? 1 : 0;
+            int last = ExcludeType == ExcludeTypeEnum.EXCLUDE_TYPE_LAST || ExcludeType == ExcludeTypeEnum.EXCLUDE_TYPE_BOTH ? 1 : 0;
+            return stations.Skip(first).Take(stations.Count - first - last).ToList();
+        }
+
+        private List<double> Spaced(double length)
         {
             var stations = new List<double>();
             double from = StartOffset, to = length - EndOffset;

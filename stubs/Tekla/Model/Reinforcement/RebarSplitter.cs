@@ -11,6 +11,10 @@ namespace Tekla.Structures.Model
 
         public enum StaggerTypeEnum
         {
+            NO_STAGGER,
+            STAGGER_LEFT,
+            STAGGER_RIGHT,
+            STAGGER_MIDDLE
         }
 
         public SplitTypeEnum SplitType { get; set; }

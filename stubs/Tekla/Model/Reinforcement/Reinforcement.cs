@@ -14,6 +14,8 @@ namespace Tekla.Structures.Model
     {
         public enum RebarOffsetTypeEnum
         {
+            OFFSET_TYPE_COVER_THICKNESS,
+            OFFSET_TYPE_LEG_LENGTH
         }
 
         public ModelObject Father { get; set; }
@@ -52,7 +54,8 @@ namespace Tekla.Structures.Model
 
         /// <summary>The bars as laid with the covers: each leg moved square to itself in the bar's plane, towards the bar's
         /// inside, by its on-plane offset (the last one for the rest); the bar moved along its plane's normal by the
-        /// from-plane offset; its ends moved inwards by the start and end offsets. A straight bar has no plane.</summary>
+        /// from-plane offset (a group's from-plane covers are at the ends of its spread instead); its ends moved inwards
+        /// by the start and end offsets, or an end leg made as long as the offset of the leg-length type. A straight bar has no plane.</summary>
         private IEnumerable<IList<Point>> Laid() => Bars().Select(bar =>
         {
             List<Point> points = bar.Select(p => new Point(p)).ToList();
@@ -70,15 +73,18 @@ namespace Tekla.Structures.Model
                     Vector side = normal.Cross(leg);
                     side.Normalize(side.Dot(new Vector(center - points[i])) < 0 ? -1 : 1);
                     double offset = OnPlaneOffsets.Count == 0 ? 0 : Convert.ToDouble(OnPlaneOffsets[System.Math.Min(i, OnPlaneOffsets.Count - 1)]);
-                    return points[i] + side * offset + normal * FromPlaneOffset;
+                    return points[i] + side * offset + normal * (this is BaseRebarGroup ? 0 : FromPlaneOffset);
                 }).ToList();
                 bool closed = points[0].Equals(points[n - 1]);
                 for (int i = 0; i < n; i++)
                     points[i] = i > 0 && i < n - 1 || closed && n > 3 ? Meet(starts[(i + n - 2) % (n - 1)], legs[(i + n - 2) % (n - 1)], starts[i % (n - 1)], legs[i % (n - 1)])
                         : i == 0 ? starts[0] : starts[n - 2] + legs[n - 2];
             }
-            points[0] = points[0] + Along(legs[0], StartPointOffsetValue);
-            points[n - 1] = points[n - 1] + Along(legs[n - 2], -EndPointOffsetValue);
+            Point start = StartPointOffsetType == RebarOffsetTypeEnum.OFFSET_TYPE_LEG_LENGTH ? points[1] + Along(legs[0], -StartPointOffsetValue)
+                : points[0] + Along(legs[0], StartPointOffsetValue);
+            points[n - 1] = EndPointOffsetType == RebarOffsetTypeEnum.OFFSET_TYPE_LEG_LENGTH ? points[n - 2] + Along(legs[n - 2], EndPointOffsetValue)
+                : points[n - 1] + Along(legs[n - 2], -EndPointOffsetValue);
+            points[0] = start;
             return (IList<Point>)points;
         }).ToList();
 
