@@ -49,7 +49,7 @@ tekla
         [Fact]
         public void ModifyBoltChangesTheGivenGroupAndCreatesNone()
         {
-            string output = Host.Define(BoltGroup + @"
+            string output = Host.Define(BoltGroup.Replace("ba.Bolt Size = 20\n", "ba.Bolt Size = 20\nba.Bolt Connect As = AS_SUB_ASSEMBLY\nba.Bolt Cut Length = 80\n") + @"
 mb = Modify Bolt
 mb.Tekla Bolt Group <- bg.Tekla Bolt Group
 ba2 = Bolt Attributes
@@ -62,6 +62,8 @@ tekla");
             Assert.Equal(Host.Tekla(output, 0).Single(o => o.Type == "BoltArray").Id, bolts.Id);
             Assert.Equal("24", bolts["BoltSize"]);
             Assert.Contains("  Tekla Bolt Group {0}: BoltArray " + bolts.Id, output.Substring(output.IndexOf("mb (Modify Bolt)")));
+            // What the second builder leaves unset stays as it was: connected as sub-assembly, cut length 80, the default washer 3
+            Assert.Equal(new[] { "True", "80", "True", null }, new[] { bolts["ConnectAssemblies"], bolts["CutLength"], bolts["Washer3"], bolts["Washer1"] });
         }
 
         [Fact]
@@ -170,6 +172,7 @@ tekla");
 wa = Weld Attributes
 wa.Weld Size = 8
 wa.Weld Type = WELD_TYPE_BEVEL_GROOVE_SINGLE_V_BUTT
+wa.Weld Additional Size = 4
 w = Create Weld
 w.Weld Main Part <- b.Tekla Beam
 w.Weld Secondary Part <- p.Tekla Plate
@@ -184,6 +187,7 @@ tekla");
             Assert.Equal("#" + model.Single(o => o.Type == "Beam").Id, weld["MainObject"]);
             Assert.Equal("#" + model.Single(o => o.Type == "ContourPlate").Id, weld["SecondaryObject"]);
             Assert.Equal(new[] { "8", "WELD_TYPE_BEVEL_GROOVE_SINGLE_V_BUTT" }, new[] { weld["SizeAbove"], weld["TypeAbove"] });
+            Assert.Equal("4", weld["AdditionalSizeAbove"]);
         }
 
         [Fact]
