@@ -49,8 +49,8 @@ solve");
             string output = Host.Define(TwoBeams + @"
 ph = Set Phase
 ph.Tekla Model Object <- b.Tekla Beam
-ph.Phase Number = 2
-ph.Phase Name = Second
+ph.Phase Number = 2; 3
+ph.Phase Name = Second; Third
 solve
 gp = Get Phase
 gp.Tekla Model Object <- ph.Tekla Model Object
@@ -60,11 +60,11 @@ dblclick pc
 solve
 tekla");
 
-            Assert.Contains("dialog: Phase Catalog: 1 Phase 1; 2 Second", output);
+            Assert.Contains("dialog: Phase Catalog: 1 Phase 1; 2 Second; 3 Third", output);
             Assert.Contains("  Phase {0}: 2", output);
-            Assert.Contains("  Phase Number {0;1}: 2", output);
-            Assert.Contains("  Phase Name {0;1}: Second", output);
-            Assert.All(Host.Tekla(output).Where(o => o.Type == "Beam"), b => Assert.Equal("2", b["Phase"]));
+            Assert.Contains("  Phase Number {0;1}: 3", output);
+            Assert.Contains("  Phase Name {0;1}: Third", output);
+            Assert.Equal(new[] { "2", "3" }, Host.Tekla(output).Where(o => o.Type == "Beam").Select(b => b["Phase"]));
         }
 
         [Fact]
@@ -72,8 +72,9 @@ tekla");
         {
             string output = Host.Define(TwoBeams + @"
 u = Construct UDA
+menu u Combine UDAs
 u.UDA Name = comment
-u.UDA Value = abc
+u.UDA Value = abc; def
 su = Set UDA
 su.Tekla Model Object <- b.Tekla Beam
 su.UDA <- u.UDA
@@ -89,10 +90,11 @@ r.Property Name = comment
 solve
 tekla");
 
-            Assert.Contains("  UDA Value {0;1}: abc", output);
+            Assert.Contains("  UDA Value {0;1}: def", output);
             Assert.Contains("r (Get Report Property):\n  Property Value {0;0}: abc", output.Replace("\r", ""));
-            Assert.Contains("  UDAs {0;1}: comment \"abc\"", output);
-            Assert.All(Host.Tekla(output).Where(o => o.Type == "Beam"), b => Assert.Equal("abc", b["UDA.comment"]));
+            Assert.Contains("  UDAs {0;1}: comment \"def\"", output);
+            Assert.DoesNotContain("more sets of input attributes", output);
+            Assert.Equal(new[] { "abc", "def" }, Host.Tekla(output).Where(o => o.Type == "Beam").Select(b => b["UDA.comment"]));
         }
 
         [Fact]

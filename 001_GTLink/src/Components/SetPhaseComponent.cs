@@ -19,7 +19,8 @@ namespace GTLink.Components
         {
             RegisterModelObjectInputParam(
                 pManager,
-                ParamInfos.TeklaModelObject);
+                ParamInfos.TeklaModelObject,
+                GH_ParamAccess.list);
 
             pManager.AddParameter(
                 new Param_DoubleClickInteger(

@@ -16,7 +16,7 @@ namespace GTLink.Components
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            RegisterModelObjectInputParam(pManager, ParamInfos.TeklaModelObject);
+            RegisterModelObjectInputParam(pManager, ParamInfos.TeklaModelObject, GH_ParamAccess.list);
 
             pManager.AddTextParameter(ParamInfos.UDAInput.Name, ParamInfos.UDAInput.NickName, ParamInfos.UDAInput.Description, GH_ParamAccess.list);
             pManager[pManager.ParamCount - 1].Optional = true;
