@@ -65,22 +65,46 @@ tekla");
         }
 
         [Fact]
-        public void SetComponentAttributeSetsAttributesAndThePhase()
+        public void SetComponentAttributeGivesEachComponentItsOwnAttributesAndPhase()
         {
-            string output = Host.Define(EndPlate + @"
+            string output = Host.Define(@"
+c = Create Steel Column
+c.Curve = (0,0,-3000)-(0,0,0); (6000,0,-3000)-(6000,0,0)
+c.Profile = HEB300
+b = Create Steel Beam
+b.Curve = (0,0,0)-(3000,0,0); (6000,0,0)-(3000,0,0)
+b.Profile = IPE300
+solve
+k = Create Component
+k.Component Item = ""End plate; 144""
+k.Main Part <- c.Tekla Column
+k.Secondary Part/Parts <- b.Tekla Beam
+dt = Create Component
+dt.Component Item = ""Base plate; 1004""
+dt.Main Part <- c.Tekla Column
+dt.Point/s = (0,0,-3000)
+solve
 sa = Set Component Attribute
 sa.Tekla Component <- k.Tekla Component
-sa.Component Attributes = tpl1=25
-d = Deconstruct Component
-d.Tekla Component <- sa.Tekla Component
+sa.Component Attributes = tpl1=40; phase=2
 sp = Set Component Attribute
 sp.Tekla Component <- sa.Tekla Component
-sp.Component Attributes = phase=3
+sp.Component Attributes = position_type=3
+d = Deconstruct Component
+d.Tekla Component <- sp.Tekla Component
+sd = Set Component Attribute
+sd.Tekla Component <- dt.Tekla Component
+sd.Component Attributes = detail_type=2
+dd = Deconstruct Component
+dd.Tekla Component <- sd.Tekla Component
 solve
 tekla");
 
-            Assert.Contains("  Component Attributes {0}: group_no -100 position_type 0 tpl1 25", output);
-            Assert.Equal("3", Host.Tekla(output).Single(o => o.Type == "Connection")["Phase"]);
+            Assert.Contains("  Component Attributes {0;0}: group_no 0 position_type 3 tpl1 40 zsuunta 7\n  Component Attributes {0;1}: group_no 0 position_type 3 zsuunta 7\n",
+                output.Replace("\r", ""));
+            Assert.Contains("  Component Attributes {0;1}: detail_type 2 group_no 0 position_type 0 zsuunta 7", output);
+            Assert.DoesNotContain("more sets of input attributes", output);
+            Assert.Equal(new[] { null, "2" }, Host.Tekla(output).Where(o => o.Type == "Connection").Select(o => o["Phase"]));
         }
 
         [Fact]

@@ -22,6 +22,7 @@ namespace GTLink.Components
             RegisterModelObjectInputParam(
                 pManager,
                 ParamInfos.TeklaComponent,
+                GH_ParamAccess.list,
                 typeof(BaseComponent));
             pManager.AddTextParameter(ParamInfos.AttributeFile.Name, ParamInfos.AttributeFile.NickName,
                 ParamInfos.AttributeFile.Description, GH_ParamAccess.list);
@@ -214,6 +215,8 @@ namespace GTLink.Components
 
         private void ApplyDetailTypeAndDirection(Detail detail, Attributes attributes)
         {
+            detail.Select();
+
             if (attributes.ContainsKey("detail_type") && attributes["detail_type"] is int)
             {
                 detail.DetailType = (DetailTypeEnum) attributes["detail_type"];
@@ -230,8 +233,6 @@ namespace GTLink.Components
                 return; // we don't want to override what the user specified
             }
 
-            detail.Select();
-
             var upVector = new Vector(detail.UpVector);
 
             // For some reason setting the positiontype or dettype in code seems to reset the updirection
@@ -244,6 +245,8 @@ namespace GTLink.Components
 
         private void ApplyPositionTypeAndDirection(Connection connection, Attributes attributes)
         {
+            connection.Select();
+
             if (attributes.ContainsKey("position_type") && attributes["position_type"] is int)
             {
                 connection.PositionType = (PositionTypeEnum) attributes["position_type"];
@@ -254,8 +257,6 @@ namespace GTLink.Components
                 connection.AutoDirectionType = AutoDirectionTypeEnum.AUTODIR_FROM_ATTRIBUTE_FILE;
                 return; // we don't want to override what the user specified
             }
-
-            connection.Select();
 
             var upVector = new Vector(connection.UpVector);
 
