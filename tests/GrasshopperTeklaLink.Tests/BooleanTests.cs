@@ -166,7 +166,7 @@ tekla");
         {
             string output = Host.Define(@"
 p = Create Plate
-p.Boundary = (0,0,500)-(1000,0,500)-(1000,500,500)-(0,500,500)-(0,0,500)
+p.Boundary = (0,0,500)-(1000,0,500)-(1000,500,500)-(0,500,500)-(0,0,500); (0,0,0)-(1000,0,0)-(1000,500,0)-(0,500,0)-(0,0,0)
 p.Profile = PL20
 solve
 ch = Chamfer Attributes
@@ -175,13 +175,14 @@ ch.Chamfer X = 50
 ch.Chamfer Y = 50
 c = Create Corner Chamfer
 c.Tekla Chamferable Part <- p.Tekla Plate
-c.Chamfer Corner Indicies = 1; 7
+c.Chamfer Corner Indicies = 1; 7 | 2
 c.Chamfers <- ch.Chamfer
 solve
 tekla");
 
             Assert.Contains("Contour=[(0,0,500); (1000,0,500) CHAMFER_LINE 50x50; (1000,500,500); (0,500,500)]", output);
-            Assert.Contains("  Tekla Chamferable Part {0}: ContourPlate 101", output);
+            Assert.Contains("Contour=[(0,0,0); (1000,0,0); (1000,500,0) CHAMFER_LINE 50x50; (0,500,0)]", output);
+            Assert.Contains("  Tekla Chamferable Part {0}: ContourPlate 101; ContourPlate 103", output);
             Assert.DoesNotContain("error", output.Substring(output.IndexOf("c (Create Corner Chamfer)")));
         }
     }

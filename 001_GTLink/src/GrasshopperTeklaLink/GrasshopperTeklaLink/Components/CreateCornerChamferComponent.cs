@@ -24,7 +24,7 @@ namespace GTLink.Components
 
         protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
         {
-            base.RegisterModelObjectInputParam(pManager, ParamInfos.TeklaChamferablePart, GH_ParamAccess.item, new[] { typeof(ContourPlate), typeof(PolyBeam), typeof(BentPlate), typeof(LoftedPlate) });
+            base.RegisterModelObjectInputParam(pManager, ParamInfos.TeklaChamferablePart, GH_ParamAccess.list, new[] { typeof(ContourPlate), typeof(PolyBeam), typeof(BentPlate), typeof(LoftedPlate) });
             pManager.AddIntegerParameter(ParamInfos.ChamferCornerIndicies.Name, ParamInfos.ChamferCornerIndicies.NickName, ParamInfos.ChamferCornerIndicies.Description, GH_ParamAccess.tree);
             pManager[pManager.ParamCount - 1].Optional = true;
             pManager.AddGenericParameter(ParamInfos.Chamfers.Name, ParamInfos.Chamfers.NickName, ParamInfos.Chamfers.Description, GH_ParamAccess.tree);
