@@ -91,18 +91,21 @@ tekla");
         }
 
         [Fact]
-        public void CreateLoftedPlateAndSlabLoftThroughTheBaseCurves()
+        public void CreateLoftedPlateAndSlabLoftThroughTheBaseCurvesOfEachBranch()
         {
             string output = Host.Define(LoftedPlate + @"
 ls = Create Lofted Slab
-ls.Lofted Plate Base Curves = (0,0,0)-(2000,0,0); (0,1000,500)-(2000,1000,0)
+ls.Lofted Plate Base Curves = (0,0,0)-(2000,0,0); (0,1000,500)-(2000,1000,0) | (5000,0,0)-(7000,0,0); (5000,1000,0)-(7000,1000,0)
+solve
+ls.Profile = 300
 solve
 tekla");
 
             var lofted = Host.Tekla(output).Where(o => o.Type == "LoftedPlate").ToList();
-            Assert.Equal(new[] { "PL15", "200" }, lofted.Select(l => l["Profile"]));
-            Assert.Equal(new[] { "S235JR", "C30/37" }, lofted.Select(l => l["Material"]));
-            Assert.Equal(2, output.Split('\n').Count(l => l.Contains("BaseCurves=[(0,0,0)-(2000,0,0); (0,1000,500)-(2000,1000,0)]")));
+            Assert.Equal(new[] { "PL15", "300", "300" }, lofted.Select(l => l["Profile"]));
+            Assert.Equal(new[] { "S235JR", "C30/37", "C30/37" }, lofted.Select(l => l["Material"]));
+            Assert.Equal(new[] { "(0,1000,500)-(2000,1000,0)]", "(0,1000,500)-(2000,1000,0)]", "(5000,1000,0)-(7000,1000,0)]" },
+                lofted.Select(l => l["BaseCurves"].Split(' ')[1]));
         }
 
         [Fact]

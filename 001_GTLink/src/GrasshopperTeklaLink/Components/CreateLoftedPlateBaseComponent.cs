@@ -25,11 +25,11 @@ namespace GTLink.Components
                 ParamInfos.LoftedPlateBaseCurves.Name,
                 ParamInfos.LoftedPlateBaseCurves.NickName,
                 ParamInfos.LoftedPlateBaseCurves.Description,
-                GH_ParamAccess.list);
+                GH_ParamAccess.tree);
             pManager[pManager.ParamCount - 1].Optional = true;
 
             pManager.AddParameter(new EnumParam<LoftedPlateFaceTypeEnum>(
-                ParamInfos.LoftedPlateFaceTypes, GH_ParamAccess.list, LoftedPlateFaceTypeEnum.FACETYPE_SMOOTH));
+                ParamInfos.LoftedPlateFaceTypes, GH_ParamAccess.tree, LoftedPlateFaceTypeEnum.FACETYPE_SMOOTH));
             pManager[pManager.ParamCount - 1].Optional = true;
 
             base.RegisterInputParams(pManager);
