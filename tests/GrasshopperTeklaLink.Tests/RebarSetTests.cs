@@ -81,6 +81,7 @@ tekla");
             string output = Host.Define(RebarSet + @"
 ca = Cranking Attributes
 ca.Straight Length = 300
+ca.Cranking Type = DOUBLE
 eda = End Detail Attributes
 eda.Adjustment Length = 50
 ed = Create Rebar Set End Detail
@@ -93,8 +94,8 @@ tekla");
             // With no curve, one end detail a fifth of a millimetre inside each end of the bars (x 50 to 5950)
             var details = Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier").ToList();
             Assert.Equal(new[] { "5949.8", "50.2" }, details.Select(d => d["Curve"].Substring(2, d["Curve"].IndexOf(',') - 2)));
-            Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "300", "50" },
-                new[] { d["Father"], d["EndType"], d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"] }));
+            Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "DOUBLE", "300", "50" },
+                new[] { d["Father"], d["EndType"], d["RebarCranking.CrankingType"], d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"] }));
         }
 
         [Fact]

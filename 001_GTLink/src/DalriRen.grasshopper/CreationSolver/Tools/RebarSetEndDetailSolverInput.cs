@@ -120,7 +120,7 @@ namespace GTLink.Tools
                 endDetail.RebarCranking.CrankedOffset = crankingAttributes?.CrankedOffset ?? 50;
                 endDetail.RebarCranking.CrankedRatio = crankingAttributes?.CrankedRatio ?? 10;
 
-                endDetail.RebarCranking.CrankingType = endDetail.RebarCranking?.CrankingType ?? RebarCrankingNullable.EndCrankingTypeEnum.DOUBLE;
+                endDetail.RebarCranking.CrankingType = crankingAttributes?.CrankingType ?? RebarCrankingNullable.EndCrankingTypeEnum.DOUBLE;
 
                 endDetail.RebarCranking.CrankStraightLength = (crankingAttributes?.CrankedStraightLength ?? 500);
                 endDetail.RebarCranking.CrankRotation = crankingAttributes?.CrankRotation ?? 0;
