@@ -92,6 +92,12 @@ sp.Tekla Component <- sa.Tekla Component
 sp.Component Attributes = position_type=3
 d = Deconstruct Component
 d.Tekla Component <- sp.Tekla Component
+ss = Set Component Attribute
+ss.Tekla Component <- sp.Tekla Component
+ss.Attribute File = standard
+ss.Component Attributes = tpl2=5
+ds = Deconstruct Component
+ds.Tekla Component <- ss.Tekla Component
 sd = Set Component Attribute
 sd.Tekla Component <- dt.Tekla Component
 sd.Component Attributes = detail_type=2
@@ -102,6 +108,8 @@ tekla");
 
             Assert.Contains("  Component Attributes {0;0}: group_no 0 position_type 3 tpl1 40 zsuunta 7\n  Component Attributes {0;1}: group_no 0 position_type 3 zsuunta 7\n",
                 output.Replace("\r", ""));
+            // The standard attribute file gives the component's defaults: tpl1 is no longer set
+            Assert.Contains("  Component Attributes {0;0}: group_no 0 position_type 3 tpl2 5 zsuunta 7", output);
             Assert.Contains("  Component Attributes {0;1}: detail_type 2 group_no 0 position_type 0 zsuunta 7", output);
             Assert.DoesNotContain("more sets of input attributes", output);
             Assert.Equal(new[] { null, "2" }, Host.Tekla(output).Where(o => o.Type == "Connection").Select(o => o["Phase"]));
