@@ -85,6 +85,7 @@ tekla");
             string output = Host.Define(RebarSet + @"
 ca = Cranking Attributes
 ca.Straight Length = 300
+ca.Cranking Type = DOUBLE
 eda = End Detail Attributes
 eda.Adjustment Length = 50
 eda.Adjustment Type = END_OFFSET
@@ -106,8 +107,8 @@ tekla");
             // With no curve, one end detail a fifth of a millimetre inside each end of the bars (x 50 to 5950)
             var details = Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier" && o["Father"] == "#103").ToList();
             Assert.Equal(new[] { "5949.8", "50.2" }, details.Select(d => d["Curve"].Substring(2, d["Curve"].IndexOf(',') - 2)));
-            Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "300", "50", "END_OFFSET" }, new[] { d["Father"], d["EndType"],
-                d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"], d["RebarLengthAdjustment.AdjustmentType"] }));
+            Assert.All(details, d => Assert.Equal(new[] { "#103", "CRANKING", "DOUBLE", "300", "50", "END_OFFSET" }, new[] { d["Father"], d["EndType"],
+                d["RebarCranking.CrankingType"], d["RebarCranking.CrankStraightLength"], d["RebarLengthAdjustment.AdjustmentLength"], d["RebarLengthAdjustment.AdjustmentType"] }));
             // On a leg surface of two triangles the first and last bars lie on the edges of its faces: the ends still line up
             Assert.Equal(new[] { "[(50.2,50,-50); (50.2,1500,-50); (50.2,2950,-50)]", "[(5949.8,50,-50); (5949.8,1500,-50); (5949.8,2950,-50)]" },
                 Host.Tekla(output).Where(o => o.Type == "RebarEndDetailModifier" && o["Father"] != "#103").Select(d => d["Curve"]).OrderBy(c => c));
