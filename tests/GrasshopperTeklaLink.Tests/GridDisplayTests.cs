@@ -144,19 +144,28 @@ tekla");
             string output = Host.Define(@"
 s = Create Slab
 s.Boundary = (0,0,0)-(6000,0,0)-(6000,3000,0)-(0,3000,0)-(0,0,0)
+s2 = Create Slab
+s2.Boundary = (0,5000,0)-(6000,5000,0)-(6000,8000,0)-(0,8000,0)-(0,5000,0)
 so = Create Surface Object
 so.Father Part <- s.Tekla Slab
-so.Surface = mesh (0,0,100)-(1000,0,100)-(1000,1000,100)-(0,1000,100)-(0,0,100)
+so.Surface = mesh (0,0,100)-(1000,0,100)-(1000,1000,100)-(0,1000,100)-(0,0,100); mesh (0,5000,100)-(1000,5000,100)-(1000,6000,100)-(0,6000,100)-(0,5000,100)
 so.Name = FORM
 so.Class = 5
 so.Concrete Cover = 30
+solve
+so.Father Part <- s2.Tekla Slab
 menu so Smart Auto Associate Surfaces
 solve
 tekla");
 
             Assert.Contains("Smart Auto Associate Surfaces: checked", output);
-            var surface = Host.Tekla(output).Single(o => o.Type == "SurfaceObject");
-            Assert.Equal("#101", surface["Father"]);
+            // Turned on after creating, the surface over the second slab moves to it, with its values
+            var model = Host.Tekla(output);
+            TeklaObject SurfaceAt(string y) => model.Single(o => o.Type == "SurfaceObject" && o["Polymesh.Vertices"].StartsWith("[(0," + y + ",100)"));
+            string SlabAt(string y) => "#" + model.Single(o => o.Type == "ContourPlate" && o["Contour"].StartsWith("[(0," + y + ",0)")).Id;
+            Assert.Equal(SlabAt("0"), SurfaceAt("0")["Father"]);
+            Assert.Equal(SlabAt("5000"), SurfaceAt("5000")["Father"]);
+            var surface = SurfaceAt("5000");
             Assert.Contains(" Polymesh.Vertices=[(0,0,100); (1000,0,100); (1000,1000,100); (0,1000,100)] ", output);
             Assert.Equal("FORM", surface["Name"]);
             Assert.Equal("5", surface["Class"]);

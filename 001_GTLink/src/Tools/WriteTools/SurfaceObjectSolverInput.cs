@@ -50,7 +50,7 @@ namespace GTLink.Tools
             {
                 // The father is different, so we should delete ourselves and create a new instance of a surface treatment
                 surfaceObject.Delete();
-                var newSurfaceObject = (SurfaceObject) NewModelObject();
+                var newSurfaceObject = surfaceObject;
                 newSurfaceObject.Father = father;
                 newSurfaceObject.Name = Names.ElementAtOrLast(i);
                 newSurfaceObject.Type = Type;
