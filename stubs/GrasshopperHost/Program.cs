@@ -47,16 +47,19 @@ namespace GrasshopperHost
         }
 
         /// <summary>
-        /// What Tekla's installer leaves behind: the setup key with MainDir, whose 2026.0/bin folder holds Tekla's
-        /// assemblies (here, the stand-in built beside gh-host). Returns the path of the Tekla stand-in.
+        /// What Tekla's installer leaves behind: the setup key with MainDir (under both names the code reads it by),
+        /// whose 2026.0/bin folder holds Tekla's assemblies (here, the stand-in built beside gh-host). Returns the path
+        /// of the Tekla stand-in.
         /// </summary>
         public static string InstallTekla(string hostFolder)
         {
             string mainDir = Path.Combine(hostFolder, "Tekla");
             string teklaDll = Directory.GetFiles(mainDir, TeklaAssemblyName + ".dll", SearchOption.AllDirectories).First();
             Version version = AssemblyName.GetAssemblyName(teklaDll).Version;
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey($@"SOFTWARE\Trimble\Tekla Structures\{version.Major}.{version.Minor}\setup"))
-                key.SetValue("MainDir", mainDir);
+            // The loader reads the key under Trimble, the link (GetTSBinPath) under Brimeto: the same key under both
+            foreach (string vendor in new[] { "Trimble", "Brimeto" })
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey($@"SOFTWARE\{vendor}\Tekla Structures\{version.Major}.{version.Minor}\setup"))
+                    key.SetValue("MainDir", mainDir);
             return teklaDll;
         }
 

@@ -21,12 +21,12 @@ namespace GrasshopperTeklaLink.Tests
         private readonly Process _process;
         private readonly StringBuilder _output = new StringBuilder();
 
-        public Host(string folder = null)
+        public Host(string folder = null, string options = "")
         {
             Home = Path.Combine(Path.GetTempPath(), "gtlink-home-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
             var start = new ProcessStartInfo("mono",
-                $"\"{Path.Combine(BuildFolder, "gh-host.exe")}\" \"{folder ?? BuildFolder}\"")
+                $"\"{Path.Combine(BuildFolder, "gh-host.exe")}\" {options} \"{folder ?? BuildFolder}\"")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
@@ -96,15 +96,15 @@ namespace GrasshopperTeklaLink.Tests
         }
 
         /// <summary>Runs a definition; returns the exit code and what gh-host printed.</summary>
-        public static (int ExitCode, string Output) Run(string definition, string folder = null, bool again = true)
+        public static (int ExitCode, string Output) Run(string definition, string folder = null, bool again = true, string options = "")
         {
-            using (var host = new Host(folder))
+            using (var host = new Host(folder, options))
             {
                 host.Send(definition);
                 int exitCode = host.Finish();
                 // Xvfb now and then refuses a connection; that run never reached the definition, so it runs once more.
                 if (again && host.Output.Contains("Could not open display"))
-                    return Run(definition, folder, false);
+                    return Run(definition, folder, false, options);
                 return (exitCode, host.Output);
             }
         }

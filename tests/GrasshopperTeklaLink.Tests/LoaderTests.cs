@@ -35,6 +35,19 @@ namespace GrasshopperTeklaLink.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void StartWithoutTeklaSaysTheModelIsNotOpen()
+        {
+            var (exitCode, output) = Host.Run("b = Create Steel Beam\nb.Curve = (0,0,0)-(6000,0,0)\nsolve\ntekla", options: "--no-tekla");
+
+            Assert.Equal(0, exitCode);
+            Assert.Contains("dialog: Grasshopper-Tekla Link version: Grasshopper-Tekla Link 2026", output);
+            Assert.Contains("error: Not connected to Tekla Structures 2026.", output);
+            Assert.Contains("* Did you mean to use something else than 2026?", output);
+            Assert.DoesNotContain("outside of the Tekla", output);
+            Assert.Contains("tekla: no model open", output);
+        }
+
         /// <summary>An empty assembly named like the link, with the given version.</summary>
         private static void WriteLinkDll(string folder, string fileName, Version version)
         {
