@@ -355,7 +355,7 @@ namespace GTLink.Components
                 {
                     for (int i = 0; i < branch.Count; i++)
                     {
-                        if (branch[i].Value is BooleanPart bool_part)
+                        if (branch[i]?.Value is BooleanPart bool_part)
                         {
                             if (_modelObjectInputTypes.Any(t => t.IsAssignableFrom(bool_part.OperativePart.GetType()))) 
                             {
