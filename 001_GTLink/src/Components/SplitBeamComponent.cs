@@ -103,7 +103,7 @@ namespace GTLink.Components
                 inputIsEmpty = true;
             }
 
-            if (points.Any(p => p == null))
+            if (points != null && points.Any(p => p == null))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "One of the split points is null.");
                 return;
