@@ -567,8 +567,8 @@ namespace GTLink.Types
         {
             return new NumberingAttributes()
             {
-                PartNumber = this.PartNumber.Clone(),
-                AssemblyNumber = this.AssemblyNumber.Clone(),
+                PartNumber = this.PartNumber?.Clone(),
+                AssemblyNumber = this.AssemblyNumber?.Clone(),
                 CastUnitType = this.CastUnitType,
                 PourPhase = this.PourPhase,
                 PartNumberPrefixIsNull = this.PartNumberPrefixIsNull,
