@@ -32,7 +32,7 @@ namespace GTLink.Components
             LegSurfaceAttributes surfaceAttributes = new LegSurfaceAttributes();
 
             List<double> OffsetList = new List<double>();
-            if (!DA.GetDataList<double>(ParamInfos.LegFaceAdditionalOffset.Name, OffsetList))
+            if (!DA.GetDataList<double>(ParamInfos.LegFaceAdditionalOffset.Name, OffsetList) || OffsetList.Count == 0)
             {
                 surfaceAttributes.AdditionalOffset = 0;
             }
