@@ -167,7 +167,7 @@ namespace GTLink.Components
                 var iterationPostfix = "_" + iteration.ToString();
                 profileFilename = "_" + GuidHandler.GetHash(InstanceGuid, 19 - iterationPostfix.Length).ToUpperInvariant();
                 profileName = profileFilename + iterationPostfix;
-                sectionNameBase = profileFilename.Substring(0, 20 - sectionPostFixLength);
+                sectionNameBase = profileFilename.Substring(0, 20 - sectionPostFixLength - iterationPostfix.Length) + iterationPostfix;
             }
             else
             {
@@ -275,7 +275,7 @@ namespace GTLink.Components
             for (int i = 0; i < sectionNames.Count; i++)
             {
                 var sectionName = sectionNames[i];
-                var location = locations[i].ToString("0.000");
+                var location = locations[i].ToString("0.000", System.Globalization.NumberFormatInfo.InvariantInfo);
 
                 lisText += string.Format(repeatText, sectionName, location);
             }
@@ -348,11 +348,11 @@ namespace GTLink.Components
                 repeatText += $@"
                 POINT_NUMBER = {i + startNumber};
                 {{
-                    POINT_X = {p.X.ToString("0.00")};
-                    POINT_Y = {p.Y.ToString("0.00")};
+                    POINT_X = {p.X.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
+                    POINT_Y = {p.Y.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
                     CHAMFER_TYPE = {type.ToString()};
-                    CHAMFER_X = {chamferX.ToString("0.00")};
-                    CHAMFER_Y = {chamferY.ToString("0.00")};
+                    CHAMFER_X = {chamferX.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
+                    CHAMFER_Y = {chamferY.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
                 }}";
             }
 
