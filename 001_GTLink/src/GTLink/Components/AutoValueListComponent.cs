@@ -149,7 +149,7 @@ namespace GTLink.Components
                 }
                 else if (recipient is Param_String ds_str)
                 {
-                    var cmp = OnPingDocument().FindComponent(((IGH_Param)ds_str.Attributes.GetTopLevel.DocObject).InstanceGuid);
+                    var cmp = OnPingDocument().FindComponent(ds_str.Attributes.GetTopLevel.DocObject.InstanceGuid);
                     var param_str1 = cmp.Params.Input[cmp.Params.IndexOfInputParam(ParamInfos.ComponentItem.Name)];
                     param_str1.CollectData();
 
@@ -190,7 +190,7 @@ namespace GTLink.Components
             }
             else if (recipient is Param_String strParam)
             {
-                var cmp = OnPingDocument().FindComponent(((IGH_Param)strParam.Attributes.GetTopLevel.DocObject).InstanceGuid);
+                var cmp = OnPingDocument().FindComponent(strParam.Attributes.GetTopLevel.DocObject.InstanceGuid);
                 var param_str = cmp.Params.Input[cmp.Params.IndexOfInputParam(ParamInfos.ComponentItem.Name)];
                 param_str.CollectData();
 
