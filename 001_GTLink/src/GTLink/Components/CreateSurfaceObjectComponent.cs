@@ -315,7 +315,7 @@ namespace GTLink.Components
                 var manualFathers = new List<Tekla.Structures.Model.Part>();
                 if (fatherTree != null)
                 {
-                    manualFathers = fatherTree.Select(goo => goo.Value as Tekla.Structures.Model.Part)
+                    manualFathers = fatherTree.Select(goo => goo?.Value as Tekla.Structures.Model.Part)
                                           .ToList();
                 }
                 
