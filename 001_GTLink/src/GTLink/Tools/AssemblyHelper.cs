@@ -219,7 +219,7 @@ namespace GTLink.Tools
             {
                 if (includeAssemblyInstances)
                 {
-                    assemblyParts[ass.Identifier] = ass;
+                    assemblyParts[subAssembly.Identifier] = subAssembly;
                 }
                 foreach (var child in GetAssemblyPartsRecursively(subAssembly, includeAssemblyInstances))
                 {
