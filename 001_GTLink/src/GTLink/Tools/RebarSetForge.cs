@@ -144,9 +144,9 @@ namespace GTLink.Tools
                 var legSurfaceAttributes = legSurfaceAttributesList.ElementAtOrLast(j);
                 var legFace = new RebarLegFace()
                 {
-                    LayerOrderNumber = legSurfaceAttributes?.LayerOrderNumber ?? legSurfaceAttributes.LayerOrderNumber,
-                    AdditonalOffset = legSurfaceAttributes?.AdditionalOffset ?? legSurfaceAttributes.AdditionalOffset,
-                    Reversed = legSurfaceAttributes?.Reversed ?? legSurfaceAttributes.Reversed,
+                    LayerOrderNumber = legSurfaceAttributes?.LayerOrderNumber ?? DefaultLegSurfaceAttributes.LayerOrderNumber,
+                    AdditonalOffset = legSurfaceAttributes?.AdditionalOffset ?? DefaultLegSurfaceAttributes.AdditionalOffset,
+                    Reversed = legSurfaceAttributes?.Reversed ?? DefaultLegSurfaceAttributes.Reversed,
                     Contour = contour
                 };
                 rebarSet.LegFaces.Add(legFace);
@@ -160,7 +160,7 @@ namespace GTLink.Tools
             var j = 0;
             foreach (var surface in surfaces)
             {
-                var legSurfaceAttributes = legSurfaceAttributesList.ElementAtOrLast(j);
+                var legSurfaceAttributes = legSurfaceAttributesList.ElementAtOrLast(j) ?? DefaultLegSurfaceAttributes;
                 var c = surface;
                 if (legSurfaceAttributes.Reversed)
                 {
@@ -182,7 +182,7 @@ namespace GTLink.Tools
 
         private FacetedBrep ReverseFacetedBrep(FacetedBrep brep)
         {
-            var vertices = brep.Vertices.Reverse().ToArray();
+            var vertices = brep.Vertices.ToArray();
             var outerLoops = brep.OuterWires.Select(wire => wire.Reverse().ToArray()).ToArray();
             var innerLoops = brep.InnerWires
                 .ToDictionary(
