@@ -62,21 +62,21 @@ namespace GTLink.Types
 
         public override bool CastTo<Q>(ref Q target)
         {
-            if (target is IGH_Goo)
+            if (typeof(IGH_Goo).IsAssignableFrom(typeof(Q)))
             {
                 IGH_Goo outObj = null;
 
-                if (target is GH_Point || target is TeklaPointGoo)
+                if (typeof(Q) == typeof(GH_Point) || typeof(Q) == typeof(TeklaPointGoo))
                 {
                     var targetPoint = GeometryHelper.GetRhinoPoint(new Tekla.Structures.Geometry3d.Point(Value.LocationInModelX, Value.LocationInModelY, Value.LocationInModelZ));
                     outObj = new GH_Point(targetPoint);
                 }
-                else if (target is GH_Plane)
+                else if (typeof(Q) == typeof(GH_Plane))
                 {
                     var basePointAngle = Value.AngleToNorth;
                     var origin = new Tekla.Structures.Geometry3d.Point(Value.LocationInModelX, Value.LocationInModelY, Value.LocationInModelZ);
                     var xVector = new Tekla.Structures.Geometry3d.Vector(Math.Cos(basePointAngle), Math.Sin(basePointAngle), 0);
-                    var yVector = new Tekla.Structures.Geometry3d.Vector(Math.Sin(basePointAngle), Math.Cos(basePointAngle), 0);
+                    var yVector = new Tekla.Structures.Geometry3d.Vector(-Math.Sin(basePointAngle), Math.Cos(basePointAngle), 0);
                     
                     var referencePlane = new Tekla.Structures.Model.Plane()
                     {
@@ -90,7 +90,17 @@ namespace GTLink.Types
                 }
                 
                 if (outObj != null)
-                    return (outObj.CastTo(out target) || (target as IGH_Goo).CastFrom(outObj));
+                {
+                    if (typeof(Q).IsAssignableFrom(outObj.GetType()))
+                    {
+                        target = (Q)(object)outObj;
+                        return true;
+                    }
+                    if (outObj.CastTo(out target))
+                        return true;
+                    target = (Q)Activator.CreateInstance(typeof(Q));
+                    return (target as IGH_Goo).CastFrom(outObj);
+                }
             }
             
             return base.CastTo(ref target);
