@@ -211,7 +211,7 @@ namespace GTLink.Components
             var lisFileText = string.Format(LisFileText, profileName, sectionName, heightStr, widthStr, contourPointsText);
 
             var lisFolder = Path.Combine(Path.GetTempPath(), "LisFiles");
-            var lisFilePath = Path.Combine(lisFolder, profileName + ".lis");
+            var lisFilePath = Path.Combine(lisFolder, "profile.lis");
 
             try
             {
