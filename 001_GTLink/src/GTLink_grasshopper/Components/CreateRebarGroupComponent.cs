@@ -218,7 +218,7 @@ namespace GTLink.Components
                 {
                     solverInputs.EmptyInputs = true;
                 }
-                if (inds1 is not null && (converterCurvedMOs is not null && converterCurvedMOs.Any() || converterCircleMOs is not null && converterCircleMOs.Any()))
+                if (inds1 is not null && (inds2 is not null && inds2.Any() || inds3 is not null && inds3.Any()))
                 {
                     FilterBaseRebarGroupAttributes(input, inds1);
                 }
@@ -237,7 +237,7 @@ namespace GTLink.Components
                 {
                     solverInputs.EmptyInputs = true;
                 }
-                if (inds2 is not null && (converterCircleMOs is not null && converterCircleMOs.Any() || repairMOs is not null && repairMOs.Any()))
+                if (inds2 is not null && (inds3 is not null && inds3.Any() || inds1 is not null && inds1.Any()))
                 {
                     FilterBaseRebarGroupAttributes(input, inds2);
                 }
@@ -255,7 +255,7 @@ namespace GTLink.Components
                 {
                     solverInputs.EmptyInputs = true;
                 }
-                if (inds3 is not null && (repairMOs is not null && repairMOs.Any() || converterCurvedMOs is not null && converterCurvedMOs.Any()))
+                if (inds3 is not null && (inds1 is not null && inds1.Any() || inds2 is not null && inds2.Any()))
                 {
                     FilterBaseRebarGroupAttributes(input, inds3);
                 }
