@@ -62,6 +62,7 @@ namespace GTLink.Components
             List<Rhino.Geometry.Plane> planes = planeGeoms.Select(p =>
             {
                 Rhino.Geometry.Plane plane = new Rhino.Geometry.Plane();
+                bool verticalAdded = false;
                 if (p is GH_Plane pl)
                 {
                     plane = pl.Value;
@@ -102,7 +103,7 @@ namespace GTLink.Components
                     if (!sizeVerticalDefined)
                     {
                         sizeVerticalMm.Add(rect.Height * GeometryHelper.Scale);
-                        sizeVerticalDefined = true;
+                        verticalAdded = true;
                     }
                 }
                 else
@@ -111,7 +112,7 @@ namespace GTLink.Components
                     ret.BadInputs = true;
                 }
 
-                if (!sizeVerticalDefined)
+                if (!sizeVerticalDefined && !verticalAdded)
                 {
                     var vDir = 1e7 * plane.XAxis;
                     var line = new Rhino.Geometry.Line(plane.Origin + vDir, plane.Origin - vDir);
