@@ -186,7 +186,11 @@ namespace GTLink.Types
         public override bool CastTo<Q>(ref Q target)
         {
             IEnumerable<Point> points;
-            if (Value is ControlPolycurve)
+            if (Value is ControlPoint)
+            {
+                return base.CastTo(ref target);
+            }
+            else if (Value is ControlPolycurve)
             {
                 points = (Value as ControlPolycurve).Geometry.GetPolylinePoints();
             }
@@ -205,7 +209,7 @@ namespace GTLink.Types
 
             if (target is GH_Vector && rhinoPoints.Count == 2)
             {
-                target = (Q)(object)new GH_Vector(new Rhino.Geometry.Vector3d(rhinoPoints[0] - rhinoPoints[1]));
+                target = (Q)(object)new GH_Vector(new Rhino.Geometry.Vector3d(rhinoPoints[1] - rhinoPoints[0]));
                 return true;
             }
 
@@ -238,6 +242,7 @@ namespace GTLink.Types
         public override string ToString()
         {
             if (Value == null) return "No value";
+            if (Value is ControlPoint) return "Point";
             if (!(Value is ControlPolycurve))
             {
                 return "Line(L:" + (Value as ControlLine).Line.Length().ToString("0.##") + " mm)";
