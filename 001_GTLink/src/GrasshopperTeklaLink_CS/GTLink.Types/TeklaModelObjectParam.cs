@@ -383,19 +383,11 @@ namespace GTLink.Types
             if (this.Kind == GH_ParamKind.output)
                 return result;
 
-            // Only write if we have actually saved a model name.
-            // This prevents overwriting the Chunk with "Null" if values are empty.
-            if (_savedObjects.Any() && !String.IsNullOrEmpty(_savedModelID))
-            {
-                writer.SetString("ModelID", _savedModelID);
-            }
-
             try
             {
                 var refObjects = GetReferencedModelObjects();
                 if (refObjects.Any())
                 {
-                    _savedModelID = ModelInteractor.ModelName;
                     var currModelObjectInfos = new List<MOInfo>();
                     foreach (ModelObject mo in refObjects)
                     {
@@ -417,6 +409,8 @@ namespace GTLink.Types
 
                     }
 
+                    if (currModelObjectInfos != _savedObjects)
+                        _savedModelID = ModelInteractor.ModelName;
                     _savedObjects = currModelObjectInfos;
                 }
             }
@@ -427,6 +421,13 @@ namespace GTLink.Types
             catch (Exception ex)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Error saving new object references. Please restart Rhino and reference in new objects again. " + ex.Message);
+            }
+
+            // Only write if we have actually saved a model name.
+            // This prevents overwriting the Chunk with "Null" if values are empty.
+            if (_savedObjects.Any() && !String.IsNullOrEmpty(_savedModelID))
+            {
+                writer.SetString("ModelID", _savedModelID);
             }
 
             // Write saved objects
