@@ -781,6 +781,7 @@ namespace GTLink.Tools
         {
             var teklaYAxis = new Tekla.Structures.Geometry3d.Vector(0, 0, 1);
             var normal = GetTeklaVector(plane.Normal);
+            normal.Normalize();
 
             // if normal and Up are parallel, Tekla will set XAxis to be the wrong direction. Instead, XAxis is TeklaYAxis.
             Tekla.Structures.Geometry3d.Vector newXAxis;
