@@ -60,8 +60,11 @@ namespace GTLink.Types
 
         public override bool CastTo<Q>(ref Q target)
         {
-            var s = (Value as ControlLine).Line.StartPoint.GetRhinoPoint();
-            var e = (Value as ControlLine).Line.EndPoint.GetRhinoPoint();
+            ControlLine controlLine = Value as ControlLine;
+            if (controlLine == null)
+                return base.CastTo<Q>(ref target);
+            var s = controlLine.Line.StartPoint.GetRhinoPoint();
+            var e = controlLine.Line.EndPoint.GetRhinoPoint();
 
             if (target is GH_Line)
             {
