@@ -92,7 +92,11 @@ namespace GTLink.Types
 
                 if(goo != null)
                 {
-                    return goo.CastTo(out target) || (target as IGH_Goo).CastFrom(goo);                                        
+                    var targetGoo = target;
+                    if (goo.CastTo(out target))
+                        return true;
+                    target = targetGoo;
+                    return (target as IGH_Goo).CastFrom(goo);
                 }
             }
 
