@@ -60,6 +60,9 @@ namespace GTLink.Types
                 return true;
             }
 
+            if (source is ModelObject)
+                return false;
+
             return base.CastFrom(source);
         }
 
