@@ -80,23 +80,23 @@ namespace GTLink.Types
                 }
             }
             var rPoints = cPoints.Select(p => p.GetRhinoPoint()).ToList();
-            if (target is GH_Line && rPoints.Count == 2)
+            if (typeof(GH_Line).IsAssignableFrom(typeof(Q)) && rPoints.Count == 2)
             {
                 target = (Q)(object)new GH_Line(new Line(rPoints[0], rPoints[1]));
                 return true;
             }
-            if (target is GH_Vector && rPoints.Count == 2)
+            if (typeof(GH_Vector).IsAssignableFrom(typeof(Q)) && rPoints.Count == 2)
             {
-                target = (Q)(object)new GH_Vector(new Vector3d(rPoints[0] - rPoints[1]));
+                target = (Q)(object)new GH_Vector(new Vector3d(rPoints[1] - rPoints[0]));
                 return true;
             }
-            if (target is GH_Curve)
+            if (typeof(GH_Curve).IsAssignableFrom(typeof(Q)))
             {
                 var curve = new Polyline(rPoints).ToNurbsCurve();
                 target = (Q)(object)new GH_Curve(curve);
                 return true;
             }
-            if (target is GH_Plane)
+            if (typeof(GH_Plane).IsAssignableFrom(typeof(Q)))
             {
                 var curve = new Polyline(rPoints).ToNurbsCurve();
                 Plane plane;
@@ -106,7 +106,7 @@ namespace GTLink.Types
                     return true;
                 }
             }
-            if (target is IGH_GeometricGoo)
+            if (typeof(IGH_GeometricGoo).IsAssignableFrom(typeof(Q)))
             {
                 try
                 {
