@@ -69,7 +69,7 @@ namespace GTLink.Types
 
             if (!IsConnectedToTekla()) return;
 
-            var data = m_data.AllData(true).ToDictionary(d => ((Grasshopper.Kernel.Types.GH_Goo<ModelObject>)d).Value, d => d is TeklaPolylineGoo ? (d as TeklaPolylineGoo).InsertedFromGoo : false);
+            var data = m_data.AllData(true).GroupBy(d => ((Grasshopper.Kernel.Types.GH_Goo<ModelObject>)d).Value).ToDictionary(g => g.Key, g => g.First() is TeklaPolylineGoo ? (g.First() as TeklaPolylineGoo).InsertedFromGoo : false);
             var toBeDeleted = _currentControlLines.Except(data.Keys).ToList();
             _currentControlLines.Clear();
 
