@@ -229,7 +229,7 @@ namespace GTLink.Components
             var lisText = GetLisText(profileName, sectionNames, outlines, holes, locations, planes);
 
             var exportDirectoryPath = Path.Combine(Path.GetTempPath(), "LisFiles");
-            var lisFileFullPath = Path.Combine(exportDirectoryPath, profileName + ".lis");
+            var lisFileFullPath = Path.Combine(exportDirectoryPath, "profile.lis");
             try
             {
                 Directory.CreateDirectory(exportDirectoryPath); // No error if exists

@@ -218,7 +218,7 @@ namespace GTLink.Components
             string lisFile = string.Format(LisFileText, profileName, sectionName, heightText, widthText, allPointsText);
 
             string folderPath = Path.Combine(Path.GetTempPath(), "LisFiles");
-            string filePath = Path.Combine(folderPath, $"{profileName}.lis");
+            string filePath = Path.Combine(folderPath, "profile.lis");
             try
             {
                 Directory.CreateDirectory(folderPath);
