@@ -66,27 +66,27 @@ namespace GTLink.Types
             var s = controlLine.Line.StartPoint.GetRhinoPoint();
             var e = controlLine.Line.EndPoint.GetRhinoPoint();
 
-            if (target is GH_Line)
+            if (typeof(GH_Line).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Line(new Rhino.Geometry.Line(s, e));
                 return true;
             }
-            if (target is GH_Vector)
+            if (typeof(GH_Vector).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Vector(new Rhino.Geometry.Vector3d(e - s));
                 return true;
             }
-            if (target is GH_Curve)
+            if (typeof(GH_Curve).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Curve(new Rhino.Geometry.Line(s, e).ToNurbsCurve());
                 return true;
             }
-            if (target is GH_Plane)
+            if (typeof(GH_Plane).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Plane(new Rhino.Geometry.Plane(s, new Rhino.Geometry.Vector3d(e - s)));
                 return true;
             }
-            if(target is IGH_GeometricGoo)
+            if(typeof(IGH_GeometricGoo).IsAssignableFrom(typeof(Q)))
             {
                 try
                 {

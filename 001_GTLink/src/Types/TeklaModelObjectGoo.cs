@@ -54,14 +54,14 @@ namespace GTLink.Types
 
         public override bool CastTo<Q>(ref Q target)
         {
-            if (target is GH_Guid)
+            if (typeof(GH_Guid).IsAssignableFrom(typeof(Q)))
             {
                 var guid = new GH_Guid(Value.Identifier.GUID);
                 target = (Q)(object)guid;
                 return true;
             }
 
-            if(target is IGH_Goo)
+            if(typeof(IGH_Goo).IsAssignableFrom(typeof(Q)))
             {
                 IGH_Goo goo = null;
 
@@ -92,6 +92,11 @@ namespace GTLink.Types
 
                 if(goo != null)
                 {
+                    if (typeof(Q).IsAssignableFrom(goo.GetType()))
+                    {
+                        target = (Q)(object)goo;
+                        return true;
+                    }
                     var targetGoo = target;
                     if (goo.CastTo(out target))
                         return true;

@@ -18,22 +18,22 @@ namespace GTLink.Types
         }
         public override bool CastTo<Q>(ref Q target)
         {
-            if (target is GH_Plane)
+            if (typeof(GH_Plane).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Plane(Value.GetRhinoPlane());
                 return true;
             }
-            if (target is GH_Point)
+            if (typeof(GH_Point).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Point(Value.Origin.GetRhinoPoint());
                 return true;
             }
-            if (target is GH_Vector)
+            if (typeof(GH_Vector).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Vector(Value.GetRhinoPlane().Normal);
                 return true;
             }
-            if (target is IGH_GeometricGoo)
+            if (typeof(IGH_GeometricGoo).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Plane(Value.GetRhinoPlane());
                 return true;

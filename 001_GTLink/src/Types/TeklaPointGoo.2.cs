@@ -68,13 +68,13 @@ namespace GTLink.Types
 
         public override bool CastTo<Q>(ref Q target)
         {
-            if (target is GH_Plane)
+            if (typeof(GH_Plane).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Plane(new Rhino.Geometry.Plane((Value as ControlPoint).Point.GetRhinoPoint(), new Vector3d(0, 0, 1)));
                 return true;
             }
 
-            if (target is IGH_GeometricGoo)
+            if (typeof(IGH_GeometricGoo).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Point((Value as ControlPoint).Point.GetRhinoPoint());
                 return true;

@@ -18,19 +18,19 @@ namespace GTLink.Types
 
         public override bool CastTo<Q>(ref Q target)
         {
-            if (target is GH_Vector)
+            if (typeof(GH_Vector).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Vector(GeometryHelper.GetRhinoVector(Value));
                 return true;
             }
-            if (target is GH_Plane)
+            if (typeof(GH_Plane).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Plane(new Rhino.Geometry.Plane(
                     GeometryHelper.GetRhinoPoint(Value),
                     new Rhino.Geometry.Vector3d(0, 0, 1)));
                 return true;
             }
-            if (target is IGH_GeometricGoo)
+            if (typeof(IGH_GeometricGoo).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Point(GeometryHelper.GetRhinoPoint(Value));
                 return true;

@@ -201,32 +201,32 @@ namespace GTLink.Types
 
             var rhinoPoints = points.Select(p => p.GetRhinoPoint()).ToList();
 
-            if (target is GH_Line && rhinoPoints.Count == 2)
+            if (typeof(GH_Line).IsAssignableFrom(typeof(Q)) && rhinoPoints.Count == 2)
             {
                 target = (Q)(object)new GH_Line(new Rhino.Geometry.Line(rhinoPoints[0], rhinoPoints[1]));
                 return true;
             }
 
-            if (target is GH_Vector && rhinoPoints.Count == 2)
+            if (typeof(GH_Vector).IsAssignableFrom(typeof(Q)) && rhinoPoints.Count == 2)
             {
                 target = (Q)(object)new GH_Vector(new Rhino.Geometry.Vector3d(rhinoPoints[1] - rhinoPoints[0]));
                 return true;
             }
 
-            if (target is GH_Curve)
+            if (typeof(GH_Curve).IsAssignableFrom(typeof(Q)))
             {
                 target = (Q)(object)new GH_Curve(new Rhino.Geometry.Polyline(rhinoPoints).ToNurbsCurve());
                 return true;
             }
 
-            if (target is GH_Plane && new Rhino.Geometry.Polyline(rhinoPoints).ToNurbsCurve().TryGetPlane(out Rhino.Geometry.Plane plane))
+            if (typeof(GH_Plane).IsAssignableFrom(typeof(Q)) && new Rhino.Geometry.Polyline(rhinoPoints).ToNurbsCurve().TryGetPlane(out Rhino.Geometry.Plane plane))
             {
                 target = (Q)(object)new GH_Plane(plane);
                 return true;
             }
 
 
-            if (target is IGH_GeometricGoo)
+            if (typeof(IGH_GeometricGoo).IsAssignableFrom(typeof(Q)))
             {
                 try
                 {
