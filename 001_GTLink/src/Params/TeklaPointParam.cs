@@ -98,7 +98,7 @@ namespace GTLink.Types
             if (!IsConnectedToTekla(true))
                 return;
 
-            var newControlPoints = m_data.AllData(true).ToDictionary(d => (ControlPoint)((GH_Goo<ModelObject>)d).Value, d => d is TeklaPointGoo ? ((TeklaPointGoo)d).InsertedFromGoo : false);
+            var newControlPoints = m_data.AllData(true).GroupBy(d => (ControlPoint)((GH_Goo<ModelObject>)d).Value).ToDictionary(g => g.Key, g => g.First() is TeklaPointGoo ? ((TeklaPointGoo)g.First()).InsertedFromGoo : false);
 
             var deleteList = _currentControlPoints.Except(newControlPoints.Keys).ToList();
 

@@ -75,7 +75,7 @@ namespace GTLink.Types
             if (!IsConnectedToTekla())
                 return;
 
-            var newControlLines = m_data.AllData(true).ToDictionary(d => (ControlLine)(d as GH_Goo<ModelObject>).Value, d => (d is TeklaLineGoo && (d as TeklaLineGoo).InsertedFromGoo));
+            var newControlLines = m_data.AllData(true).GroupBy(d => (ControlLine)(d as GH_Goo<ModelObject>).Value).ToDictionary(g => g.Key, g => (g.First() is TeklaLineGoo && (g.First() as TeklaLineGoo).InsertedFromGoo));
 
             var recreateControlLines = _currentControlLines.Except(newControlLines.Keys).ToList();
 

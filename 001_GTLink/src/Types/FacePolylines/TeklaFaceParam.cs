@@ -71,8 +71,8 @@ namespace GTLink.Types
             if (!IsConnectedToTekla(true))
                 return;
             //The tekla objects passed in by using tekla-gh components
-            var linesDicObtained = m_data.AllData(true).ToDictionary(d => ((GH_Goo<TeklaModel.ModelObject>)d).Value,
-                d => (d) is TeklaPolylineGoo ? (d as TeklaPolylineGoo).InsertedFromGoo : false);
+            var linesDicObtained = m_data.AllData(true).GroupBy(d => ((GH_Goo<TeklaModel.ModelObject>)d).Value).ToDictionary(g => g.Key,
+                g => (g.First()) is TeklaPolylineGoo ? (g.First() as TeklaPolylineGoo).InsertedFromGoo : false);
             var deadLines = _currentControlLines.Except(linesDicObtained.Keys).ToList();
             //The objects are recreated by pick or changed input
             _currentControlLines.Clear();
