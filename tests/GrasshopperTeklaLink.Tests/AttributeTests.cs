@@ -105,6 +105,21 @@ tekla");
         }
 
         [Fact]
+        public void NumberingAttributesWithoutAPartNumberStillGiveTheBeamTheirPourPhase()
+        {
+            string output = Host.Define(@"
+na = Numbering Attributes
+na.Name & SN =
+na.Pour Phase = 2" + Beam + @"
+b.Numbering Attributes <- na.Numbering Attributes
+solve
+tekla");
+
+            var beam = Host.Tekla(output).Single(o => o.Type == "Beam");
+            Assert.Equal(new[] { "2", "1" }, new[] { beam["PourPhase"], beam["PartNumber.StartNumber"] });
+        }
+
+        [Fact]
         public void DeformingAttributesReachTheBeamAndExpandBack()
         {
             string output = Host.Define(@"
@@ -186,6 +201,19 @@ solve");
             Assert.Contains("  items: MIDDLE; LEFT; RIGHT", output);
             Assert.Contains("  items: Model origin", output);
             Assert.Contains("  Position output {0}: MIDDLE(0.00), TOP(0.00), BEHIND(0.00)", output);
+        }
+
+        [Fact]
+        public void AutoValueListFeedingCreateComponentsAttributeFileListsTheComponentsAttributeFiles()
+        {
+            string output = Host.Define(@"
+k = Create Component
+k.Component Item = ""End plate; 144""
+av = Auto Value List
+k.Attribute File <- av
+solve");
+
+            Assert.Contains("av (Auto Value List):\n  Auto Value List {0}: -1\n  items: [no attribute files found]", output.Replace("\r", ""));
         }
 
         [Fact]

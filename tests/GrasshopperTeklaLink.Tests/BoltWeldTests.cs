@@ -95,6 +95,30 @@ tekla");
         }
 
         [Fact]
+        public void ModifyBoltWithoutHoleAttributesKeepsTheBlindHoles()
+        {
+            string output = Host.Define(BeamAndPlate + @"
+ha = Bolt Hole Attributes
+ha.Bolt Hole Type = 1
+ha.Bolt Hole Depth = 10
+bg = Create Bolt Group
+bg.Main Part <- b.Tekla Beam
+bg.Curve = (50,0,150)-(250,0,150)
+bg.Bolt Hole Attributes <- ha.Bolt Hole Attributes
+solve
+mb = Modify Bolt
+mb.Tekla Bolt Group <- bg.Tekla Bolt Group
+ba = Bolt Attributes
+ba.Bolt Size = 24
+mb.Bolt Attributes <- ba.Bolt Attributes
+solve
+tekla");
+
+            var bolts = Host.Tekla(output).Single(o => o.Type == "BoltArray");
+            Assert.Equal(new[] { "24", "PLAIN_HOLE_BLIND", "10" }, new[] { bolts["BoltSize"], bolts["PlainHoleType"], bolts["BlindHoleDepth"] });
+        }
+
+        [Fact]
         public void TheGroupAttributesShapeGivesACircleOrAnXYList()
         {
             string output = Host.Define(BeamAndPlate + @"

@@ -191,6 +191,21 @@ tekla");
             Assert.Contains(" Name=BP1 LocationInModelX=1000 LocationInModelY=2500 AngleToNorth=1.571\n", output);
         }
 
+        [Fact]
+        public void ABasePointTurnedToNorthIsAnUprightPlane()
+        {
+            string output = Host.Define(@"
+bp = Create Base Point
+bp.Name = BP1
+bp.Location In Model Point = (1000,2000,0)
+bp.Angle To North = 90
+pl = Plane
+pl <- bp.Base Point
+solve");
+
+            Assert.Contains("  Plane {0}: O(1000, 2000, 0) Z(0, 0, 1)", output);
+        }
+
         private const string BasePoint = @"
 bp = Create Base Point
 bp.Name = BP1
@@ -374,6 +389,53 @@ solve");
             Assert.Contains("cp (Tekla Control Point):\n  Tekla Control Point {0}: ControlPoint 101\n", output);
             Assert.Contains("ln (Tekla Control Line):\n  Tekla Control Line {0}: ControlLine 102\n", output);
             Assert.Contains("  error: Tekla Control Point param: Input object of type Tekla Line could not be converted to Tekla Point", output);
+        }
+
+        [Fact]
+        public void APickedTeklaLineOrAConstructionLineIsTheCurveOfABeam()
+        {
+            string output = Host.Define(@"
+ln = Tekla Line
+pick (0,0,0); (6000,0,0)
+menu ln Set one Tekla Line
+cl = Create Construction Object
+cl.Control Object Geometry = (0,3000,0)-(6000,3000,0)
+b = Create Steel Beam
+b.Curve <- ln
+b.Curve <- cl.Tekla Control Object
+b.Profile = HEA300
+solve
+tekla");
+
+            Assert.DoesNotContain("Data conversion failed", output);
+            Assert.Equal(new[] { "(0,0,0)", "(0,3000,0)" }, Host.Tekla(output).Where(o => o.Type == "Beam").Select(b => b["StartPoint"]));
+        }
+
+        [Fact]
+        public void ATeklaLineOrPolylineParamTakesTheSameControlObjectTwice()
+        {
+            string output = Host.Define(@"
+ln = Tekla Line
+pick (0,0,0); (1000,0,0)
+menu ln Set one Tekla Line
+l3 = Tekla Line
+l3 <- ln
+l2 = Tekla Line
+l2 <- ln
+l2 <- l3
+pl = Tekla Polyline
+pick (0,0,0); (1000,0,0); (1000,1000,0)
+menu pl Set one Tekla Polyline
+p3 = Tekla Polyline
+p3 <- pl
+p2 = Tekla Polyline
+p2 <- pl
+p2 <- p3
+solve");
+
+            Assert.DoesNotContain("error:", output);
+            Assert.Contains("l2 (Tekla Line):\n  Tekla Line {0}: ControlLine 101; ControlLine 101\n", output.Replace("\r", ""));
+            Assert.Contains("p2 (Tekla Polyline):\n  Tekla Polyline {0}: ControlPolycurve 102; ControlPolycurve 102", output.Replace("\r", ""));
         }
     }
 }

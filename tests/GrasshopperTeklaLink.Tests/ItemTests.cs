@@ -174,6 +174,24 @@ tekla");
         }
 
         [Fact]
+        public void AProfileNameWithASlashIsAddedToTheCatalog()
+        {
+            string output = Host.Define(@"
+pr = Create Profile
+pr.Profile Outline = (0,0,0)-(200,0,0)-(200,100,0)-(0,100,0)-(0,0,0)
+pr.Profile Name = MY/PROFILE
+ms = Create Profile Multi-Section
+ms.Profile Outline List = (0,0,0)-(200,0,0)-(200,100,0)-(0,100,0)-(0,0,0); (0,0,0)-(400,0,0)-(400,100,0)-(0,100,0)-(0,0,0)
+ms.Profile Name = MY/TAPER
+solve
+tekla");
+
+            Assert.DoesNotContain("error:", output);
+            Assert.Contains("\n  profile MY/PROFILE 200 x 100\n", output.Replace("\r", ""));
+            Assert.Contains("\n  profile MY/TAPER 200 x 100 at 0; 400 x 100 at 1\n", output.Replace("\r", ""));
+        }
+
+        [Fact]
         public void CreateProfileMultiSectionAddsABeamProfile()
         {
             string output = Host.Define(@"

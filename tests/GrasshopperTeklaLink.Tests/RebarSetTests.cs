@@ -42,6 +42,17 @@ solve
         }
 
         [Fact]
+        public void AFlippedLegSurfaceKeepsItsTrianglesTurnedTheOtherWay()
+        {
+            string output = Host.Define(RebarSet.Replace("sa.Leg Face Layer Order Number = 2", "sa.Flip Bar Side = true")
+                .Replace("rs.Rebar Set Surface = ", "rs.Rebar Set Surface = mesh ") + "tekla");
+
+            var surface = Host.Tekla(output).Single(o => o.Type == "RebarLegSurfaceObject");
+            Assert.Equal("[(5950,50,-50); (50,50,-50); (50,2950,-50)]", surface["Polymesh.Faces[0].Vertices"]);
+            Assert.Equal("[(50,2950,-50); (5950,2950,-50); (5950,50,-50)]", surface["Polymesh.Faces[1].Vertices"]);
+        }
+
+        [Fact]
         public void DeleteIfInputIsModifiedMakesTheSetAnewWhenTheFatherChanges()
         {
             string output = Host.Define(RebarSet + @"
