@@ -218,7 +218,7 @@ namespace GTLink.Components
             string lisFile = string.Format(LisFileText, profileName, sectionName, heightText, widthText, allPointsText);
 
             string folderPath = Path.Combine(Path.GetTempPath(), "LisFiles");
-            string filePath = Path.Combine(folderPath, $"{profileName}.lis");
+            string filePath = Path.Combine(folderPath, "profile.lis");
             try
             {
                 Directory.CreateDirectory(folderPath);
@@ -265,11 +265,11 @@ namespace GTLink.Components
                 lisText += $@"
                 POINT_NUMBER = {i + startNumber};
                 {{
-                    POINT_X = {point.X.ToString("0.00")};
-                    POINT_Y = {point.Y.ToString("0.00")};
+                    POINT_X = {point.X.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
+                    POINT_Y = {point.Y.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
                     CHAMFER_TYPE = {chamferType};
-                    CHAMFER_X = {x.ToString("0.00")};
-                    CHAMFER_Y = {y.ToString("0.00")};
+                    CHAMFER_X = {x.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
+                    CHAMFER_Y = {y.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
                 }}";
             }
             return lisText;
