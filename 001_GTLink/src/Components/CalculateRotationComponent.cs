@@ -1,68 +1,54 @@
-using System;
-using System.Drawing;
 using Grasshopper.Kernel;
-using Grasshopper.Kernel.Geometry;
-using GTLink.Properties;
-using GTLink.Tools;
 using Rhino.Geometry;
-using Tekla.Structures.Geometry3d;
-using Point3d = Rhino.Geometry.Point3d;
-using Vector3d = Rhino.Geometry.Vector3d;
+using Tekla.Structures.Datatype;
+using Tekla.Structures.Model;
+using Grasshopper.Kernel.Types;
+using GTLink.Tools;
+using GTLink.Properties;
+using System.Drawing;
 
 namespace GTLink.Components
 {
-    public class CalculateRotationComponentOBSOLETE : TeklaComponentBase
+    public class CalculateRotationComponent : TeklaComponentBase
     {
-        public CalculateRotationComponentOBSOLETE()
-            : base(ParamInfos.CalculateRotationComponent)
+        public CalculateRotationComponent() : base(ParamInfos.CalculateRotationComponent)
         { }
 
-        protected override void RegisterInputParams(GH_Component.GH_InputParamManager pManager)
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            pManager.AddVectorParameter(ParamInfos.BeamAxis.Name, ParamInfos.BeamAxis.NickName, ParamInfos.BeamAxis.Description, GH_ParamAccess.item);
-            pManager.AddVectorParameter(ParamInfos.OrientationUpVector.Name, ParamInfos.OrientationUpVector.NickName, ParamInfos.OrientationUpVector.Description, GH_ParamAccess.item, Vector3d.ZAxis);
+            pManager.AddVectorParameter(
+                ParamInfos.BeamAxis.Name, ParamInfos.BeamAxis.NickName, ParamInfos.BeamAxis.Description, GH_ParamAccess.item);
+
+            pManager.AddVectorParameter(
+                ParamInfos.OrientationUpVector.Name,
+                ParamInfos.OrientationUpVector.NickName,
+                ParamInfos.OrientationUpVector.Description,
+                GH_ParamAccess.item,
+                Vector3d.ZAxis);
             pManager[pManager.ParamCount - 1].Optional = true;
         }
-
-        protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
             pManager.AddNumberParameter(ParamInfos.BeamRotationAngle.Name, ParamInfos.BeamRotationAngle.NickName, ParamInfos.BeamRotationAngle.Description, GH_ParamAccess.item);
         }
-
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            Vector3d beamAxis = Rhino.Geometry.Vector3d.Unset;
-            Vector3d orientationUpVector = Rhino.Geometry.Vector3d.Unset;
+            Vector3d teklaDirection = Vector3d.Unset;
+            Vector3d upVector = Vector3d.Unset;
+            if (!DA.GetData(ParamInfos.BeamAxis.Name, ref teklaDirection)) return;
+            DA.GetData(ParamInfos.OrientationUpVector.Name, ref upVector);
 
-            if (!DA.GetData(ParamInfos.BeamAxis.Name, ref beamAxis))
+            var rotationDegrees = GeometryHelper.GetNeededTeklaRotationAngleDeg(teklaDirection, upVector); //Degrees
+
+            if (rotationDegrees == double.NegativeInfinity || rotationDegrees == double.PositiveInfinity || double.IsNaN(rotationDegrees))
             {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The required rotation was out of bounds. Check that the desired up-direction isn't along the beam centerline. Setting the output angle to 0.0 degrees.");
+                DA.SetData(ParamInfos.BeamRotationAngle.Name, 0);
                 return;
             }
-
-            DA.GetData(ParamInfos.OrientationUpVector.Name, ref orientationUpVector);
-
-            beamAxis.Unitize();
-
-            Vector3d refVector = Vector3d.ZAxis;
-            refVector.Unitize();
-
-            if (Math.Abs(refVector * beamAxis) > 0.999998)
-            {
-                refVector = Vector3d.XAxis;
-            }
-
-            Vector3d refLateral = Vector3d.CrossProduct(Vector3d.CrossProduct(beamAxis, refVector), beamAxis);
-            Vector3d sectionAxis = orientationUpVector;
-
-            Transform projection = Transform.PlanarProjection(new Plane(new Point3d(0, 0, 0), beamAxis));
-            sectionAxis.Transform(projection);
-
-            double angle = Vector3d.VectorAngle(refLateral, sectionAxis, new Plane(Point3d.Origin, beamAxis)) * 180.0 / Math.PI;
-            DA.SetData(ParamInfos.BeamRotationAngle.Name, angle);
+            DA.SetData(ParamInfos.BeamRotationAngle.Name, rotationDegrees);
         }
-
-        public override GH_Exposure Exposure => GH_Exposure.hidden;
-
+        public override GH_Exposure Exposure => GH_Exposure.quinary;
         protected override Bitmap Icon => Resources.IconBeamAngle;
     }
 }
