@@ -120,7 +120,7 @@ namespace GTLink.Tools
                     boltGroup.EndPointOffset = boltPosition?.EndPointOffset ?? boltGroup.EndPointOffset;
 
                     boltGroup.Tolerance = boltHoleAttributes?.Tolerance ?? boltGroup.Tolerance;
-                    boltGroup.PlainHoleType = boltHoleAttributes == null ? boltGroup.PlainHoleType : boltHoleAttributes?.Type == GTLink.Types.BoltGroupAttributes.BoltHoleTypeEnum.BLIND ? BoltGroup.BoltPlainHoleTypeEnum.PLAIN_HOLE_BLIND : BoltGroup.BoltPlainHoleTypeEnum.PLAIN_HOLE_THROUGH_PLATE;
+                    boltGroup.PlainHoleType = boltHoleAttributes == null ? boltGroup.PlainHoleType : boltHoleAttributes.Type == GTLink.Types.BoltGroupAttributes.BoltHoleTypeEnum.BLIND ? BoltGroup.BoltPlainHoleTypeEnum.PLAIN_HOLE_BLIND : BoltGroup.BoltPlainHoleTypeEnum.PLAIN_HOLE_THROUGH_PLATE;
                     boltGroup.BlindHoleDepth = boltHoleAttributes?.Depth ?? boltGroup.BlindHoleDepth;
                 }
                 else
