@@ -152,9 +152,9 @@ namespace GTLink.Types
                 Value = line1;
                 return true;
             }
-            else if (source is ControlPolycurve contruolPolycurve && contruolPolycurve.Geometry.IsPolyLine())
+            else if (source is ControlPolycurve controlPolycurve && controlPolycurve.Geometry.IsPolyLine())
             {
-                Value = contruolPolycurve;
+                Value = controlPolycurve;
                 return true;
             }
             else if (source is Tekla.Structures.Model.Polygon teklaPolygon)
