@@ -265,11 +265,11 @@ namespace GTLink.Components
                 lisText += $@"
                 POINT_NUMBER = {i + startNumber};
                 {{
-                    POINT_X = {point.X.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
-                    POINT_Y = {point.Y.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
+                    POINT_X = {point.X.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
+                    POINT_Y = {point.Y.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
                     CHAMFER_TYPE = {chamferType};
-                    CHAMFER_X = {x.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
-                    CHAMFER_Y = {y.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)};
+                    CHAMFER_X = {x.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
+                    CHAMFER_Y = {y.ToString("0.00", System.Globalization.NumberFormatInfo.InvariantInfo)};
                 }}";
             }
             return lisText;
