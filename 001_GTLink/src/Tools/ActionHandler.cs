@@ -53,17 +53,17 @@ namespace GTLink.Tools
         /// <summary>Calls onCompleted once the actions queued since the last Run have run, unless one of them failed or was cancelled.</summary>
         public void Run(Action onCompleted)
         {
-            StrongBox<bool> failed;
             lock (_lock)
             {
-                failed = _failed;
+                StrongBox<bool> failed = _failed;
+                // Queued before the next batch's flag is made, so a cancelled completion marks its own batch failed
+                RunNext(() =>
+                {
+                    if (!failed.Value)
+                        onCompleted?.Invoke();
+                });
                 _failed = new StrongBox<bool>();
             }
-            RunNext(() =>
-            {
-                if (!failed.Value)
-                    onCompleted?.Invoke();
-            });
         }
 
         public void Cancel()
